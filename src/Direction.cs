@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// TouchListener raises only the four directions, never NONE.
+/// </summary>
+public enum Direction
+{
+    UP,
+    RIGHT,
+    DOWN,
+    LEFT,
+    NONE
+}

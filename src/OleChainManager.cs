@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class OleChainManager : MonoBehaviour {
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

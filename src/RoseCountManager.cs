@@ -1,0 +1,53 @@
+using UnityEngine;
+
+public class RoseCountManager : MonoBehaviour 
+{
+	public static RoseCountManager _instance;
+	public int toNextStage;
+	private int milestoneColorIndex = 0;
+	public Color[] milestoneColors;
+	public Color currentMilestoneColor;
+	public int maxStages;
+	public int currentStage;
+
+	public RoseFiller[] roseHeads;
+	public TextPopper mainPoppper;
+	public PetalParticleManager petalParticle;
+
+	private AudioManager audioManager;
+	public ParticleSystem onRosePickupEffect;
+
+	/// <summary>
+	/// Returns roseHeads[currentStage] while currentStage is below maxStages and roseHeads[0] after
+	/// that. roseHeads needs at least maxStages entries.
+	/// </summary>
+	public RoseFiller GetNextAvailableRoseFiller() {
+		RoseFiller rosefillerValue = null;
+
+		if(currentStage < maxStages) {
+			rosefillerValue = roseHeads[currentStage];
+		} else if(currentStage + 1 < maxStages) {
+			rosefillerValue = roseHeads[currentStage + 1];
+		} else if(currentStage + 1 >= maxStages) {
+			rosefillerValue = roseHeads[0];
+		}
+
+		return rosefillerValue;
+	}
+
+	public void InitializeAudioManager(AudioManager _audioManager) {
+		audioManager = _audioManager;
+	}
+
+	void Awake () {
+		_instance = this;
+		// milestoneColors needs at least one entry or Awake throws.
+		currentMilestoneColor = milestoneColors[milestoneColorIndex];
+	}
+
+	public void OnRoseFilled() {
+	}
+
+	public void OnPickupRose () {
+	}
+}

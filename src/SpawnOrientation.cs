@@ -1,0 +1,8 @@
+/// <summary>
+/// No access modifier, so this enum is internal to its assembly.
+/// </summary>
+enum SpawnOrientation
+{
+    ROW,
+    COLUMN
+}
