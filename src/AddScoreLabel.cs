@@ -38,7 +38,7 @@ public class AddScoreLabel : MonoBehaviour
             text.text = OnScoreStrings.onDodgeBull[Random.Range(0, OnScoreStrings.onDodgeBull.Length)];
         }
 
-        if(scoreType == ScoreType.ROSE) {
+        if(scoreType == ScoreType.ROSE_PICKUP) {
             text.text = OnScoreStrings.onGetRose[Random.Range(0, OnScoreStrings.onGetRose.Length)];
         }
 

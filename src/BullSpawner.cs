@@ -312,7 +312,7 @@ public class BullSpawner : MonoBehaviour {
 
     private Direction GetRandomSlideDirection(SpawnOrientation spawnOrientation)
     {
-        if (spawnOrientation == SpawnOrientation.VERTICAL)
+        if (spawnOrientation == SpawnOrientation.COLUMN)
         {
             return UnityEngine.Random.value < 0.5 ? Direction.UP : Direction.DOWN;
         }

@@ -162,6 +162,8 @@ public class GameManager : MonoBehaviour {
 	public void OnBullDeath()
 	{
 		Camera.main.GetComponent<ObjectShaker> ().Trigger (.5f);
+		KillChainManager._instance.AddToKillChainManager ();
+		IncreaseScore_Kill ();
 	}
 
 	public void OnHitByBull (Vector3 hitDirection, BullType bullType)

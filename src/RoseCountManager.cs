@@ -49,5 +49,6 @@ public class RoseCountManager : MonoBehaviour
 	}
 
 	public void OnPickupRose () {
+		RoseBitsManager._instance.CreateAndTargetRoseBit (GetNextAvailableRoseFiller (), currentMilestoneColor);
 	}
 }
