@@ -107,8 +107,9 @@ public class PlayerData
 
 		if (costumeTracker.CanAffordCostume(costumeID,this.playerCoins) && !costumeTracker.IsCostumeAlreadyOwned(costumeID))
 		{
-			// Ownership is set, but no coins are deducted here; playerCoins is unchanged.
-			costumeTracker.SetCostumeIDAsOwned(costumeID);
+			// Takes the price from the coins and saves the ownership with the costume list.
+			playerCoins -= int.Parse(costumeTracker.valraroCostumeData.Find(c => c.id == costumeID).price);
+			costumeTracker.SetCostumeIDAsOwned(costumeID, true);
 			success = true;
 		}
 		else if (!costumeTracker.CanAffordCostume(costumeID,this.playerCoins) && !costumeTracker.IsCostumeAlreadyOwned(costumeID))
@@ -122,8 +123,7 @@ public class PlayerData
 			success = false;
 		}
 
-		// Saves the coins and flags only; the costume list is not written here because
-		// SetCostumeIDAsOwned is called without its save flag.
+		// Saves the coins and flags; a bought costume's ownership was saved just above.
 		SaveData();
 
 		return success;
