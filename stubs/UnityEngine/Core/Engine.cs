@@ -437,7 +437,7 @@ namespace UnityEngine
 					Send(b, b.Msgs.OnDestroy, null);
 			}
 			c._destroyed = true;
-			if (b != null)
+			if ((object)b != null)
 			{
 				b._live = false;
 				b.StopAllCoroutines();

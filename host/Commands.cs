@@ -1,0 +1,260 @@
+// The typed commands: each one feeds input or reads the game, and runs frames until it is done.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Commands
+{
+	private const int SwipeMoveFrames = 3;
+	private const int MaxMoveFrames = 60;
+	private static readonly Dictionary<AudioSource, int> _heard = new Dictionary<AudioSource, int>();
+	private static TextWriter _output = Console.Out;
+
+	// Runs one command and returns everything it printed, the game's log lines included.
+	public static string Run(string line)
+	{
+		StringWriter writer = new StringWriter();
+		TextWriter old = Debug.Output;
+		Debug.Output = writer;
+		try
+		{
+			Execute(line, writer);
+		}
+		finally
+		{
+			Debug.Output = old;
+		}
+		return writer.ToString();
+	}
+
+	// Runs one command, printing to output; false once the host should stop.
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] words = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return true;
+		_output = output;
+		try
+		{
+			string name = words[0].ToLowerInvariant();
+			if (name == "quit")
+			{
+				Application.Quit();
+				return false;
+			}
+			else if (name == "key" && words.Length > 1)
+				Key(words);
+			else if (name == "swipe" && words.Length == 5)
+				Swipe(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4]));
+			else if (name == "click" && words.Length == 2)
+				Click(words[1]);
+			else if (name == "wait" && words.Length == 2)
+				Wait(Number(words[1]));
+			else if (name == "load" && words.Length == 2)
+			{
+				Engine.LoadScene(words[1]);
+				Step();
+			}
+			else if (name == "state")
+				output.WriteLine(State());
+			else if (name == "screen")
+				PrintScreen();
+			else
+				output.WriteLine("commands: key NAME [NAME...], swipe X1 Y1 X2 Y2, click NAME, wait SECONDS, load NAME, state, screen, quit");
+		}
+		catch (Exception e)
+		{
+			output.WriteLine("ERROR: " + e.GetType().Name + ": " + e.Message);
+		}
+		return !Application.hasQuit;
+	}
+
+	// One frame, then the sounds it played.
+	static void Step()
+	{
+		Engine.Step();
+		PrintSounds();
+	}
+
+	// Runs that much time in frames, as Engine.Run does, frame by frame.
+	static void Wait(float seconds)
+	{
+		int frames = (int)Math.Ceiling(seconds / Engine.FrameTime - 1E-4);
+		for (int i = 0; i < frames && !Application.hasQuit; i++)
+			Step();
+	}
+
+	// Presses and releases each key in turn (a press frame, then a release frame), then lets a
+	// player's step finish.
+	static void Key(string[] words)
+	{
+		for (int i = 1; i < words.Length; i++)
+		{
+			KeyCode key;
+			if (!Enum.TryParse<KeyCode>(words[i], true, out key))
+			{
+				_output.WriteLine("unknown key " + words[i]);
+				continue;
+			}
+			Input.SetKey(key, true);
+			Step();
+			Input.SetKey(key, false);
+			Step();
+		}
+		FinishMove();
+	}
+
+	// One touch: Began at the first point, Moved over a few frames, Ended at the second point. The
+	// mouse follows the touch, held down while it lasts, as on a phone.
+	static void Swipe(float x1, float y1, float x2, float y2)
+	{
+		Vector2 from = new Vector2(x1, y1);
+		Vector2 to = new Vector2(x2, y2);
+		TouchFrame(TouchPhase.Began, from);
+		for (int i = 1; i <= SwipeMoveFrames; i++)
+			TouchFrame(TouchPhase.Moved, from + (to - from) * (i / (float)(SwipeMoveFrames + 1)));
+		TouchFrame(TouchPhase.Ended, to);
+		Input.SetTouches();
+		Input.SetMouseButton(0, false);
+		Step();
+		FinishMove();
+	}
+
+	static void TouchFrame(TouchPhase phase, Vector2 position)
+	{
+		Input.SetTouches(new Touch(phase, position));
+		Input.SetMousePosition(new Vector3(position.x, position.y, 0f));
+		Input.SetMouseButton(0, true);
+		Step();
+	}
+
+	static void Click(string name)
+	{
+		Button button = null;
+		foreach (GameObject go in Engine.AllObjects)
+		{
+			if (button == null && go.name == name && go.activeInHierarchy)
+				button = go.GetComponent<Button>();
+		}
+		if (button == null)
+		{
+			_output.WriteLine("no active button " + name);
+			return;
+		}
+		button.onClick.Invoke();
+		Step();
+	}
+
+	static void FinishMove()
+	{
+		for (int i = 0; i < MaxMoveFrames && PlayerMover() != null && PlayerMover().isMoving; i++)
+			Step();
+	}
+
+	static TileObjectMover PlayerMover()
+	{
+		GameManager game = GameManager._instance;
+		if (game == null || game.playerController == null)
+			return null;
+		return game.playerController.GetComponent<TileObjectMover>();
+	}
+
+	// One line: scene, player tile (row,column), score, seconds left, the rose's and the sword's
+	// tiles, the charging bulls (world x,z and direction), dead/invulnerable, paused.
+	public static string State()
+	{
+		StringBuilder s = new StringBuilder("scene " + Application.loadedLevelName);
+		GameManager game = GameManager._instance;
+		if (game == null || game.gameScene == null)
+			return s.ToString();
+		Player player = game.gameScene.player;
+		s.Append(" | player " + TileText(player.GetComponent<TileObject>().parentTile));
+		s.Append(" | score " + Registry.currentScore);
+		s.Append(" | time " + game._clampedGameTime.ToString(CultureInfo.InvariantCulture));
+		s.Append(" | rose " + PickupText(game.playArea.GetComponent<RoseSpawner>().currentRose));
+		s.Append(" | sword " + PickupText(game.playArea.GetComponent<PowerUpSpawner>()._currentPowerup));
+		BullSpawner spawner = game.playArea.GetComponent<BullSpawner>();
+		int charging = 0;
+		int waiting = 0;
+		StringBuilder bulls = new StringBuilder();
+		foreach (Bull bull in spawner.bullList)
+		{
+			if (!bull.gameObject.activeSelf)
+				continue;
+			if (bull.GetComponent<TileSlider>().myState == TileSlider.State.Resetting && !bull.isBlownAway)
+			{
+				waiting++;
+				continue;
+			}
+			charging++;
+			Vector3 p = bull.transform.position;
+			bulls.Append(" " + bull.name + " (" + F(p.x) + "," + F(p.z) + ") " + bull.faceDirection + (bull.isBlownAway ? " blown-away" : "") + ";");
+		}
+		s.Append(" | bulls " + spawner.bullList.Count + " pooled, " + waiting + " waiting, " + charging + " charging:" + bulls);
+		s.Append(" | " + (player.isDead ? "dead" : "alive") + (player.isInvulnerable ? ", invulnerable" : "") + (game.playerController.isCheating ? ", cheating" : ""));
+		s.Append(" | " + (GamePauseManager._instance.isPaused ? "paused" : "running") + (game.isGameOver ? ", over" : ""));
+		return s.ToString();
+	}
+
+	static string TileText(Tile tile)
+	{
+		return tile == null ? "-" : "(" + tile.rowPos + "," + tile.colPos + ")";
+	}
+
+	static string PickupText(PickUp pickup)
+	{
+		if (pickup == null || !pickup.gameObject.activeSelf)
+			return "-";
+		string tile = TileText(pickup.GetComponent<TileObject>().parentTile);
+		return pickup.transform.position.y > 0.01f ? tile + " falling" : tile;
+	}
+
+	static string F(float value)
+	{
+		return value.ToString("0.0", CultureInfo.InvariantCulture);
+	}
+
+	// The plain stand-in for looking at the screen: every active, visible Text, by object name.
+	static void PrintScreen()
+	{
+		foreach (GameObject go in Engine.AllObjects)
+		{
+			Text text = go.GetComponent<Text>();
+			if (text != null && text.enabled && go.activeInHierarchy && text.color.a > 0f)
+				_output.WriteLine(go.name + ": " + text.text);
+		}
+	}
+
+	// The plain stand-in for hearing: each sound played since the last frame, by clip and source.
+	static void PrintSounds()
+	{
+		foreach (GameObject go in Engine.AllObjects)
+		{
+			AudioSource source = go.GetComponent<AudioSource>();
+			if (source == null)
+				continue;
+			int heard;
+			_heard.TryGetValue(source, out heard);
+			// Repeats of one clip in a frame print once, with their count.
+			for (int i = heard; i < source.played.Count; )
+			{
+				AudioClip clip = source.played[i].clip;
+				int repeats = 1;
+				while (i + repeats < source.played.Count && source.played[i + repeats].clip == clip)
+					repeats++;
+				_output.WriteLine("sound " + (clip == null ? "(none)" : clip.name) + " on " + go.name + (repeats > 1 ? " x" + repeats : ""));
+				i += repeats;
+			}
+			_heard[source] = source.played.Count;
+		}
+	}
+
+	static float Number(string word)
+	{
+		return float.Parse(word, CultureInfo.InvariantCulture);
+	}
+}

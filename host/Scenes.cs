@@ -1,0 +1,521 @@
+// The host's scenes: each builder makes a scene's objects in code, with only the objects and field
+// values the game's scripts use. Prefabs are template objects marked with Engine.MakePrefab.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+	public static void Register()
+	{
+		Engine.RegisterScene("Boot", 0, BuildBoot);
+		Engine.RegisterScene("FrontScene", 1, BuildFrontScene);
+		Engine.RegisterScene("GameScene", 2, BuildGameScene);
+		Engine.RegisterScene("PostGameScene", 3, BuildPostGameScene);
+	}
+
+	// What the program does at its start: Boot, one frame, then FrontScene and one frame.
+	public static void Start()
+	{
+		Register();
+		Engine.LoadScene("Boot");
+		Engine.Step();
+		Engine.LoadScene("FrontScene");
+		Engine.Step();
+	}
+
+	#region Boot, FrontScene, PostGameScene
+
+	// The platform client and NemesisGameManager; the client and the GUI sit under the manager's
+	// object, so they persist with it.
+	public static void BuildBoot()
+	{
+		GameObject root = Make("NemesisGameManager", null);
+		NemesisGameManager manager = root.AddComponent<NemesisGameManager>();
+		Make("Nemesis", root).AddComponent<Nemesis>();
+		manager.nemesisUI = Make("NemesisGUI", root);
+		manager.gameModeLabel = MakeText("gameModeLabel", manager.nemesisUI, "");
+	}
+
+	public static void BuildFrontScene()
+	{
+		GameObject canvas = Make("Canvas", null);
+		MakeButton("PlayButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "GameScene";
+	}
+
+	public static void BuildPostGameScene()
+	{
+		GameObject canvas = Make("Canvas", null);
+		PostGameScene results = Make("PostGameScene", null).AddComponent<PostGameScene>();
+		results.multiplayerSet = Make("MultiplayerSet", canvas);
+		results.p1_name = MakeText("P1Name", results.multiplayerSet, "");
+		results.p2_name = MakeText("P2Name", results.multiplayerSet, "");
+		results.p1_score = MakeText("P1Score", results.multiplayerSet, "0").gameObject.AddComponent<ScoreLabel>();
+		results.p2_score = MakeText("P2Score", results.multiplayerSet, "0").gameObject.AddComponent<ScoreLabel>();
+		results.resultIndicator = Make("ResultIndicator", results.multiplayerSet).AddComponent<Image>();
+		results.singeplayerSet = Make("SingleplayerSet", canvas);
+		results.singlePlayer_Score = MakeText("SingleplayerScore", results.singeplayerSet, "0");
+		results.practiceSet = Make("PracticeSet", canvas);
+		results.practice_Score = MakeText("PracticeScore", results.practiceSet, "0");
+		results.multiplayerSet.SetActive(false);
+		results.singeplayerSet.SetActive(false);
+		results.practiceSet.SetActive(false);
+		MakeButton("RetryButton", canvas, results.RetryGame);
+	}
+
+	#endregion
+
+	#region GameScene
+
+	public static void BuildGameScene()
+	{
+		GameObject canvas = Make("Canvas", null);
+		Camera camera = BuildMainCamera();
+		// The managers come first: GameManager's Awake reaches RoseCountManager._instance.
+		PowerupManager powerups = BuildManagers(canvas);
+		PlayArea playArea = BuildPlayArea();
+		PlayerController player = BuildPlayer(playArea, powerups);
+		GameManager game = BuildGameManager(canvas, playArea, player, camera);
+		BuildGameButtons(canvas, game);
+	}
+
+	// Looks straight down on the board, so screen up is the board's UP (rows) and screen right its
+	// RIGHT (columns); the centre tile is at the middle of the screen.
+	public static Camera BuildMainCamera()
+	{
+		GameObject go = Make("Main Camera", null, new Vector3(0f, 10f, 4f));
+		go.tag = "MainCamera";
+		go.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
+		Camera camera = go.AddComponent<Camera>();
+		camera.orthographicSize = 7f;
+		go.AddComponent<ObjectShaker>().shakeDecayRate = 0.9f;
+		go.AddComponent<CameraShaker>().shakeOnAwake = false;
+		go.AddComponent<CameraManager>();
+		return camera;
+	}
+
+	// The managers the scripts reach through _instance, with their UI.
+	public static PowerupManager BuildManagers(GameObject canvas)
+	{
+		GameObject go = Make("Managers", null);
+		go.AddComponent<GamePauseManager>();
+		go.AddComponent<ParticleEmitterManager>();
+
+		RoseCountManager roseCount = go.AddComponent<RoseCountManager>();
+		roseCount.milestoneColors = new Color[] { new Color(0.85f, 0.1f, 0.2f), new Color(1f, 0.8f, 0.1f), Color.white };
+		roseCount.maxStages = 3;
+		GameObject meter = Make("RoseMeter", canvas);
+		roseCount.mainPoppper = meter.AddComponent<TextPopper>();
+		roseCount.roseHeads = new RoseFiller[roseCount.maxStages];
+		for (int i = 0; i < roseCount.roseHeads.Length; i++)
+			roseCount.roseHeads[i] = MakeRoseFiller("RoseHead" + i, meter);
+
+		RoseBitsManager roseBits = go.AddComponent<RoseBitsManager>();
+		roseBits.roseBits = new List<RoseBit>();
+		roseBits.dummyBits = new List<RoseBit>();
+		GameObject bit = Make("RoseBit", null);
+		bit.AddComponent<Image>();
+		bit.AddComponent<Rigidbody>().useGravity = false;
+		RoseBit roseBit = bit.AddComponent<RoseBit>();
+		roseBit.forcePush = 200f;
+		roseBit.delayBeforeLerp = 0.3f;
+		roseBit.lerpDuration = 0.5f;
+		roseBits.roseBitPrefab = Prefab(bit);
+
+		KillChainManager kills = go.AddComponent<KillChainManager>();
+		kills.killTimerReset = 3f;
+		kills.minimumCrowdStreak = 3;
+		kills.crowdStreakIncrement = 3;
+		kills.killDisplayUIObject = Make("KillChain", canvas);
+		kills.killDisplayHolder = Popper(Make("KillDisplayHolder", kills.killDisplayUIObject).AddComponent<Image>());
+		kills.killDisplay = Popper(MakeText("KillDisplay", kills.killDisplayUIObject, ""));
+
+		OleManager oles = go.AddComponent<OleManager>();
+		oles.offsetFromPlayer = new Vector3(0f, 1f, 0f);
+		oles.oleInstances = new List<OleIndicator>(new OleIndicator[3]);
+		GameObject ole = Make("OleIndicator", null);
+		ole.AddComponent<Animation>().AddClip("Ole", 1f);
+		ole.AddComponent<OleIndicator>();
+		oles.olePrefab = Prefab(ole);
+
+		PowerupManager powerups = go.AddComponent<PowerupManager>();
+		powerups.powerupActiveTime = 10f;
+		powerups.startColor = new Color(1f, 0.6f, 0.1f);
+		powerups.maxColor = new Color(1f, 0.1f, 0f);
+		powerups.minColor = new Color(1f, 1f, 1f, 0.2f);
+		powerups.powerupTimeRemaining = Make("PowerupTimeSlider", canvas).AddComponent<Slider>();
+		return powerups;
+	}
+
+	static RoseFiller MakeRoseFiller(string name, GameObject parent)
+	{
+		GameObject go = Make(name, parent);
+		go.AddComponent<Image>();
+		go.AddComponent<AudioSource>().clip = Clip("RoseFill");
+		RoseFiller filler = go.AddComponent<RoseFiller>();
+		filler.bgImage = Make(name + "BG", go).AddComponent<Image>();
+		filler.roseParts = new Image[5];
+		for (int i = 0; i < filler.roseParts.Length; i++)
+		{
+			filler.roseParts[i] = Popper(Make(name + "Petal" + i, go).AddComponent<Image>());
+			filler.roseParts[i].color = Color.grey;
+		}
+		return filler;
+	}
+
+	// 7 rows of 7 walkable tiles: tile (row, column) at x = column - 3, z = row + 1, in the lanes
+	// BullSpawner's start positions use; the spawners sit on the same object.
+	public static PlayArea BuildPlayArea()
+	{
+		GameObject go = Make("PlayArea", null);
+		PlayArea playArea = go.AddComponent<PlayArea>();
+		for (int row = 0; row < 7; row++)
+		{
+			GameObject tileRow = Make("TileRow" + row, go, new Vector3(0f, 0f, row + 1));
+			tileRow.AddComponent<TileRow>();
+			for (int column = 0; column < 7; column++)
+			{
+				GameObject tile = Make("Tile", tileRow, new Vector3(column - 3, 0f, 0f));
+				tile.AddComponent<MeshRenderer>();
+				tile.AddComponent<Tile>();
+				tile.AddComponent<Walkable>();
+			}
+		}
+		GameObject pickups = Make("Pickups", null);
+
+		BullSpawner bulls = go.AddComponent<BullSpawner>();
+		bulls.bullPrefab = MakeBullPrefab();
+		bulls.bullsContainer = Make("Bulls", null).transform;
+		bulls.secondsUntilNextSpawn = 1f;
+		bulls.minSpawnDelay = 1f;
+		bulls.maxSpawnDelay = 3f;
+
+		RoseSpawner roses = go.AddComponent<RoseSpawner>();
+		roses.rosePrefab = MakeRosePrefab();
+		roses.pickupsContainer = pickups.transform;
+		roses.presetTiles = new List<Tile>();
+		roses.maximumRoseSpawns = 20;
+		roses.objectDownTravelTime = 1f;
+		roses.topSpawn = Make("TopSpawn", null, new Vector3(0f, 10f, 10f)).transform;
+		roses.rightSpawn = Make("RightSpawn", null, new Vector3(6f, 10f, 4f)).transform;
+
+		PowerUpSpawner swords = go.AddComponent<PowerUpSpawner>();
+		swords.powerUpPrefab = MakeSwordPrefab();
+		swords.pickupsContainer = pickups.transform;
+		swords.presetTiles = new List<Tile>();
+		swords.maximumPowerupSpawns = 2;
+		swords.objectDownTravelTime = 1f;
+		swords.OnLandingFX = Make("SwordLandingFX", pickups);
+		swords.OnLandingFX.AddComponent<ParticleSystem>();
+		swords.OnLandingFX.SetActive(false);
+		return playArea;
+	}
+
+	// Tagged Obstacle with its collider on the root, as PlayerModel expects; the near-miss trigger
+	// reaches one lane to each side. The TileSlider starts Resetting so the pool can set it up.
+	public static GameObject MakeBullPrefab()
+	{
+		GameObject go = Make("Bull", null);
+		go.tag = "Obstacle";
+		go.AddComponent<BoxCollider>().size = new Vector3(0.8f, 1f, 0.8f);
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.isKinematic = true;
+		body.useGravity = false;
+		go.AddComponent<TileSlider>().myState = TileSlider.State.Resetting;
+		Bull bull = go.AddComponent<Bull>();
+		go.AddComponent<PauseComponent>();
+
+		GameObject model = Make("BullModel", go);
+		model.AddComponent<MeshRenderer>();
+		model.AddComponent<BullModel>();
+		model.AddComponent<BullAnimator>().animationComponent = MakeAnimation(model, 0.5f, "charge");
+
+		GameObject nearMiss = Make("NearMissCollider", go);
+		BoxCollider zone = nearMiss.AddComponent<BoxCollider>();
+		zone.isTrigger = true;
+		zone.size = new Vector3(2.5f, 1f, 0.6f);
+		nearMiss.AddComponent<NearMissCollider>();
+
+		bull.spawnParticle = Make("SpawnParticle", go);
+		bull.spawnParticle.AddComponent<ParticleSystem>();
+		bull.swordOnDeath = Make("SwordOnDeath", go);
+		bull.swordOnDeath.SetActive(false);
+		return Prefab(go);
+	}
+
+	// Child 0 is the graphic whose Animation plays on landing; the pickup collider is a child.
+	public static GameObject MakeRosePrefab()
+	{
+		GameObject go = Make("Rose", null);
+		go.AddComponent<TileObject>();
+		GameObject graphic = Make("RoseGraphic", go);
+		MakeAnimation(graphic, 0.5f, "RoseLand");
+		MakePickupCollider(go);
+		Rose rose = go.AddComponent<Rose>();
+		rose.roseGraphic = graphic.AddComponent<MeshRenderer>();
+		rose.particleSystem = go.AddComponent<ParticleSystem>();
+		rose.startDuration = 3f;
+		rose.fakeShadowObject = MakeShadow(go);
+		go.AddComponent<PauseComponent>();
+		return Prefab(go);
+	}
+
+	public static GameObject MakeSwordPrefab()
+	{
+		GameObject go = Make("Sword", null);
+		go.AddComponent<TileObject>();
+		Make("SwordGraphic", go).AddComponent<MeshRenderer>();
+		MakePickupCollider(go);
+		PowerUp sword = go.AddComponent<PowerUp>();
+		sword.pickupSFX = Clip("SwordPickup");
+		sword.fakeShadowObject = MakeShadow(go);
+		go.AddComponent<PauseComponent>();
+		return Prefab(go);
+	}
+
+	static void MakePickupCollider(GameObject pickup)
+	{
+		GameObject go = Make(pickup.name + "Pickup", pickup);
+		go.tag = "Pickup";
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(0.5f, 1f, 0.5f);
+	}
+
+	static FakeShadow MakeShadow(GameObject pickup)
+	{
+		GameObject go = Make("Shadow", pickup);
+		go.AddComponent<MeshRenderer>();
+		FakeShadow shadow = go.AddComponent<FakeShadow>();
+		shadow.maxScale = 1f;
+		return shadow;
+	}
+
+	// The player root moves on the board; child 0 is the model with the Player-tagged trigger.
+	public static PlayerController BuildPlayer(PlayArea playArea, PowerupManager powerups)
+	{
+		GameObject go = Make("Player", null, new Vector3(0f, 0f, 4f));
+		go.AddComponent<TileObject>();
+		go.AddComponent<TileObjectMover>();
+		Player player = go.AddComponent<Player>();
+		PlayerController controller = go.AddComponent<PlayerController>();
+		controller.centerTile = playArea.transform.GetChild(3).GetChild(3).GetComponent<Tile>();
+		PlayerTouchListener touch = go.AddComponent<PlayerTouchListener>();
+		touch.minSwipeDistX = 1f;
+		touch.minSwipeDistY = 1f;
+		go.AddComponent<PlayerAnimator>();
+		go.AddComponent<SnakeMovement>();
+		go.AddComponent<PauseComponent>();
+
+		GameObject model = Make("PlayerModel", go, new Vector3(0f, -0.45f, 0f));
+		model.tag = "Player";
+		BoxCollider box = model.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(0.5f, 1f, 0.5f);
+		Rigidbody body = model.AddComponent<Rigidbody>();
+		body.isKinematic = true;
+		body.useGravity = false;
+		model.AddComponent<MeshRenderer>();
+		model.AddComponent<FadeInOut>();
+		PlayerModel playerModel = model.AddComponent<PlayerModel>();
+		playerModel.playerComponent = player;
+		playerModel.canMove = true;
+		playerModel.hopAnims = new string[] { "Hop1", "Hop2" };
+		playerModel.hopSwordAnims = new string[] { "SwordHop1", "SwordHop2" };
+		playerModel.animationBody = MakeAnimation(Make("Body", model), 0.2f, "Idle", "Hop1", "Hop2", "SwordHop1", "SwordHop2", "OnPickupSword", "lookAroundAndFall", "SquishDeath");
+		playerModel.hands = Make("Hands", model);
+		playerModel.hands.SetActive(false);
+		playerModel.confettiPop = Make("Confetti", model).AddComponent<ParticleSystem>();
+		playerModel.confettiPop.gameObject.SetActive(false);
+		playerModel.oleIndicator = Make("OleText", model).AddComponent<TextPopper>();
+
+		GameObject steps = Make("StepSFX", go);
+		steps.AddComponent<AudioSource>();
+		StepSFX stepSFX = steps.AddComponent<StepSFX>();
+		stepSFX.stepSFX1 = Clip("Step1");
+		stepSFX.stepSFX2 = Clip("Step2");
+		stepSFX.stepSFX3 = Clip("Step3");
+		controller.fallIndicator = Make("FallIndicator", go);
+		controller.fallIndicator.SetActive(false);
+
+		powerups.powerupFlame = Make("PowerupFlame", go);
+		powerups.powerupFlameRenderer = powerups.powerupFlame.AddComponent<MeshRenderer>();
+		powerups.powerupFlame.SetActive(false);
+		powerups.powerupActivationParticle = Make("PowerupActivationParticle", go);
+		powerups.powerupActivationParticle.AddComponent<ParticleSystem>();
+		powerups.powerupActivationParticle.SetActive(false);
+		return controller;
+	}
+
+	// The GameManager object: UIManager with its labels, ScoreManager with its ScorePopper,
+	// AudioManager with named clips, GameScene and GameManager with its popups.
+	public static GameManager BuildGameManager(GameObject canvas, PlayArea playArea, PlayerController player, Camera camera)
+	{
+		GameObject go = Make("GameManager", null);
+		UIManager ui = go.AddComponent<UIManager>();
+		ui.roundTimer = Make("RoundTimer", canvas).AddComponent<Image>();
+		ui.addScoreWindow = Make("AddScoreWindow", canvas);
+		Popper(ui.addScoreWindow.AddComponent<Image>());
+		ui.addScoreLabel = Popper(MakeText("AddScoreLabel", canvas, "")).gameObject.AddComponent<AddScoreLabel>();
+		ui.addScoreLabel.bgWindow = ui.addScoreWindow;
+		ui.p1_Name = MakeText("P1Name", canvas, "");
+		ui.p2_Name = MakeText("P2Name", canvas, "");
+		ui.p1_score = Popper(MakeText("P1Score", canvas, "0")).gameObject.AddComponent<ScoreLabel>();
+		ui.p2_score = Popper(MakeText("P2Score", canvas, "0")).gameObject.AddComponent<ScoreLabel>();
+
+		ScoreManager scores = go.AddComponent<ScoreManager>();
+		scores.scorePopper = go.AddComponent<ScorePopper>();
+		scores.scorePopper.scoreShow = Popper(MakeText("ScoreBubble", canvas, ""));
+		scores.scorePopper.scoreShow.gameObject.AddComponent<Rigidbody>().useGravity = false;
+		scores.scorePopper.scoreShow.gameObject.SetActive(false);
+		scores.scorePopper.fadeTime = 1f;
+		scores.scorePopper.startColor = Color.white;
+		scores.scorePopper.endColor = new Color(1f, 1f, 1f, 0f);
+
+		BuildAudioManager(go.AddComponent<AudioManager>());
+		GameScene scene = go.AddComponent<GameScene>();
+		scene.playArea = playArea;
+		scene.player = player.GetComponent<Player>();
+
+		GameManager game = go.AddComponent<GameManager>();
+		game.playerController = player;
+		game.cameraShaker = camera.GetComponent<ObjectShaker>();
+		game.crackShaker = Make("CameraCrack", canvas).AddComponent<ObjectShaker>();
+		game.crackShaker.gameObject.SetActive(false);
+		game.fader = Make("Fader", canvas).AddComponent<Fader>();
+		game.fader.gameObject.SetActive(false);
+
+		GameObject popup = Make("StartPopup", canvas);
+		game.networkStartPopup = popup.AddComponent<NetworkStartPopup>();
+		game.networkStartPopup.text = Popper(MakeText("StartPopupText", popup, ""));
+		game.networkStartPopup.strings = new string[] { "3", "2", "1", "OLE!" };
+		game.networkStartPopup.timeDelay = 0.25f;
+		popup.SetActive(false);
+
+		game.timeUpPopup = Make("TimeUpPopup", canvas);
+		MakeText("TimeUpText", game.timeUpPopup, "TIME UP!");
+		game.timeUpPopup.SetActive(false);
+		return game;
+	}
+
+	static void BuildAudioManager(AudioManager audio)
+	{
+		audio.bgmAudioSource = Make("BGMSource", audio.gameObject).AddComponent<AudioSource>();
+		audio.roseFillAudioSource = Make("RoseFillSource", audio.gameObject).AddComponent<AudioSource>();
+		audio.altSFXAudioSource = Make("AltSFXSource", audio.gameObject).AddComponent<AudioSource>();
+		audio.minokingAudioSource = Make("MinoKingSource", audio.gameObject).AddComponent<AudioSource>();
+		audio.bullHit = new AudioClip[] { Clip("BullHit1"), Clip("BullHit2") };
+		audio.minoKingHit = new AudioClip[] { Clip("MinoKingHit1"), Clip("MinoKingHit2") };
+		audio.bullDeath = new AudioClip[] { Clip("BullDeath1"), Clip("BullDeath2") };
+		audio.bullDeathGoat = new AudioClip[] { Clip("BullDeathGoat") };
+		audio.audienceCheerSFX = new AudioClip[] { Clip("AudienceCheer1"), Clip("AudienceCheer2") };
+		audio.rosePickUpSFX = new AudioClip[] { Clip("RosePickUp1"), Clip("RosePickUp2") };
+		audio.bossBGM_Intro = new AudioClip("BossBGMIntro", 4f);
+		audio.bossBGM_Main = new AudioClip("BossBGMMain", 30f);
+		audio.mainBGM = new AudioClip("MainBGM", 60f);
+		audio.winBGM = new AudioClip("WinBGM", 5f);
+		audio.failBGM = new AudioClip("FailBGM", 3f);
+		audio.audienceLoseSFX = Clip("AudienceLose");
+		audio.bullImpact = Clip("BullImpact");
+		audio.ole1SFX = Clip("Ole1");
+		audio.ole2SFX = Clip("Ole2");
+		audio.ole3SFX = Clip("Ole3");
+		audio.onRoseLand = Clip("RoseLand");
+		audio.onRoseFill = Clip("RoseFill");
+		audio.onPetalFill = Clip("PetalFill");
+		audio.minoKingHurtSFX = Clip("MinoKingHurt");
+		audio.minoKingDeathSFX = Clip("MinoKingDeath");
+		audio.minoKingAttackSFX = Clip("MinoKingAttack");
+		audio.minoKingIntroSFX = Clip("MinoKingIntro");
+		audio.minoKingJump = Clip("MinoKingJump");
+		audio.minoKingLand = Clip("MinoKingLand");
+		audio.smokePoofIn = Clip("SmokePoofIn");
+		audio.smokePoofOut = Clip("SmokePoofOut");
+		audio.fallingWhistle = Clip("FallingWhistle");
+		audio.valraroBlinkSFX = Clip("ValraroBlink");
+		audio.bgmFadeTime = 1f;
+	}
+
+	// Wired as the scene wires them: pause opens the pause popup, whose buttons resume, exit to
+	// the front scene and reload; the cheat button toggles cheat mode.
+	public static void BuildGameButtons(GameObject canvas, GameManager game)
+	{
+		GameObject pausePopup = Make("PausePopup", canvas);
+		MakeButton("PauseButton", canvas, delegate { game.PauseGame(); pausePopup.SetActive(true); });
+		MakeButton("ResumeButton", pausePopup, delegate { game.ResumeGame(); pausePopup.SetActive(false); });
+		MakeButton("ExitButton", pausePopup, game.ExitLevel);
+		MakeButton("ReloadButton", pausePopup, game.Reload);
+		pausePopup.SetActive(false);
+		Button cheat = MakeButton("CheatButton", canvas, null);
+		cheat.onClick.AddListener(cheat.gameObject.AddComponent<DebugCheatMode>().ToggleCheatmode);
+	}
+
+	#endregion
+
+	#region Helpers
+
+	public static GameObject Make(string name, GameObject parent)
+	{
+		GameObject go = new GameObject();
+		go.name = name;
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+			go.transform.localPosition = Vector3.zero;
+		}
+		return go;
+	}
+
+	public static GameObject Make(string name, GameObject parent, Vector3 localPosition)
+	{
+		GameObject go = Make(name, parent);
+		go.transform.localPosition = localPosition;
+		return go;
+	}
+
+	public static Text MakeText(string name, GameObject parent, string text)
+	{
+		Text label = Make(name, parent).AddComponent<Text>();
+		label.text = text;
+		return label;
+	}
+
+	public static Button MakeButton(string name, GameObject parent, UnityAction onClick)
+	{
+		GameObject go = Make(name, parent);
+		go.AddComponent<Image>();
+		Button button = go.AddComponent<Button>();
+		if (onClick != null)
+			button.onClick.AddListener(onClick);
+		return button;
+	}
+
+	// Adds a TextPopper beside a component, for the scripts that pop it.
+	public static T Popper<T>(T component) where T : Component
+	{
+		component.gameObject.AddComponent<TextPopper>();
+		return component;
+	}
+
+	public static Animation MakeAnimation(GameObject go, float length, params string[] clips)
+	{
+		Animation animation = go.AddComponent<Animation>();
+		foreach (string clip in clips)
+			animation.AddClip(clip, length);
+		return animation;
+	}
+
+	public static AudioClip Clip(string name)
+	{
+		return new AudioClip(name, 1f);
+	}
+
+	public static GameObject Prefab(GameObject go)
+	{
+		Engine.MakePrefab(go);
+		return go;
+	}
+
+	#endregion
+}
