@@ -13,6 +13,7 @@ public static class Scenes
 		Engine.RegisterScene("FrontScene", 1, BuildFrontScene);
 		Engine.RegisterScene("GameScene", 2, BuildGameScene);
 		Engine.RegisterScene("PostGameScene", 3, BuildPostGameScene);
+		MenuScenes.Register();
 	}
 
 	// What the program does at its start: Boot, one frame, then FrontScene and one frame.
@@ -42,6 +43,8 @@ public static class Scenes
 	{
 		GameObject canvas = Make("Canvas", null);
 		MakeButton("PlayButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "GameScene";
+		MakeButton("CostumesButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "CostumeScene";
+		MakeButton("AchievementsButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "AchievementScene";
 	}
 
 	public static void BuildPostGameScene()

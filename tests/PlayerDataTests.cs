@@ -79,6 +79,42 @@ public class PlayerDataTests
 		Assert.False(icon.activeSelf);
 	}
 
+	// The first bull's distance over 0.3 s of a round started from the front menu.
+	static float BullRun(bool bullsBoost, bool shieldBoost)
+	{
+		World.Restart();
+		UnityEngine.Random.seed = 5;
+		PlayerData.GetInstance().isPowerupActive_Bulls = bullsBoost;
+		PlayerData.GetInstance().isPowerupActive_Shield = shieldBoost;
+		Scenes.Start();
+		Commands.Run("click PlayButton");
+		Engine.Run(1.3f);
+		Transform bull = GameObject.FindObjectOfType<Bull>().transform;
+		float x = bull.position.x;
+		Engine.Run(0.3f);
+		return bull.position.x - x;
+	}
+
+	[Fact]
+	public void BoostsSlowTheBullsAndLengthenTheSwordAndAreClearedOnQuit()
+	{
+		float normal = BullRun(false, false);
+		Assert.True(normal > 1f);
+		Assert.Equal(0.8f * normal, BullRun(true, true), 3);
+		GameObject flame = PowerupManager._instance.powerupFlame;
+		PowerupManager._instance.ActivatePowerup();
+		Engine.Run(14f);
+		Assert.True(flame.activeSelf);
+		Engine.Run(1.5f);
+		Assert.False(flame.activeSelf);
+		Assert.Contains("[PowerupManager] Shield Bonus detected! Powerup time should be 15 Long", World.Log);
+
+		Commands.Run("quit");
+		World.Restart(true);
+		Assert.False(PlayerData.GetInstance().isAnyPowerupAvailable());
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void CostumesBuyAndEquipFollowPriceOwnershipAndSurviveARestart()
 	{

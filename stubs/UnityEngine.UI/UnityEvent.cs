@@ -20,6 +20,19 @@ namespace UnityEngine.Events
 			_listeners.Remove(call);
 		}
 
+		// Instantiate copies the listeners as Unity copies a prefab's persistent ones: a listener on an object of
+		// the copied hierarchy calls that object's copy.
+		internal UnityEvent CopyFor(System.Func<object, object> remap)
+		{
+			UnityEvent copy = (UnityEvent)System.Activator.CreateInstance(GetType());
+			foreach (UnityAction call in _listeners)
+			{
+				object target = remap(call.Target);
+				copy._listeners.Add(target == call.Target ? call : (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), target, call.Method));
+			}
+			return copy;
+		}
+
 		public void Invoke()
 		{
 			UnityAction[] calls = _listeners.ToArray();

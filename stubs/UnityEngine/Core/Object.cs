@@ -278,6 +278,9 @@ namespace UnityEngine
 					n[e.Key] = Remap(e.Value, map);
 				return n;
 			}
+			UnityEngine.Events.UnityEvent unityEvent = v as UnityEngine.Events.UnityEvent;
+			if (unityEvent != null)
+				return unityEvent.CopyFor(delegate(object o) { return Remap(o, map); });
 			// Other collections are not serialized by Unity; other objects of stand-in classes stay as made.
 			if (stub || v is IEnumerable)
 				return Skip;
