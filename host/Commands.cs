@@ -134,6 +134,8 @@ public static class Commands
 
 	static void Click(string name)
 	{
+		// A frame first, so a scene loaded by the last command has started its buttons' listeners.
+		Step();
 		Button button = null;
 		foreach (GameObject go in Engine.AllObjects)
 		{
