@@ -1,5 +1,6 @@
-// The start: registers the game's scenes, loads Boot then FrontScene, then plays typed commands from
-// standard input, one per line, until quit, the end of input or the game quitting.
+// The start: registers the game's scenes, loads Boot then FrontScene (with "sample": the platform SDK
+// sample's build and its boot), then plays typed commands from standard input, one per line, until quit,
+// the end of input or the game quitting.
 using System;
 using UnityEngine;
 
@@ -8,13 +9,15 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string build = args.Length > 0 ? args[0] : "game";
-		if (build != "game")
+		if (build == "sample")
+			SampleScenes.Start();
+		else if (build == "game")
+			Scenes.Start();
+		else
 		{
-			// "sample" will select the platform SDK sample's build here.
 			Console.WriteLine("unknown build: " + build);
 			return 1;
 		}
-		Scenes.Start();
 		string line;
 		while (!Application.hasQuit && (line = Console.ReadLine()) != null)
 		{
