@@ -145,4 +145,73 @@ public class EffectsTests
 		Assert.Equal(rest, t.position);
 		Assert.Empty(World.Errors);
 	}
+
+	[Fact]
+	public void SequentialAnimatorRunsEntrancesInTurnThenCompletes()
+	{
+		World.Restart();
+		GameObject canvas = new GameObject("Canvas");
+		SequentialAnimator seq = Add<SequentialAnimator>("Sequence", canvas);
+		UIPopper popper = Add<UIPopper>("Popper", canvas);
+		popper.animateOnStart = false;
+		popper.useEntranceVariables = false;
+		popper.exitAnimationDuration = 0.2f;
+		UIDropAndSwing drop = Add<UIDropAndSwing>("Drop", canvas);
+		drop.transform.localPosition = new Vector3(0f, 50f, 0f);
+		drop.startPosition = new Vector3(0f, 500f, 0f);
+		drop.startAngle = 20f;
+		LayoutElement layout = Add<LayoutElement>("Scaler", canvas);
+		layout.minWidth = 200f;
+		UILayoutScaler scaler = layout.gameObject.AddComponent<UILayoutScaler>();
+		scaler.animateOnStart = false;
+		AnimatedNumberDisplay number = Add<AnimatedNumberDisplay>("Number", canvas);
+		number.actualValue = 100;
+		seq.entryAnimators = new List<UIAnimator> { popper, drop, scaler, number };
+		seq.exitAnimators = new List<UIAnimator> { popper };
+		// A popper that reports completion half way through its entrance, once only.
+		UIPopper early = Add<UIPopper>("Early", canvas);
+		early.startNextAnimationPercentage = 0.5f;
+		int done = 0, earlyDone = 0;
+		seq.EventOnCompleteAnimation += delegate { done++; };
+		early.EventOnCompleteAnimation += delegate { earlyDone++; };
+
+		Engine.Run(0.25f);
+		Assert.Equal(0, earlyDone);
+		Assert.Equal(Vector3.zero, popper.transform.localScale);
+		Near(new Vector3(0f, 500f, 0f), drop.transform.localPosition);
+		Assert.Equal(20f, Angle(drop.transform.eulerAngles.z), 3);
+		Assert.Equal(0f, layout.minWidth);
+		// The sequence starts after its 0.25 s delay: the popper grows for 0.5 s.
+		Engine.Run(0.25f);
+		Assert.Equal(1, earlyDone);
+		Near(Vector3.one * 0.5f, popper.transform.localScale, 0.04f);
+		Near(new Vector3(0f, 500f, 0f), drop.transform.localPosition);
+		Engine.Run(0.5f);
+		Near(Vector3.one, popper.transform.localScale);
+		Assert.InRange(drop.transform.localPosition.y, 100f, 450f);
+		early.ExitAnimation();
+		Engine.Run(0.5f);
+		Near(new Vector3(0f, 50f, 0f), drop.transform.localPosition);
+		Assert.Equal(20f, Angle(drop.transform.eulerAngles.z), 3);
+		Near(Vector3.one * 0.5f, scaler.transform.localScale, 0.04f);
+		Assert.InRange(layout.minWidth, 90f, 110f);
+		Assert.Equal(Vector3.zero, early.transform.localScale);
+		Engine.Run(0.75f);
+		Assert.Equal(200f, layout.minWidth, 3);
+		Assert.InRange(int.Parse(number.GetComponent<Text>().text), 45, 55);
+		Assert.Equal(0, done);
+		Engine.Run(0.55f);
+		Assert.Equal("100", number.GetComponent<Text>().text);
+		Assert.Equal(1, done);
+		Assert.Equal(1, earlyDone);
+
+		// The exit shrinks the popper with its own exit time, then the sequence completes again.
+		seq.ExitAnimation();
+		Engine.Run(0.1f);
+		Near(Vector3.one * 0.5f, popper.transform.localScale, 0.05f);
+		Engine.Run(0.15f);
+		Assert.Equal(Vector3.zero, popper.transform.localScale);
+		Assert.Equal(2, done);
+		Assert.Empty(World.Errors);
+	}
 }
