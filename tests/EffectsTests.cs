@@ -32,6 +32,12 @@ public class EffectsTests
 		return MathfExtensions.GetMinimumAngle(z);
 	}
 
+	static void RunTo(float time)
+	{
+		while (Time.time < time - 1E-4f)
+			Engine.Step();
+	}
+
 	// The largest offset of t from rest over n shakes of the camera shaker (0.05 s each).
 	static float MaxShake(Transform t, Vector3 rest, int n)
 	{
@@ -212,6 +218,115 @@ public class EffectsTests
 		Engine.Run(0.15f);
 		Assert.Equal(Vector3.zero, popper.transform.localScale);
 		Assert.Equal(2, done);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void CrowdSkullsFlamesAndScrollerAnimateAsWritten()
+	{
+		World.Restart();
+		Random.seed = 5;
+		RectTransform fan = Add<RectTransform>("Fan");
+		AudienceAnimator crowd = fan.gameObject.AddComponent<AudienceAnimator>();
+		crowd.minInterval = 0.1f;
+		crowd.maxInterval = 0.2f;
+		SkullAnimator[] skulls = new SkullAnimator[3];
+		for (int i = 0; i < 3; i++)
+		{
+			skulls[i] = Add<SkullAnimator>("Skull" + i);
+			skulls[i].loopAnimation = (SkullAnimator.SkullAnimation)(i + 1);
+			skulls[i].jaw = new GameObject("Jaw");
+			skulls[i].jaw.transform.localPosition = new Vector3(0f, 0.2f, 0f);
+			skulls[i].minShakeCycles = skulls[i].laughCyclesMin = skulls[i].maxNumRotations = 1;
+			skulls[i].maxShakeCycles = skulls[i].laughCyclesMax = 2;
+			skulls[i].spinDuration = 1f;
+			skulls[i].jawPt1 = Marker(Vector3.zero, Vector3.zero);
+			skulls[i].jawPt2 = Marker(Vector3.down, Vector3.zero);
+		}
+		Transform jaw = skulls[2].jaw.transform;
+		FlameAnimator flames = Add<FlameAnimator>("Flames");
+		FlameUIAnimator uiFlames = Add<FlameUIAnimator>("UIFlames");
+		SpriteRenderer[] sprites = flames.flames = new SpriteRenderer[] { Add<SpriteRenderer>("F0"), Add<SpriteRenderer>("F1") };
+		Image[] images = uiFlames.flames = new Image[] { Add<Image>("I0", uiFlames.gameObject), Add<Image>("I1", uiFlames.gameObject) };
+		flames.cycleDuration = uiFlames.cycleDuration = 1f;
+		flames.maxYDelta = uiFlames.maxYDelta = 2f;
+		flames.orderLayer = 10;
+
+		// The laughing skull's jaw opens to point 2, closes to point 1, snaps back and starts over.
+		RunTo(0.08f);
+		Assert.Equal(Vector3.down, jaw.localPosition);
+		Engine.Step();
+		Assert.InRange(jaw.localPosition.y, -0.9f, -0.1f);
+		RunTo(0.16f);
+		Assert.Equal(new Vector3(0f, 0.2f, 0f), jaw.localPosition);
+		RunTo(0.25f);
+		Assert.Equal(Vector3.down, jaw.localPosition);
+
+		// Flames rise and fade in then out over their cycle, each in its own phase; the most advanced is ordered first.
+		Near(new Vector3(0f, 0.5f, 0f), sprites[0].transform.localPosition, 0.02f);
+		Near(new Vector3(0f, 1.5f, 0f), images[1].transform.localPosition, 0.02f);
+		Assert.Equal(0.5f, sprites[1].color.a, 1);
+		Assert.Equal(new int[] { 11, 10 }, new int[] { sprites[0].sortingOrder, sprites[1].sortingOrder });
+		Assert.Same(images[1].transform, uiFlames.transform.GetChild(0));
+		// The shaking skull swings to +35, then -35; the spinning one whirls round and ends within 20 of upright.
+		RunTo(0.5f);
+		Assert.Equal(35f, Angle(skulls[0].transform.eulerAngles.z), 2);
+		Assert.InRange(Mathf.Abs(Angle(skulls[1].transform.eulerAngles.z)), 150f, 180f);
+		RunTo(0.6f);
+		Near(new Vector3(0f, 1.2f, 0f), images[0].transform.localPosition, 0.02f);
+		Assert.Equal(0.8f, images[0].color.a, 1);
+		Assert.Equal(0.2f, sprites[1].color.a, 1);
+		Assert.Equal(new int[] { 10, 11 }, new int[] { sprites[0].sortingOrder, sprites[1].sortingOrder });
+		Assert.Same(images[0].transform, uiFlames.transform.GetChild(0));
+		RunTo(1f);
+		Assert.Equal(-35f, Angle(skulls[0].transform.eulerAngles.z), 2);
+		Assert.InRange(Angle(skulls[1].transform.eulerAngles.z), -20f, 20f);
+
+		// The crowd member wanders within its box, cheers up and down, stands, sits back and moves back.
+		Vector2 p = fan.anchoredPosition;
+		Assert.True(p != Vector2.zero && Mathf.Abs(p.x) <= 14f && Mathf.Abs(p.y) <= 20f, p.ToString());
+		crowd.Cheer();
+		float high = p.y;
+		while (Time.time < 2.2f)
+		{
+			Engine.Step();
+			Assert.Equal(p.x, fan.anchoredPosition.x, 3);
+			high = Mathf.Max(high, fan.anchoredPosition.y);
+		}
+		Assert.InRange(high - p.y, 15f, 23f);
+		p = fan.anchoredPosition;
+		crowd.StandUp();
+		RunTo(3.2f);
+		Assert.InRange(fan.anchoredPosition.y - p.y, 148f, 175f);
+		p = fan.anchoredPosition;
+		crowd.SitDown();
+		RunTo(4.1f);
+		Assert.Equal(p, fan.anchoredPosition);
+		RunTo(5.3f);
+		Assert.Equal(Vector2.zero, fan.anchoredPosition);
+		crowd.MoveBack();
+		RunTo(5.65f);
+		Near(new Vector3(0f, -60f, 0f), fan.anchoredPosition3D);
+
+		// Scrolled contents fade by the share outside the view (300 high), squared.
+		RectTransform view = Add<RectTransform>("View");
+		view.sizeDelta = new Vector2(100f, 300f);
+		FadeScroller scroller = view.gameObject.AddComponent<FadeScroller>();
+		scroller.fadeOutExponentiator = 2f;
+		float[] ys = { 0f, 20f, -250f, -400f, 150f };
+		RectTransform[] items = new RectTransform[ys.Length];
+		for (int i = 0; i < ys.Length; i++)
+		{
+			items[i] = Add<RectTransform>("Item" + i, view.gameObject);
+			items[i].gameObject.AddComponent<CanvasGroup>();
+			items[i].localPosition = new Vector3(0f, ys[i], 0f);
+		}
+		Engine.Step();
+		scroller.UpdateContents(items);
+		scroller.UpdateAlphas(Vector2.zero);
+		float[] alphas = { 1f, 0.64f, 0.25f, 0f, 0f };
+		for (int i = 0; i < ys.Length; i++)
+			Assert.Equal(alphas[i], items[i].GetComponent<CanvasGroup>().alpha, 3);
 		Assert.Empty(World.Errors);
 	}
 }
