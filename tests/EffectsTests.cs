@@ -329,4 +329,84 @@ public class EffectsTests
 			Assert.Equal(alphas[i], items[i].GetComponent<CanvasGroup>().alpha, 3);
 		Assert.Empty(World.Errors);
 	}
+
+	[Fact]
+	public void IconsAndTweensAnimateAsTheirFieldsSay()
+	{
+		World.Restart();
+		ActiveBoostAnimation boost = Add<ActiveBoostAnimation>("Boost");
+		boost.startScale = Vector3.one;
+		boost.endScale = Vector3.one * 0.5f;
+		boost.endingPos = Marker(new Vector3(5f, 5f, 0f), Vector3.zero);
+		bool finished = false;
+		boost.onAnimationFinish = delegate { finished = true; };
+		RectTransform loading = Add<RectTransform>("Loading");
+		loading.gameObject.AddComponent<loadingIconController>();
+		Add<Rotate>("Rotate").rotateZAmount = 90f;
+		ShakeAnimation shake = Add<ShakeAnimation>("Shake");
+		shake.shakeDistance = new Vector2(1f, 2f);
+		shake.timeMultipliers = Vector2.one;
+		shake.shakeAmounts = Vector2.zero;
+		Image swapped = Add<Image>("Swapped");
+		SpriteSwapperAnimation swapper = swapped.gameObject.AddComponent<SpriteSwapperAnimation>();
+		swapper.sprites = new Sprite[] { new Sprite("a"), new Sprite("b"), new Sprite("c") };
+		swapper.minSwapDuration = swapper.maxSwapDuration = 0.5f;
+		TweenMoveLooped looped = Add<TweenMoveLooped>("Looped");
+		looped.targetLocalPosition = Vector3.up;
+		looped.duration = looped.sustainTime = looped.waitTime = 0.5f;
+		looped.delay = 0.25f;
+		LeanTweenMove move = Add<LeanTweenMove>("Move");
+		move.transform.localPosition = Vector3.right;
+		move.isOffset = true;
+		move.targetLocalPosition = Vector3.right * 2f;
+		move.duration = 1f;
+		LeanTweenRotation turn = Add<LeanTweenRotation>("Turn");
+		turn.targetRotation = 90f;
+		turn.duration = 0.5f;
+		turn.loopTimes = 2;
+		LeanTweenScale grow = Add<LeanTweenScale>("Grow");
+		grow.targetScale = Vector3.one * 2f;
+		grow.duration = 1f;
+		grow.delay = 0.5f;
+		TextPopper popper = Add<TextPopper>("Popper");
+		popper.transform.localScale = Vector3.one * 2f;
+		popper.PopText();
+		boost.PopIcon();
+
+		RunTo(0.1f);
+		Near(Vector3.one * 2.6f, popper.transform.localScale);
+		popper.PopText();
+		Near(Vector3.one * 2f, popper.transform.localScale);
+		Assert.Equal(-30f, Angle(loading.eulerAngles.z), 2);
+		Assert.Equal("a", swapped.sprite.name);
+		RunTo(0.6f);
+		Near(Vector3.one * 2f, popper.transform.localScale);
+		Assert.InRange(boost.transform.localScale.x, 0.5f, 1.5f);
+		Assert.Equal(54f, Angle(Engine.Find("Rotate").transform.eulerAngles.z), 0);
+		Assert.Equal("b", swapped.sprite.name);
+		Assert.InRange(looped.transform.localPosition.y, 0.5f, 0.9f);
+		Assert.Equal(2.2f, move.transform.localPosition.x, 1);
+		Assert.InRange(Angle(turn.transform.eulerAngles.z), 60f, 85f);
+		Assert.Equal(0.2f, grow.transform.localScale.y, 1);
+		RunTo(1.1f);
+		Near(new Vector3(Mathf.Cos(Time.time), 2f * Mathf.Sin(Time.time), 0f), shake.transform.localPosition, 0.001f);
+		Near(Vector3.one * 1.5f, boost.transform.localScale);
+		Near(Vector3.zero, boost.transform.position);
+		Assert.Equal("c", swapped.sprite.name);
+		Assert.Equal(Vector3.up, looped.transform.localPosition);
+		Assert.True(move == null && turn == null);
+		Assert.Equal(new Vector3(3f, 0f, 0f), Engine.Find("Move").transform.localPosition);
+		Assert.Equal(0f, Angle(Engine.Find("Turn").transform.eulerAngles.z), 3);
+		RunTo(1.6f);
+		Assert.Equal("a", swapped.sprite.name);
+		Assert.InRange(looped.transform.localPosition.y, 0.1f, 0.5f);
+		Near(Vector3.one * 2f, grow.transform.localScale);
+		Assert.False(finished);
+		RunTo(3f);
+		Assert.True(finished);
+		Near(boost.endingPos.position, boost.transform.position);
+		Near(boost.endScale, boost.transform.localScale);
+		Assert.Equal(Vector3.up, looped.transform.localPosition);
+		Assert.Empty(World.Errors);
+	}
 }
