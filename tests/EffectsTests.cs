@@ -409,4 +409,76 @@ public class EffectsTests
 		Assert.Equal(Vector3.up, looped.transform.localPosition);
 		Assert.Empty(World.Errors);
 	}
+
+	[Fact]
+	public void FadesPulseFadeInAndParticlesFadeOut()
+	{
+		World.Restart();
+		Random.seed = 2;
+		FadeInOut pulse = Add<FadeInOut>("Pulse");
+		pulse.minimumValue = 0.2f;
+		FadeInOutText text = Add<FadeInOutText>("Blink");
+		text.minimumValue = 0.5f;
+		text.fadeSpeed = 2f;
+		Fader fader = Add<Fader>("Fader");
+		fader.gameObject.SetActive(false);
+		SparkleParticleManager sparkles = null;
+		PetalParticleManager petals = Add<PetalParticleManager>("Petals");
+		petals.timeActive = 0.5f;
+		petals.forcePush = 100f;
+		petals.petals = new Rigidbody[2];
+		Engine.Build(delegate
+		{
+			sparkles = Add<SparkleParticleManager>("Sparkles");
+			sparkles.transform.position = new Vector3(100f, 0f, 0f);
+			sparkles.emissionDelay = 0.3f;
+			sparkles.rangeFromCenter = 10f;
+			sparkles.sparkleInstances = new Image[2];
+			for (int i = 0; i < 2; i++)
+			{
+				SparkleParticle s = Add<SparkleParticle>("Sparkle" + i, sparkles.gameObject);
+				s.colorFadeTime = 0.5f;
+				s.startColor = Color.white;
+				sparkles.sparkleInstances[i] = s.gameObject.AddComponent<Image>();
+				s.gameObject.SetActive(false);
+				petals.petals[i] = Add<Rigidbody>("Petal" + i, petals.gameObject);
+				petals.petals[i].useGravity = false;
+				petals.petals[i].gameObject.AddComponent<Image>();
+				petals.petals[i].gameObject.SetActive(false);
+			}
+		});
+		Image[] sparks = sparkles.sparkleInstances;
+		Engine.Step();
+		pulse.StartFade();
+		Assert.Equal(1f, pulse.GetComponent<Renderer>().material.color.a);
+		fader.StartFader();
+		petals.PlayParticle(Color.red);
+
+		RunTo(0.25f);
+		Assert.InRange(fader.GetComponent<Image>().color.a, 0.2f, 0.3f);
+		Assert.True(sparks[0].gameObject.activeSelf && !sparks[1].gameObject.activeSelf);
+		Assert.InRange(sparks[0].color.a, 0.4f, 0.6f);
+		Assert.True(Vector3.Distance(sparks[0].transform.position, sparkles.transform.position) <= 10f);
+		Assert.InRange(petals.petals[0].GetComponent<Image>().color.a, 0.4f, 0.6f);
+		Assert.True(petals.petals[0].transform.localPosition != Vector3.zero && petals.petals[1].gameObject.activeSelf);
+		RunTo(0.55f);
+		Assert.False(sparks[0].gameObject.activeSelf);
+		Assert.True(sparks[1].gameObject.activeSelf);
+		Assert.Equal(0.5f, pulse.GetComponent<Renderer>().material.color.a, 1);
+		Assert.InRange(text.GetComponent<Text>().color.a, 0.7f, 0.95f);
+		RunTo(0.65f);
+		Assert.True(sparks[0].gameObject.activeSelf);
+		Assert.InRange(petals.petals[1].GetComponent<Image>().color.a, 0f, 0.05f);
+		RunTo(1.1f);
+		Assert.Equal(1f, fader.GetComponent<Image>().color.a, 3);
+		Assert.False(petals.petals[0].gameObject.activeSelf || petals.petals[1].gameObject.activeSelf);
+		Assert.Equal(Vector3.zero, petals.petals[0].velocity);
+		// The pulse turned at its minimum and is rising again; stopped, it rests at its maximum.
+		RunTo(1.25f);
+		Assert.InRange(pulse.GetComponent<Renderer>().material.color.a, 0.55f, 0.62f);
+		pulse.StopFade();
+		Engine.Run(0.2f);
+		Assert.Equal(1f, pulse.GetComponent<Renderer>().material.color.a);
+		Assert.Empty(World.Errors);
+	}
 }
