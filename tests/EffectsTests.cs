@@ -481,4 +481,125 @@ public class EffectsTests
 		Assert.Equal(1f, pulse.GetComponent<Renderer>().material.color.a);
 		Assert.Empty(World.Errors);
 	}
+
+	[Fact]
+	public void EffectComponentsChangeLightsMaterialsAndObjects()
+	{
+		World.Restart();
+		Random.seed = 4;
+		SystemInfo.SetSupportsGyroscope(true);
+		BillboardedWarning warning = Add<MeshRenderer>("Warning").gameObject.AddComponent<BillboardedWarning>();
+		Renderer warningMesh = warning.GetComponent<MeshRenderer>();
+		warningMesh.enabled = false;
+		LightHaloManip halo = Add<Light>("Halo").gameObject.AddComponent<LightHaloManip>();
+		halo.minSize = 1f;
+		halo.maxSize = 3f;
+		halo.timeToChange = 1f;
+		FireShaderController fire = Add<MeshRenderer>("Fire").gameObject.AddComponent<FireShaderController>();
+		fire.multiplier = 0.5f;
+		fire.dimColor = Color.black;
+		fire.brightColor = Color.white;
+		GyroscopeRotation gyro = Add<GyroscopeRotation>("Gyro");
+		gyro.smoothnessFilter = 60f;
+		gyro.minRotTransform = Marker(Vector3.zero, new Vector3(0f, 0f, -30f));
+		gyro.maxRotTranform = Marker(Vector3.zero, new Vector3(0f, 0f, 30f));
+		Texture[] textures = { new Texture2D("t0"), new Texture2D("t1"), new Texture2D("t2") };
+		ScratchRandomizer scratches = Add<ScratchRandomizer>("Scratches");
+		scratches.randomTextures = new Texture[] { textures[0], textures[1] };
+		scratches.minDurationChange = scratches.maxDurationChange = 0.05f;
+		ValraroSepiaTone sepia = Add<Camera>("SepiaCamera").gameObject.AddComponent<ValraroSepiaTone>();
+		sepia.strength = 0.3f;
+		Colorizer colorizer = Add<MeshRenderer>("Colorizer").gameObject.AddComponent<Colorizer>();
+		colorizer.displayRGB = Add<Text>("RGB");
+		Tile tile = Add<Tile>("Tile");
+		SideTile side = Add<SideTile>("Side");
+		CornerTile corner = Add<CornerTile>("Corner");
+		corner.frameChangeTime = 0.2f;
+		TileSlider slider = Add<TileSlider>("Bull");
+		BullRocker rocker = Add<BullRocker>("Rocker", slider.gameObject);
+		rocker.Initialize(4f);
+		BullAnimator bull = Add<BullAnimator>("Model", slider.gameObject);
+		bull.animationComponent = bull.gameObject.AddComponent<Animation>();
+		bull.animationComponent.AddClip("charge", 1f);
+		ParticleSystem smoke = Add<BullSmokeTrail>("Smoke", slider.gameObject).GetComponent<ParticleSystem>();
+		DummyKingLerper king = Add<DummyKingLerper>("King");
+		king.thronePosition = Marker(new Vector3(0f, 5f, 0f), Vector3.zero);
+		king.midAirPosition = Marker(new Vector3(0f, 10f, 5f), Vector3.zero);
+		king.landedPosition = Marker(new Vector3(0f, 0f, 10f), Vector3.zero);
+		Animation ole = Add<Animation>("Ole");
+		ole.AddClip("Ole", 1f);
+		ole.gameObject.AddComponent<OleIndicator>();
+		Engine.Step();
+
+		Assert.StartsWith("side", side.GetComponent<Renderer>().material.mainTexture.name);
+		Material sepiaMaterial = (Material)typeof(UnityStandardAssets.ImageEffects.ImageEffectBase).GetProperty("material", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(sepia);
+		Assert.Equal(0.3f, sepiaMaterial.GetFloat("_SatValue"));
+		warning.Open(0.5f);
+		Assert.True(warningMesh.enabled);
+		colorizer.Set_R(0.5f);
+		Assert.Equal(new Color(0.5f, 1f, 1f, 1f), colorizer.GetComponent<MeshRenderer>().material.color);
+		Assert.Equal(" R: 127 G: 255 B: 255", colorizer.displayRGB.text);
+		tile.FadeBetweenTwoTextures(textures[0], textures[1]);
+		side.FadeBetweenTwoTextures(textures[2]);
+		corner.AnimateTextureArray(textures);
+		Assert.Same(textures[0], corner.GetComponent<Renderer>().material.mainTexture);
+		slider.onStartedMoving();
+		Assert.True(smoke.isPlaying);
+		Assert.Equal("charge", bull.animationComponent.playingClip);
+		bool landed = false;
+		king.LerpToMidAirPosition(0.5f, delegate { landed = true; });
+		ole.GetComponent<OleIndicator>().PlayOle(new Vector3(1f, 2f, 3f));
+		Assert.True(ole.isPlaying && ole.transform.position == new Vector3(1f, 2f, 3f));
+		Input.SetAcceleration(Vector3.right);
+		Engine.Step();
+		Assert.True(Quaternion.Angle(gyro.maxRotTranform.rotation, gyro.transform.rotation) < 0.1f);
+		Input.SetAcceleration(new Vector3(-0.5f, 0f, 0f));
+		Engine.Step();
+		Assert.Equal(-15f, Angle(gyro.transform.eulerAngles.z), 0);
+		SystemInfo.SetSupportsGyroscope(false);
+		Input.SetAcceleration(Vector3.right);
+
+		// The rocker swings between -10 and +10 in quarter seconds while its bull slides.
+		float lo = 0f, hi = 0f;
+		HashSet<Texture> seen = new HashSet<Texture>();
+		while (Time.time < 0.52f)
+		{
+			Engine.Step();
+			lo = Mathf.Min(lo, Angle(rocker.transform.localEulerAngles.x));
+			hi = Mathf.Max(hi, Angle(rocker.transform.localEulerAngles.x));
+			seen.Add(scratches.GetComponent<UnityStandardAssets.ImageEffects.NoiseAndScratches>().scratchTexture);
+		}
+		Assert.True(lo <= -8f && lo >= -10.01f && hi >= 8f && hi <= 10.01f, lo + " " + hi);
+		Assert.Equal(2, seen.Count);
+		Assert.False(warningMesh.enabled);
+		Assert.InRange(halo.GetComponent<Light>().range, 1.9f, 2.1f);
+		Assert.Equal(0.27f, fire.GetComponent<Renderer>().material.mainTextureOffset.x, 1);
+		Assert.Equal(0.73f, fire.GetComponent<Renderer>().material.color.g, 1);
+		Assert.Equal(0.5f, tile.GetComponent<Renderer>().material.GetFloat("_Blend"), 1);
+		Assert.Same(textures[1], tile.GetComponent<Renderer>().material.GetTexture("_Texture2"));
+		Assert.Same(textures[1], corner.GetComponent<Renderer>().material.mainTexture);
+		Assert.True(landed && king.transform.position == king.midAirPosition.position);
+		Assert.Equal(-15f, Angle(gyro.transform.eulerAngles.z), 0);
+		slider.onPlacedAtStartingPosition();
+		float rest = rocker.transform.localEulerAngles.x;
+		Assert.False(smoke.isPlaying || bull.animationComponent.isPlaying);
+		king.LerpToLandedPosition(0.5f, null);
+
+		RunTo(1.05f);
+		Assert.Equal(rest, rocker.transform.localEulerAngles.x);
+		Assert.InRange(halo.GetComponent<Light>().range, 2.8f, 3f);
+		Assert.Same(textures[1], tile.GetComponent<Renderer>().material.mainTexture);
+		Assert.Null(tile.GetComponent<Renderer>().material.GetTexture("_Texture2"));
+		Assert.Equal(0f, tile.GetComponent<Renderer>().material.GetFloat("_Blend"));
+		Assert.Same(textures[2], side.GetComponent<Renderer>().material.mainTexture);
+		Assert.Same(textures[1], corner.GetComponent<Renderer>().material.mainTexture);
+		Assert.Equal(king.landedPosition.position, king.transform.position);
+		king.ForceToThronePosition();
+		Assert.Equal(king.thronePosition.position, king.transform.position);
+		// The fire's second ramp runs from dim to bright.
+		RunTo(2.5f);
+		Assert.InRange(halo.GetComponent<Light>().range, 1.9f, 2.1f);
+		Assert.Equal(0.25f, fire.GetComponent<Renderer>().material.color.g, 1);
+		Assert.Empty(World.Errors);
+	}
 }

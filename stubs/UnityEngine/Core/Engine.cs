@@ -194,10 +194,22 @@ namespace UnityEngine
 			{
 				Debug.LogError(e);
 			}
+			Render();
 			PhysicsWorld.Step(Time.deltaTime);
 			ProcessDestroys();
 			if (_pendingLoad != null)
 				LoadNow(_pendingLoad);
+		}
+
+		// The frame is "rendered": scripts on an enabled camera get OnRenderImage (nothing is drawn).
+		static void Render()
+		{
+			foreach (MonoBehaviour b in _behaviours.ToArray())
+			{
+				Camera cam = b.Msgs.OnRenderImage == null || !b._live ? null : b.GetComponent<Camera>();
+				if (cam != null && cam.enabled)
+					Send(b, b.Msgs.OnRenderImage, new object[] { null, null });
+			}
 		}
 
 		// Runs ceil(seconds / FrameTime) frames of real time.
@@ -507,6 +519,7 @@ namespace UnityEngine
 		internal readonly MethodInfo Update;
 		internal readonly MethodInfo OnDestroy;
 		internal readonly MethodInfo OnLevelWasLoaded;
+		internal readonly MethodInfo OnRenderImage;
 
 		Messages(Type type)
 		{
@@ -518,6 +531,7 @@ namespace UnityEngine
 			Update = Named("Update");
 			OnDestroy = Named("OnDestroy");
 			OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", typeof(int));
+			OnRenderImage = Find(type, "OnRenderImage", typeof(RenderTexture), typeof(RenderTexture));
 		}
 
 		internal static Messages For(Type type)
