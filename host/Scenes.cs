@@ -14,6 +14,7 @@ public static class Scenes
 		Engine.RegisterScene("GameScene", 2, BuildGameScene);
 		Engine.RegisterScene("PostGameScene", 3, BuildPostGameScene);
 		MenuScenes.Register();
+		CinematicScenes.Register();
 	}
 
 	// What the program does at its start: Boot, one frame, then FrontScene and one frame.
