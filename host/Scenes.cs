@@ -65,7 +65,25 @@ public static class Scenes
 		results.multiplayerSet.SetActive(false);
 		results.singeplayerSet.SetActive(false);
 		results.practiceSet.SetActive(false);
-		MakeButton("RetryButton", canvas, results.RetryGame);
+		// The results' animators: the retry button pops in after a moment, sparkles play around it.
+		results.mainUIAnimator = canvas.AddComponent<SequentialAnimator>();
+		UIPopper retry = MakeButton("RetryButton", canvas, results.RetryGame).gameObject.AddComponent<UIPopper>();
+		retry.animateOnStart = false;
+		results.mainUIAnimator.entryAnimators = new List<UIAnimator> { retry };
+		results.mainUIAnimator.exitAnimators = new List<UIAnimator>();
+		results.sparkleParticleManager = Make("Sparkles", canvas).AddComponent<SparkleParticleManager>();
+		results.sparkleParticleManager.emissionDelay = 0.2f;
+		results.sparkleParticleManager.rangeFromCenter = 200f;
+		results.sparkleParticleManager.sparkleInstances = new Image[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject sparkle = Make("Sparkle" + i, results.sparkleParticleManager.gameObject);
+			results.sparkleParticleManager.sparkleInstances[i] = sparkle.AddComponent<Image>();
+			SparkleParticle fade = sparkle.AddComponent<SparkleParticle>();
+			fade.colorFadeTime = 0.6f;
+			fade.startColor = Color.white;
+			sparkle.SetActive(false);
+		}
 	}
 
 	#endregion
@@ -114,6 +132,19 @@ public static class Scenes
 		roseCount.roseHeads = new RoseFiller[roseCount.maxStages];
 		for (int i = 0; i < roseCount.roseHeads.Length; i++)
 			roseCount.roseHeads[i] = MakeRoseFiller("RoseHead" + i, meter);
+		roseCount.petalParticle = Make("Petals", meter).AddComponent<PetalParticleManager>();
+		roseCount.petalParticle.timeActive = 0.5f;
+		roseCount.petalParticle.forcePush = 300f;
+		roseCount.petalParticle.petals = new Rigidbody[5];
+		for (int i = 0; i < roseCount.petalParticle.petals.Length; i++)
+		{
+			GameObject petal = Make("Petal" + i, roseCount.petalParticle.gameObject);
+			petal.AddComponent<Image>();
+			Rigidbody body = petal.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			roseCount.petalParticle.petals[i] = body;
+			petal.SetActive(false);
+		}
 
 		RoseBitsManager roseBits = go.AddComponent<RoseBitsManager>();
 		roseBits.roseBits = new List<RoseBit>();
@@ -389,6 +420,12 @@ public static class Scenes
 		game.crackShaker.gameObject.SetActive(false);
 		game.fader = Make("Fader", canvas).AddComponent<Fader>();
 		game.fader.gameObject.SetActive(false);
+		game.activeBoostAnim = Make("BoostIcon", canvas).AddComponent<ActiveBoostAnimation>();
+		game.activeBoostAnim.gameObject.AddComponent<Image>();
+		game.activeBoostAnim.startingPos = game.activeBoostAnim.transform;
+		game.activeBoostAnim.endingPos = Make("BoostIconEnd", canvas, new Vector3(-400f, 800f, 0f)).transform;
+		game.activeBoostAnim.startScale = Vector3.one;
+		game.activeBoostAnim.endScale = Vector3.one * 0.5f;
 
 		GameObject popup = Make("StartPopup", canvas);
 		game.networkStartPopup = popup.AddComponent<NetworkStartPopup>();
