@@ -602,4 +602,55 @@ public class EffectsTests
 		Assert.Equal(0.25f, fire.GetComponent<Renderer>().material.color.g, 1);
 		Assert.Empty(World.Errors);
 	}
+
+	[Fact]
+	public void CinematicsPlayTheirStagesAndReloadWithR()
+	{
+		World.Restart();
+		Scenes.Register();
+		Commands.Run("load BullsCinematic");
+		BullsCinematicManager bulls = Object.FindObjectOfType<BullsCinematicManager>();
+		Transform cam = Camera.main.transform;
+		Commands.Run("wait 1");
+		Near(bulls.cameraPosSword.position, cam.position);
+		Near(bulls.valraroPosB.position, bulls.valraroObject.position, 0.1f);
+		Commands.Run("wait 0.7");
+		Assert.Same(bulls.handsObject.transform, bulls.swordObject.transform.parent);
+		Near(bulls.swordObjectHeld.transform.position, bulls.swordObject.transform.position);
+		Assert.False(bulls.bullInstances[0].activeSelf);
+		Commands.Run("wait 1.1");
+		Assert.True(bulls.bullInstances[2].activeSelf && !bulls.handsObject.activeSelf);
+		Assert.Equal("lookAtBulls", bulls.valraroAnim.playingClip);
+		Commands.Run("wait 1");
+		Near(bulls.valraroPosC.position, bulls.valraroObject.position);
+		Near(bulls.cameraPosBull.position, cam.position);
+		Assert.True(Quaternion.Angle(bulls.cameraPosBull.rotation, cam.rotation) < 0.1f);
+		Assert.StartsWith("scene BullsCinematic | camera (0.0,3.0,4.0)", Commands.Run("state"));
+		Commands.Run("key R");
+		bulls = Object.FindObjectOfType<BullsCinematicManager>();
+		Assert.False(bulls.bullInstances[0].activeSelf);
+		Near(bulls.valraroPosA.position, bulls.valraroObject.position, 0.1f);
+
+		// The boss: the camera flies to the throne; he stands, jumps with the camera on him, lands; impact and shake.
+		Commands.Run("load MinoCinematic");
+		MinoCinematicManager mino = Object.FindObjectOfType<MinoCinematicManager>();
+		cam = Camera.main.transform;
+		Commands.Run("wait 1");
+		Near(mino.throneCamera.position, cam.position);
+		Assert.Equal("stand", mino.minoKingAnimations.playingClip);
+		Commands.Run("wait 1.5");
+		Assert.Equal("jump", mino.minoKingAnimations.playingClip);
+		Assert.InRange(mino.minoKingObject.position.y, 3.5f, 11.5f);
+		Near((mino.minoKingObject.position - cam.position).normalized, cam.forward, 0.05f);
+		Assert.False(mino.impactParticle.isPlaying);
+		Commands.Run("wait 1.5");
+		Assert.True(mino.impactParticle.isPlaying);
+		Near(mino.kingGroundTransform.position, mino.minoKingObject.position);
+		Assert.True(cam.GetComponent<ObjectShaker>().shakeIntensity > 0f);
+		Assert.Equal(mino.groundCamera.position.y, cam.position.y, 3);
+		Commands.Run("key R");
+		Assert.False(Object.FindObjectOfType<MinoCinematicManager>().impactParticle.isPlaying);
+		Near(mino.airCamera.position, Camera.main.transform.position, 0.5f);
+		Assert.Empty(World.Errors);
+	}
 }
