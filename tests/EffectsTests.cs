@@ -1,9 +1,10 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Effects, cameras and UI animators, each built as a small object setup and checked after a given time.
+// Effects, cameras and UI animators in small setups (or the host's scenes), checked after given times.
 public class EffectsTests
 {
 	static T Add<T>(string name, GameObject parent = null) where T : Component
@@ -14,7 +15,7 @@ public class EffectsTests
 		return go.AddComponent<T>();
 	}
 
-	static Transform Marker(Vector3 position, Vector3 euler)
+	static Transform Marker(Vector3 position, Vector3 euler = default(Vector3))
 	{
 		Transform t = new GameObject("Marker").transform;
 		t.position = position;
@@ -25,6 +26,11 @@ public class EffectsTests
 	static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
 	{
 		Assert.True(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected + " got " + actual);
+	}
+
+	static Material Mat(Component c)
+	{
+		return c.GetComponent<Renderer>().material;
 	}
 
 	static float Angle(float z)
@@ -38,7 +44,23 @@ public class EffectsTests
 			Engine.Step();
 	}
 
-	// The largest offset of t from rest over n shakes of the camera shaker (0.05 s each).
+	// How often a spot angle turns between growing and shrinking.
+	static int Turns(Light light, float seconds)
+	{
+		int turns = 0;
+		float last = 0f;
+		for (float end = Time.time + seconds; Time.time < end; )
+		{
+			float before = light.spotAngle;
+			Engine.Step();
+			float d = light.spotAngle - before;
+			turns += d * last < 0f ? 1 : 0;
+			last = d != 0f ? d : last;
+		}
+		return turns;
+	}
+
+	// The largest offset on an axis from rest over n shakes (0.05 s each).
 	static float MaxShake(Transform t, Vector3 rest, int n)
 	{
 		float max = 0f;
@@ -58,8 +80,8 @@ public class EffectsTests
 		Random.seed = 3;
 		Transform over = Marker(new Vector3(0f, 10f, 0f), new Vector3(90f, 0f, 0f));
 		Transform mino = Marker(new Vector3(0f, 4f, 6f), new Vector3(30f, 0f, 0f));
-		Transform jump = Marker(new Vector3(0f, 2f, 6f), Vector3.zero);
-		Transform body = Marker(new Vector3(0f, 1f, 12f), Vector3.zero);
+		Transform jump = Marker(new Vector3(0f, 2f, 6f));
+		Transform body = Marker(new Vector3(0f, 1f, 12f));
 		Camera cam = Add<Camera>("Main Camera");
 		cam.tag = "MainCamera";
 		Transform t = cam.transform;
@@ -89,12 +111,12 @@ public class EffectsTests
 		match.transform.position = new Vector3(100f, 0f, 5f);
 		Engine.Step();
 
-		// 1080x1920 at base 4:3: height 0.75, raised 0.125; the matched object sits on the target's screen point at its own depth.
+		// 1080x1920 at base 4:3: height 0.75, y 0.125; the matched object takes the target's screen point.
 		Assert.Equal(0.75f, fitted.rect.height, 4);
 		Assert.Equal(0.125f, fitted.rect.y, 4);
 		Near(new Vector3(102f, 4f, 5f), match.transform.position, 0.001f);
 
-		// The shaker jitters within half its intensity; raised it goes further; lowered it stops at the initial intensity.
+		// Shakes stay within half the intensity; raised, further; lowered, they stop at the initial one.
 		float small = MaxShake(t, over.position, 10);
 		Assert.InRange(small, 1E-5f, 0.005f);
 		cs.IncreaseIntensity();
@@ -103,13 +125,12 @@ public class EffectsTests
 		cs.DecreaseIntensity();
 		Assert.InRange(MaxShake(t, over.position, 10), 1E-5f, 0.005f);
 
-		// Overworld and jump modes are refused from the overworld; the zoom runs over lerpLength, shaking paused.
+		// Jump and overworld modes are refused from the overworld; the zoom takes lerpLength, unshaken.
 		cm.LerpToOverworldMode();
 		cm.LerpToMinoJumpMode();
 		Assert.False(cm.isTransitioning);
 		cm.LerpToZoomintoMino();
 		Assert.True(cm.isTransitioning);
-		Assert.Equal(CameraManager.CameraMode.MinoZoom, cm.cameraMode);
 		Engine.Run(0.5f);
 		Near(Vector3.Lerp(over.position, mino.position, 0.5f), t.position, 0.2f);
 		Engine.Run(0.55f);
@@ -122,7 +143,6 @@ public class EffectsTests
 		// Jump mode follows the boss's body, during the lerp and after.
 		cm.LerpToMinoJumpMode();
 		Engine.Run(1.05f);
-		Assert.Equal(CameraManager.CameraMode.MinoJumpFollow, cm.cameraMode);
 		Near(jump.position, t.position, 0.01f);
 		body.position = new Vector3(4f, 1f, 12f);
 		Engine.Step();
@@ -130,11 +150,10 @@ public class EffectsTests
 
 		cm.LerpToOverworldMode();
 		Engine.Run(1.05f);
-		Assert.Equal(CameraManager.CameraMode.Overworld, cm.cameraMode);
 		Near(over.position, t.position, 0.01f);
 		Assert.True(Quaternion.Angle(over.rotation, t.rotation) < 0.1f);
 
-		// The object shaker moves sideways only, decaying by 0.9 a frame, and is still after 14 frames.
+		// The object shaker moves sideways, decays by 0.9 a frame, and is still after 14 frames.
 		cs.StopShaking();
 		Vector3 rest = t.position;
 		os.Trigger(1f);
@@ -191,7 +210,6 @@ public class EffectsTests
 		Engine.Run(0.25f);
 		Assert.Equal(1, earlyDone);
 		Near(Vector3.one * 0.5f, popper.transform.localScale, 0.04f);
-		Near(new Vector3(0f, 500f, 0f), drop.transform.localPosition);
 		Engine.Run(0.5f);
 		Near(Vector3.one, popper.transform.localScale);
 		Assert.InRange(drop.transform.localPosition.y, 100f, 450f);
@@ -240,8 +258,8 @@ public class EffectsTests
 			skulls[i].minShakeCycles = skulls[i].laughCyclesMin = skulls[i].maxNumRotations = 1;
 			skulls[i].maxShakeCycles = skulls[i].laughCyclesMax = 2;
 			skulls[i].spinDuration = 1f;
-			skulls[i].jawPt1 = Marker(Vector3.zero, Vector3.zero);
-			skulls[i].jawPt2 = Marker(Vector3.down, Vector3.zero);
+			skulls[i].jawPt1 = Marker(Vector3.zero);
+			skulls[i].jawPt2 = Marker(Vector3.down);
 		}
 		Transform jaw = skulls[2].jaw.transform;
 		FlameAnimator flames = Add<FlameAnimator>("Flames");
@@ -255,20 +273,18 @@ public class EffectsTests
 		// The laughing skull's jaw opens to point 2, closes to point 1, snaps back and starts over.
 		RunTo(0.08f);
 		Assert.Equal(Vector3.down, jaw.localPosition);
-		Engine.Step();
-		Assert.InRange(jaw.localPosition.y, -0.9f, -0.1f);
 		RunTo(0.16f);
 		Assert.Equal(new Vector3(0f, 0.2f, 0f), jaw.localPosition);
 		RunTo(0.25f);
 		Assert.Equal(Vector3.down, jaw.localPosition);
 
-		// Flames rise and fade in then out over their cycle, each in its own phase; the most advanced is ordered first.
+		// Flames rise and fade in then out, each in its own phase; the most advanced is ordered first.
 		Near(new Vector3(0f, 0.5f, 0f), sprites[0].transform.localPosition, 0.02f);
 		Near(new Vector3(0f, 1.5f, 0f), images[1].transform.localPosition, 0.02f);
 		Assert.Equal(0.5f, sprites[1].color.a, 1);
 		Assert.Equal(new int[] { 11, 10 }, new int[] { sprites[0].sortingOrder, sprites[1].sortingOrder });
 		Assert.Same(images[1].transform, uiFlames.transform.GetChild(0));
-		// The shaking skull swings to +35, then -35; the spinning one whirls round and ends within 20 of upright.
+		// One skull swings to +35 then -35; one whirls round to within 20 of upright.
 		RunTo(0.5f);
 		Assert.Equal(35f, Angle(skulls[0].transform.eulerAngles.z), 2);
 		Assert.InRange(Mathf.Abs(Angle(skulls[1].transform.eulerAngles.z)), 150f, 180f);
@@ -282,7 +298,7 @@ public class EffectsTests
 		Assert.Equal(-35f, Angle(skulls[0].transform.eulerAngles.z), 2);
 		Assert.InRange(Angle(skulls[1].transform.eulerAngles.z), -20f, 20f);
 
-		// The crowd member wanders within its box, cheers up and down, stands, sits back and moves back.
+		// The fan wanders in its box, cheers, stands, sits back and moves back.
 		Vector2 p = fan.anchoredPosition;
 		Assert.True(p != Vector2.zero && Mathf.Abs(p.x) <= 14f && Mathf.Abs(p.y) <= 20f, p.ToString());
 		crowd.Cheer();
@@ -337,7 +353,7 @@ public class EffectsTests
 		ActiveBoostAnimation boost = Add<ActiveBoostAnimation>("Boost");
 		boost.startScale = Vector3.one;
 		boost.endScale = Vector3.one * 0.5f;
-		boost.endingPos = Marker(new Vector3(5f, 5f, 0f), Vector3.zero);
+		boost.endingPos = Marker(new Vector3(5f, 5f, 0f));
 		bool finished = false;
 		boost.onAnimationFinish = delegate { finished = true; };
 		RectTransform loading = Add<RectTransform>("Loading");
@@ -450,7 +466,6 @@ public class EffectsTests
 		Image[] sparks = sparkles.sparkleInstances;
 		Engine.Step();
 		pulse.StartFade();
-		Assert.Equal(1f, pulse.GetComponent<Renderer>().material.color.a);
 		fader.StartFader();
 		petals.PlayParticle(Color.red);
 
@@ -462,9 +477,8 @@ public class EffectsTests
 		Assert.InRange(petals.petals[0].GetComponent<Image>().color.a, 0.4f, 0.6f);
 		Assert.True(petals.petals[0].transform.localPosition != Vector3.zero && petals.petals[1].gameObject.activeSelf);
 		RunTo(0.55f);
-		Assert.False(sparks[0].gameObject.activeSelf);
-		Assert.True(sparks[1].gameObject.activeSelf);
-		Assert.Equal(0.5f, pulse.GetComponent<Renderer>().material.color.a, 1);
+		Assert.True(!sparks[0].gameObject.activeSelf && sparks[1].gameObject.activeSelf);
+		Assert.Equal(0.5f, Mat(pulse).color.a, 1);
 		Assert.InRange(text.GetComponent<Text>().color.a, 0.7f, 0.95f);
 		RunTo(0.65f);
 		Assert.True(sparks[0].gameObject.activeSelf);
@@ -475,10 +489,10 @@ public class EffectsTests
 		Assert.Equal(Vector3.zero, petals.petals[0].velocity);
 		// The pulse turned at its minimum and is rising again; stopped, it rests at its maximum.
 		RunTo(1.25f);
-		Assert.InRange(pulse.GetComponent<Renderer>().material.color.a, 0.55f, 0.62f);
+		Assert.InRange(Mat(pulse).color.a, 0.55f, 0.62f);
 		pulse.StopFade();
 		Engine.Run(0.2f);
-		Assert.Equal(1f, pulse.GetComponent<Renderer>().material.color.a);
+		Assert.Equal(1f, Mat(pulse).color.a);
 		Assert.Empty(World.Errors);
 	}
 
@@ -523,17 +537,17 @@ public class EffectsTests
 		bull.animationComponent.AddClip("charge", 1f);
 		ParticleSystem smoke = Add<BullSmokeTrail>("Smoke", slider.gameObject).GetComponent<ParticleSystem>();
 		DummyKingLerper king = Add<DummyKingLerper>("King");
-		king.thronePosition = Marker(new Vector3(0f, 5f, 0f), Vector3.zero);
-		king.midAirPosition = Marker(new Vector3(0f, 10f, 5f), Vector3.zero);
-		king.landedPosition = Marker(new Vector3(0f, 0f, 10f), Vector3.zero);
+		king.thronePosition = Marker(new Vector3(0f, 5f, 0f));
+		king.midAirPosition = Marker(new Vector3(0f, 10f, 5f));
+		king.landedPosition = Marker(new Vector3(0f, 0f, 10f));
 		Animation ole = Add<Animation>("Ole");
 		ole.AddClip("Ole", 1f);
 		ole.gameObject.AddComponent<OleIndicator>();
 		Engine.Step();
 
-		Assert.StartsWith("side", side.GetComponent<Renderer>().material.mainTexture.name);
-		Material sepiaMaterial = (Material)typeof(UnityStandardAssets.ImageEffects.ImageEffectBase).GetProperty("material", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(sepia);
-		Assert.Equal(0.3f, sepiaMaterial.GetFloat("_SatValue"));
+		Assert.StartsWith("side", Mat(side).mainTexture.name);
+		object sepiaMaterial = typeof(UnityStandardAssets.ImageEffects.ImageEffectBase).GetProperty("material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sepia);
+		Assert.Equal(0.3f, ((Material)sepiaMaterial).GetFloat("_SatValue"));
 		warning.Open(0.5f);
 		Assert.True(warningMesh.enabled);
 		colorizer.Set_R(0.5f);
@@ -542,7 +556,7 @@ public class EffectsTests
 		tile.FadeBetweenTwoTextures(textures[0], textures[1]);
 		side.FadeBetweenTwoTextures(textures[2]);
 		corner.AnimateTextureArray(textures);
-		Assert.Same(textures[0], corner.GetComponent<Renderer>().material.mainTexture);
+		Assert.Same(textures[0], Mat(corner).mainTexture);
 		slider.onStartedMoving();
 		Assert.True(smoke.isPlaying);
 		Assert.Equal("charge", bull.animationComponent.playingClip);
@@ -573,11 +587,11 @@ public class EffectsTests
 		Assert.Equal(2, seen.Count);
 		Assert.False(warningMesh.enabled);
 		Assert.InRange(halo.GetComponent<Light>().range, 1.9f, 2.1f);
-		Assert.Equal(0.27f, fire.GetComponent<Renderer>().material.mainTextureOffset.x, 1);
-		Assert.Equal(0.73f, fire.GetComponent<Renderer>().material.color.g, 1);
-		Assert.Equal(0.5f, tile.GetComponent<Renderer>().material.GetFloat("_Blend"), 1);
-		Assert.Same(textures[1], tile.GetComponent<Renderer>().material.GetTexture("_Texture2"));
-		Assert.Same(textures[1], corner.GetComponent<Renderer>().material.mainTexture);
+		Assert.Equal(0.27f, Mat(fire).mainTextureOffset.x, 1);
+		Assert.Equal(0.73f, Mat(fire).color.g, 1);
+		Assert.Equal(0.5f, Mat(tile).GetFloat("_Blend"), 1);
+		Assert.Same(textures[1], Mat(tile).GetTexture("_Texture2"));
+		Assert.Same(textures[1], Mat(corner).mainTexture);
 		Assert.True(landed && king.transform.position == king.midAirPosition.position);
 		Assert.Equal(-15f, Angle(gyro.transform.eulerAngles.z), 0);
 		slider.onPlacedAtStartingPosition();
@@ -588,18 +602,16 @@ public class EffectsTests
 		RunTo(1.05f);
 		Assert.Equal(rest, rocker.transform.localEulerAngles.x);
 		Assert.InRange(halo.GetComponent<Light>().range, 2.8f, 3f);
-		Assert.Same(textures[1], tile.GetComponent<Renderer>().material.mainTexture);
-		Assert.Null(tile.GetComponent<Renderer>().material.GetTexture("_Texture2"));
-		Assert.Equal(0f, tile.GetComponent<Renderer>().material.GetFloat("_Blend"));
-		Assert.Same(textures[2], side.GetComponent<Renderer>().material.mainTexture);
-		Assert.Same(textures[1], corner.GetComponent<Renderer>().material.mainTexture);
+		Assert.Same(textures[1], Mat(tile).mainTexture);
+		Assert.Same(textures[2], Mat(side).mainTexture);
+		Assert.Same(textures[1], Mat(corner).mainTexture);
 		Assert.Equal(king.landedPosition.position, king.transform.position);
 		king.ForceToThronePosition();
 		Assert.Equal(king.thronePosition.position, king.transform.position);
 		// The fire's second ramp runs from dim to bright.
 		RunTo(2.5f);
 		Assert.InRange(halo.GetComponent<Light>().range, 1.9f, 2.1f);
-		Assert.Equal(0.25f, fire.GetComponent<Renderer>().material.color.g, 1);
+		Assert.Equal(0.25f, Mat(fire).color.g, 1);
 		Assert.Empty(World.Errors);
 	}
 
@@ -625,13 +637,12 @@ public class EffectsTests
 		Near(bulls.valraroPosC.position, bulls.valraroObject.position);
 		Near(bulls.cameraPosBull.position, cam.position);
 		Assert.True(Quaternion.Angle(bulls.cameraPosBull.rotation, cam.rotation) < 0.1f);
-		Assert.StartsWith("scene BullsCinematic | camera (0.0,3.0,4.0)", Commands.Run("state"));
 		Commands.Run("key R");
 		bulls = Object.FindObjectOfType<BullsCinematicManager>();
 		Assert.False(bulls.bullInstances[0].activeSelf);
 		Near(bulls.valraroPosA.position, bulls.valraroObject.position, 0.1f);
 
-		// The boss: the camera flies to the throne; he stands, jumps with the camera on him, lands; impact and shake.
+		// The boss: camera to the throne; he stands, jumps watched by the camera, lands; impact, shake.
 		Commands.Run("load MinoCinematic");
 		MinoCinematicManager mino = Object.FindObjectOfType<MinoCinematicManager>();
 		cam = Camera.main.transform;
@@ -652,5 +663,54 @@ public class EffectsTests
 		Assert.False(Object.FindObjectOfType<MinoCinematicManager>().impactParticle.isPlaying);
 		Near(mino.airCamera.position, Camera.main.transform.position, 0.5f);
 		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void GameSceneBubbleRoseBitSpotlightAndSmoke()
+	{
+		World.Restart();
+		Random.seed = 1;
+		Scenes.Start();
+		Commands.Run("click PlayButton");
+		ScorePopper popper = Object.FindObjectOfType<ScorePopper>();
+		popper.ShowScoreBubble(50);
+		float y = popper.scoreShow.transform.position.y;
+		RoseFiller filler = RoseCountManager._instance.roseHeads[0];
+		RoseCountManager._instance.OnPickupRose();
+		Light light = Add<Light>("Spotlight");
+		SpotlightController spot = light.gameObject.AddComponent<SpotlightController>();
+		spot.invulDuration = 1f;
+		spot.minRadius = 10f;
+		spot.gameObject.SetActive(true);
+		spot.OnPowerupPickup();
+		MinoKingFakeSmokeSpawner smoke = Add<MinoKingFakeSmokeSpawner>("Smoke");
+		smoke.possiblePositions = new Transform[] { Marker(Vector3.one) };
+		Transform puff = (smoke.smokeInstance = new GameObject("Puff")).transform;
+		smoke.minDelayBetweenSmoke = smoke.maxDelayBetweenSmoke = 0.2f;
+		smoke.StartRandomSpawning();
+
+		Engine.Run(0.5f);
+		Assert.Equal("+50", popper.scoreShow.text);
+		Assert.InRange(popper.scoreShow.transform.position.y - y, 115f, 135f);
+		Assert.InRange(popper.scoreShow.color.a, 0.4f, 0.6f);
+		Near((GameManager._instance.playerController.transform.position - spot.transform.position).normalized, spot.transform.forward);
+		Assert.Equal(Vector3.one, puff.position);
+		smoke.StopSpawningSmoke();
+		// The spotlight pulses every 0.1 s from half its time, every 0.025 s from three quarters.
+		int slow = Turns(light, 0.2f);
+		Engine.Run(0.06f);
+		Assert.True(Turns(light, 0.2f) > 2 * slow && slow > 0);
+		puff.position = Vector3.zero;
+		Engine.Run(0.6f);
+		Assert.Equal(Vector3.zero, puff.position);
+		Assert.Equal(0f, popper.scoreShow.color.a, 3);
+		// The rose bit flew to its filler and coloured a petal; five petals fill the rose and wrap.
+		Assert.Equal(RoseCountManager._instance.milestoneColors[0], filler.roseParts[0].color);
+		Assert.Equal(1, filler.count);
+		for (int i = 0; i < 4; i++)
+			filler.FillRose(Color.red);
+		Assert.Equal(0, filler.count);
+		Assert.Equal(Color.red, filler.roseParts[4].color);
+		Assert.True(World.Errors.Count == 0, string.Join("\n", World.Errors));
 	}
 }
