@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// A single-player round in the host's GameScene, played through typed commands and frames.
+public class GameplayTests
+{
+	#region Jobs
+
+	[Fact]
+	public void TheRoundStartsAfterThePopupOnACentredPlayerWithTheBullsPooled()
+	{
+		World.Restart();
+		UnityEngine.Random.seed = 1;
+		Scenes.Start();
+		Run("click PlayButton");
+		Text popup = Engine.Find("StartPopupText").GetComponent<Text>();
+		List<string> shown = new List<string>();
+		Assert.True(Until(() =>
+		{
+			if (popup.gameObject.activeInHierarchy && (shown.Count == 0 || shown[shown.Count - 1] != popup.text))
+				shown.Add(popup.text);
+			return World.Log.Contains("Start Gameplay!");
+		}, 2f));
+
+		GameManager game = GameManager._instance;
+		Assert.Equal(new string[] { "2", "1", "OLE!" }, shown);
+		Assert.InRange(Time.timeSinceLevelLoad, 0.7f, 0.85f);
+		Assert.False(popup.gameObject.activeInHierarchy);
+		Assert.Equal(7, game.playArea.GetRowCount());
+		Assert.Equal(7, game.playArea.GetColCount());
+		AssertTile(3, 3);
+		Assert.Equal(0, Registry.currentScore);
+		Assert.Equal(45f, game._clampedGameTime);
+		Assert.Equal(45, game.bullSpawner.bullList.Count);
+		Assert.Equal(0, game.bullSpawner.GetActiveBullCount());
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void EachArrowKeyMovesOneTileAndSpaceRepeatsTheLastWithAStepSound()
+	{
+		Play(1);
+		AudioSource steps = Engine.Find("StepSFX").GetComponent<AudioSource>();
+		Run("key UpArrow");
+		AssertTile(4, 3);
+		Run("key LeftArrow");
+		AssertTile(4, 2);
+		Run("key Space");
+		AssertTile(4, 1);
+		Assert.Equal(new Vector3(-2f, 0f, 5f), GameManager._instance.playerController.transform.position);
+		Assert.Equal(3, steps.played.Count);
+		Assert.All(steps.played, s => Assert.StartsWith("Step", s.clip.name));
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void ASwipeMovesInItsMainDirectionAndAStillTouchDoesNot()
+	{
+		Play(1);
+		Run("swipe 540 900 560 1300");
+		AssertTile(4, 3);
+		Run("swipe 700 1000 300 1040");
+		AssertTile(4, 2);
+		Run("swipe 540 900 540 900");
+		AssertTile(4, 2);
+
+		// A TouchListener in the scene raises its swipe event for whoever subscribes.
+		TouchListener listener = new GameObject("SwipeListener").AddComponent<TouchListener>();
+		listener.minSwipeDistX = 50f;
+		listener.minSwipeDistY = 50f;
+		List<Direction> swipes = new List<Direction>();
+		listener.onSwipe += swipes.Add;
+		Run("swipe 100 100 300 140");
+		Run("swipe 540 1300 560 900");
+		Assert.Equal(new Direction[] { Direction.RIGHT, Direction.DOWN }, swipes);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void APooledBullChargesAcrossItsLaneAtItsSpeedFadesAndWaits()
+	{
+		GameManager game = Play(1);
+		Registry.multiplier = 2f;
+		PlayerData.GetInstance().isPowerupActive_Bulls = true;
+		Bull bull = NextBull();
+		TileSlider slider = bull.GetComponent<TileSlider>();
+		Vector3 start = bull.transform.position;
+		Assert.True(Mathf.Abs(start.x) > 3.5f || start.z < 0.5f || start.z > 7.5f, "starts off the board at " + start);
+		Assert.Equal(3f * 2f * 0.8f, bull.slideSpeed, 3);
+
+		Assert.True(Until(() => slider.myState == TileSlider.State.Moving, 0.5f));
+		float moving = Time.time;
+		Assert.True(Until(() => slider.myState == TileSlider.State.Resetting, 3f));
+		Assert.InRange(Time.time - moving, 5f / 4.8f - 0.05f, 5f / 4.8f + 0.05f);
+		Vector3 end = bull.transform.position;
+		Assert.Equal(10f, Vector3.Distance(start, end), 0);
+		Assert.True(Mathf.Abs(end.x) > 5.5f || end.z < -1.5f || end.z > 9.5f, "ends off the board at " + end);
+		Material model = bull.gameObject.GetComponentInChildren<Renderer>().material;
+		Assert.True(model.color.a < 1f && Until(() => model.color.a == 0f, 0.3f), "faded out");
+		Assert.True(bull.gameObject.activeSelf);
+
+		// Made hard and sent out again, it shakes the camera while it charges.
+		bull.InitializeVariables(BullType.HARD, bull.faceDirection, game);
+		game.bullSpawner.SkipBullIndexesBy(45);
+		Assert.Same(bull, NextBull());
+		Transform camera = Camera.main.transform;
+		Assert.True(Until(() => camera.position != new Vector3(0f, 10f, 4f), 0.5f));
+		Assert.Equal(6f * 2f * 0.8f, bull.slideSpeed, 3);
+		Assert.Empty(World.Errors);
+	}
+
+	#endregion
+
+	#region Rules
+
+	[Fact]
+	public void MovesPastTheEdgeAndKeysDuringAStepAreDropped()
+	{
+		Play(1);
+		Run("key DownArrow UpArrow");
+		AssertTile(2, 3);
+		Run("key DownArrow DownArrow");
+		Run("key DownArrow");
+		AssertTile(0, 3);
+		Run("key DownArrow");
+		AssertTile(0, 3);
+		Run("key LeftArrow");
+		Run("key LeftArrow");
+		Run("key LeftArrow");
+		Run("key LeftArrow");
+		AssertTile(0, 0);
+		Assert.Equal(new Vector3(-3f, 0f, 1f), GameManager._instance.playerController.transform.position);
+		Assert.False(GameManager._instance.gameScene.player.isDead);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void EachWholeSecondCountsDownToTheNextSpawnAndThePoolIsReused()
+	{
+		GameManager game = Play(1);
+		BullSpawner spawner = game.bullSpawner;
+		float countdown = spawner.secondsUntilNextSpawn;
+		int spawned = spawner.spawnIndex;
+		float clock = game._clampedGameTime;
+		Assert.Equal(1f, countdown);
+		for (int frame = 0; frame < 8 / Engine.FrameTime; frame++)
+		{
+			Engine.Step();
+			if (game._clampedGameTime != clock)
+			{
+				Assert.Equal(clock - 1f, game._clampedGameTime);
+				if (countdown - 1f <= 0f)
+				{
+					Assert.Equal(spawned + 1, spawner.spawnIndex);
+					Assert.InRange(spawner.secondsUntilNextSpawn, 1f, 3f);
+				}
+				else
+				{
+					Assert.Equal(spawned, spawner.spawnIndex);
+					Assert.Equal(countdown - 1f, spawner.secondsUntilNextSpawn);
+				}
+				clock = game._clampedGameTime;
+				countdown = spawner.secondsUntilNextSpawn;
+				spawned = spawner.spawnIndex;
+			}
+			Assert.Equal(countdown, spawner.secondsUntilNextSpawn);
+		}
+		Assert.True(spawned >= 3);
+
+		// After the last pooled bull the first one charges again.
+		spawner.SkipBullIndexesBy(44 - spawner.spawnIndex);
+		Assert.Same(spawner.bullList[44], NextBull());
+		Bull first = spawner.bullList[0];
+		Assert.Same(first, NextBull());
+		Assert.NotEqual(TileSlider.State.Resetting, first.GetComponent<TileSlider>().myState);
+		Assert.Equal(45, Engine.AllObjects.Count(go => go.GetComponent<Bull>() != null));
+		Assert.Empty(World.Errors);
+	}
+
+	#endregion
+
+	#region Helpers
+
+	// A fresh program run with a seeded random: FrontScene, the play button, then frames until
+	// gameplay has started.
+	static GameManager Play(int seed)
+	{
+		World.Restart();
+		UnityEngine.Random.seed = seed;
+		Scenes.Start();
+		Run("click PlayButton");
+		Assert.True(Until(() => World.Log.Contains("Start Gameplay!"), 2f));
+		return GameManager._instance;
+	}
+
+	static string Run(string line)
+	{
+		return Commands.Run(line);
+	}
+
+	// Runs frames until done holds, for at most that many seconds.
+	static bool Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds / Engine.FrameTime; i++)
+		{
+			if (done())
+				return true;
+			Engine.Step();
+		}
+		return done();
+	}
+
+	// Waits for the next pooled bull to be sent out and returns it.
+	static Bull NextBull()
+	{
+		BullSpawner spawner = GameManager._instance.bullSpawner;
+		int index = spawner.spawnIndex;
+		Assert.True(Until(() => spawner.spawnIndex != index, 4f), "no bull spawned");
+		return spawner.bullList[index % spawner.bullList.Count];
+	}
+
+	static void AssertTile(int row, int column)
+	{
+		Tile tile = GameManager._instance.playerController.GetPlayerTile();
+		Assert.Equal(row + "," + column, tile.rowPos + "," + tile.colPos);
+	}
+
+	#endregion
+}
