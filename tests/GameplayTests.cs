@@ -113,6 +113,50 @@ public class GameplayTests
 		Assert.Empty(World.Errors);
 	}
 
+	[Fact]
+	public void APlainRoseScoresTenShowsItsLinesFillsAPetalAndDropsOnTheNextTile()
+	{
+		GameManager game = Play(2);
+		RoseSpawner roses = game.playArea.GetComponent<RoseSpawner>();
+		Rose rose = roses.currentRose;
+		Assert.Same(roses.presetTiles[0], rose.GetComponent<TileObject>().parentTile);
+		Assert.True(Until(() => rose.duration <= 0f, 4f));
+		Assert.Equal(0f, rose.transform.position.y);
+		Tile tile = roses.presetTiles[0];
+		WalkTo(tile.rowPos, tile.colPos);
+
+		Assert.Equal(10, Registry.currentScore);
+		string line = Engine.Find("AddScoreLabel").GetComponent<Text>().text;
+		Assert.EndsWith("+10", line);
+		Assert.Contains(line.Substring(0, line.Length - 3), OnScoreStrings.onGetRose);
+		Assert.Equal("+10", Engine.Find("ScoreBubble").GetComponent<Text>().text);
+		Assert.Same(roses.presetTiles[1], rose.GetComponent<TileObject>().parentTile);
+		Assert.True(rose.transform.position.y > 5f);
+		Run("wait 1.5");
+		Assert.Equal(RoseCountManager._instance.milestoneColors[0], Engine.Find("RoseHead0Petal0").GetComponent<Image>().color);
+		Assert.Equal(Color.grey, Engine.Find("RoseHead0Petal1").GetComponent<Image>().color);
+		Assert.Equal(0f, rose.transform.position.y);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void ANearMissScoresTenPerActiveBullRaisesTheComboAndShowsAnOle()
+	{
+		GameManager game = Play(1);
+		NextBull();
+		IntoLane(NextBull(), 1);
+		Assert.True(Until(() => Registry.currentScore > 0, 2f));
+		Assert.Equal(2, game.bullSpawner.GetActiveBullCount());
+		Assert.Equal(20, Registry.currentScore);
+		Assert.Equal(1, game.GetComponent<ScoreManager>().comboCount);
+		Assert.Equal("Ole1", Engine.Find("BGMSource").GetComponent<AudioSource>().played.Last().clip.name);
+		Assert.Contains(Engine.AllObjects, go => go.GetComponent<OleIndicator>() != null && go.GetComponent<Animation>().isPlaying);
+		string line = Engine.Find("AddScoreLabel").GetComponent<Text>().text;
+		Assert.Contains(line.Substring(0, line.Length - 3), OnScoreStrings.onDodgeBull);
+		Assert.False(game.gameScene.player.isDead);
+		Assert.Empty(World.Errors);
+	}
+
 	#endregion
 
 	#region Rules
@@ -181,6 +225,56 @@ public class GameplayTests
 		Assert.Empty(World.Errors);
 	}
 
+	[Fact]
+	public void ARosePickedUpWhileItsBonusLastsScoresTwenty()
+	{
+		GameManager game = Play(1);
+		RoseSpawner roses = game.playArea.GetComponent<RoseSpawner>();
+		Rose rose = roses.currentRose;
+		Assert.True(Until(() => rose.transform.position.y == 0f, 1.5f));
+		Assert.True(rose.duration > 1.5f && rose.particleSystem.isPlaying);
+		WalkTo(roses.presetTiles[0].rowPos, roses.presetTiles[0].colPos);
+		Assert.Equal(20, Registry.currentScore);
+		Assert.EndsWith("+20", Engine.Find("AddScoreLabel").GetComponent<Text>().text);
+		Assert.Equal("+20", Engine.Find("ScoreBubble").GetComponent<Text>().text);
+
+		// The next drop starts a new 3 s bonus, which then runs out.
+		Assert.InRange(rose.duration, 2.8f, 3f);
+		Run("wait 2.7");
+		Assert.True(rose.duration > 0f && rose.particleSystem.isPlaying);
+		Run("wait 0.4");
+		Assert.True(rose.duration <= 0f && !rose.particleSystem.isPlaying);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void TheComboStopsAtThreeAndDropsToZeroOneSecondAfterTheLastNearMiss()
+	{
+		GameManager game = Play(1);
+		ScoreManager scores = game.GetComponent<ScoreManager>();
+		List<int> combos = new List<int>();
+		for (int i = 0; i < 4; i++)
+		{
+			game.OnNearlyMissedBull();
+			combos.Add(scores.comboCount);
+		}
+		Assert.Equal(new int[] { 1, 2, 3, 3 }, combos);
+		Assert.Equal(new string[] { "Ole1", "Ole2", "Ole3", "Ole3" }, Engine.Find("BGMSource").GetComponent<AudioSource>().played.Select(s => s.clip.name));
+		Run("wait 0.9");
+		Assert.Equal(3, scores.comboCount);
+		Run("wait 0.2");
+		Assert.Equal(0, scores.comboCount);
+
+		game.OnNearlyMissedBull();
+		Run("wait 0.6");
+		game.OnNearlyMissedBull();
+		Run("wait 0.6");
+		Assert.Equal(2, scores.comboCount);
+		Run("wait 0.5");
+		Assert.Equal(0, scores.comboCount);
+		Assert.Empty(World.Errors);
+	}
+
 	#endregion
 
 	#region Helpers
@@ -221,6 +315,36 @@ public class GameplayTests
 		int index = spawner.spawnIndex;
 		Assert.True(Until(() => spawner.spawnIndex != index, 4f), "no bull spawned");
 		return spawner.bullList[index % spawner.bullList.Count];
+	}
+
+	// Walks the player to a tile with arrow keys, rows first.
+	static void WalkTo(int row, int column)
+	{
+		for (int i = 0; i < 12; i++)
+		{
+			Tile tile = GameManager._instance.playerController.GetPlayerTile();
+			if (tile.rowPos != row)
+				Run(tile.rowPos < row ? "key UpArrow" : "key DownArrow");
+			else if (tile.colPos != column)
+				Run(tile.colPos < column ? "key RightArrow" : "key LeftArrow");
+		}
+	}
+
+	// Walks the player into the bull's lane (offset 0) or the lane next to it on the player's side.
+	static void IntoLane(Bull bull, int offset)
+	{
+		Tile tile = GameManager._instance.playerController.GetPlayerTile();
+		Vector3 p = bull.transform.position;
+		if (bull.faceDirection == Direction.UP || bull.faceDirection == Direction.DOWN)
+		{
+			int lane = Mathf.RoundToInt(p.x) + 3;
+			WalkTo(tile.rowPos, lane + (tile.colPos < lane ? -offset : offset));
+		}
+		else
+		{
+			int lane = Mathf.RoundToInt(p.z) - 1;
+			WalkTo(lane + (tile.rowPos < lane ? -offset : offset), tile.colPos);
+		}
 	}
 
 	static void AssertTile(int row, int column)
