@@ -157,6 +157,85 @@ public class GameplayTests
 		Assert.Empty(World.Errors);
 	}
 
+	[Fact]
+	public void AHitPopsThePlayerThenThePopupPutsItBackInvulnerableOnTheCentre()
+	{
+		GameManager game = Play(1);
+		Player player = game.gameScene.player;
+		IntoLane(NextBull(), 0);
+		Assert.True(Until(() => player.isDead, 2f));
+		Tile hitTile = game.playerController.GetPlayerTile();
+		Assert.True(Engine.Find("Confetti").activeInHierarchy);
+		Assert.False(Engine.Find("Body").activeInHierarchy);
+		Assert.False(game.playerController.GetComponent<TileObjectMover>().enabled);
+		Assert.False(game.playerController.GetComponent<PlayerTouchListener>().enabled);
+		Assert.Equal(new string[] { "BullImpact", "FailBGM", "AudienceLose" }, Engine.Find("AltSFXSource").GetComponent<AudioSource>().played.Select(s => s.clip.name));
+		Assert.True(Engine.Find("StartPopup").activeInHierarchy);
+		Run("swipe 540 900 560 1300");
+		Assert.Same(hitTile, game.playerController.GetPlayerTile());
+
+		Assert.True(Until(() => !Engine.Find("StartPopup").activeInHierarchy, 1f));
+		AssertTile(3, 3);
+		Assert.Equal(new Vector3(0f, 0f, 4f), player.transform.position);
+		Assert.False(Engine.Find("Confetti").activeInHierarchy);
+		Assert.True(player.isInvulnerable);
+		Run("key UpArrow");
+		AssertTile(4, 3);
+		Run("wait 9.5");
+		Assert.True(player.isInvulnerable);
+		Run("wait 0.8");
+		Assert.False(player.isInvulnerable);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void TheSwordMakesThePlayerInvulnerableAndBullsItTouchesAreKilledForAStreak()
+	{
+		GameManager game = Play(1);
+		PlayerData.GetInstance().isPowerupActive_Shield = true;
+		Player player = game.gameScene.player;
+		PowerUpSpawner swords = game.playArea.GetComponent<PowerUpSpawner>();
+		PowerUp sword = swords._currentPowerup;
+		Assert.True(Until(() => sword.gameObject.activeSelf, 16f));
+		Assert.Equal(30f, game._clampedGameTime);
+		Tile tile = sword.GetComponent<TileObject>().parentTile;
+		Assert.Same(swords.presetTiles[0], tile);
+		Assert.True(Until(() => sword.transform.position.y == 0f, 1.1f));
+		WalkTo(tile.rowPos, tile.colPos);
+		float pickedUp = Time.time;
+		Assert.True(player.isInvulnerable);
+		Assert.False(sword.gameObject.activeSelf);
+		Run("wait 0.2");
+		Assert.True(Engine.Find("PowerupFlame").activeInHierarchy);
+		Assert.True(Engine.Find("Hands").activeInHierarchy);
+		Slider slider = Engine.Find("PowerupTimeSlider").GetComponent<Slider>();
+		Assert.InRange(slider.value, 0.9f, 0.999f);
+
+		// Bulls it runs into are blown away for 10 points times the streak.
+		Text streak = Engine.Find("KillDisplay").GetComponent<Text>();
+		for (int kill = 1; kill <= 2; kill++)
+		{
+			int score = Registry.currentScore;
+			Bull bull = NextBull();
+			IntoLane(bull, 0);
+			Assert.True(Until(() => bull.isBlownAway, 2f), "kill " + kill);
+			Assert.Equal(score + 10 * kill, Registry.currentScore);
+			Run("wait 0.1");
+			Assert.Equal("X" + kill, streak.text);
+		}
+		Assert.False(player.isDead);
+
+		// It drops again at 15 s; with the shield boost the first lasts 1.5 times 10 s.
+		Assert.True(Until(() => sword.gameObject.activeSelf, 15f));
+		Assert.Equal(15f, game._clampedGameTime);
+		Assert.Same(swords.presetTiles[1], sword.GetComponent<TileObject>().parentTile);
+		Assert.True(Until(() => Time.time > pickedUp + 14.8f, 15f) && player.isInvulnerable);
+		Run("wait 0.5");
+		Assert.False(player.isInvulnerable);
+		Assert.False(Engine.Find("PowerupFlame").activeInHierarchy);
+		Assert.Empty(World.Errors);
+	}
+
 	#endregion
 
 	#region Rules
