@@ -236,6 +236,108 @@ public class GameplayTests
 		Assert.Empty(World.Errors);
 	}
 
+	[Fact]
+	public void AtZeroTheTimeUpPopupStopsTheRoundAndTheResultsShowItsScore()
+	{
+		GameManager game = Play(1);
+		Assert.True(Until(() => game.isGameOver, 46f));
+		float over = Time.time;
+		Assert.Equal(0f, game._clampedGameTime);
+		Assert.Contains("TimeUpText: TIME UP!", Run("screen"));
+		int score = Registry.currentScore;
+		Assert.True(score > 0);
+		Vector3[] bulls = game.bullSpawner.bullList.Select(b => b.transform.position).ToArray();
+		Tile tile = game.playerController.GetPlayerTile();
+		Run("key UpArrow");
+		Run("swipe 540 900 560 1300");
+		Run("wait 1");
+		Assert.Equal(bulls, game.bullSpawner.bullList.Select(b => b.transform.position).ToArray());
+		Assert.Same(tile, game.playerController.GetPlayerTile());
+		Assert.Equal(score, Registry.currentScore);
+
+		Assert.True(Until(() => Application.loadedLevelName == "PostGameScene", 2.5f));
+		Assert.InRange(Time.time - over, 2.95f, 3.05f);
+		Assert.True(Engine.Find("SingleplayerSet").activeInHierarchy);
+		Assert.False(Engine.Find("MultiplayerSet").activeInHierarchy);
+		Assert.Contains("SingleplayerScore: " + score, Run("screen"));
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void PauseHoldsTheRoundResumeGoesOnAndExitAndReloadLoadTheirScenes()
+	{
+		GameManager game = Play(1);
+		Bull bull = NextBull();
+		Assert.True(Until(() => bull.GetComponent<TileSlider>().myState == TileSlider.State.Moving, 0.5f));
+		game.ForceSpawnSword();
+		Transform sword = game.playArea.GetComponent<PowerUpSpawner>()._currentPowerup.transform;
+		game.playArea.GetComponent<PowerUpSpawner>().ForceActivatePowerup();
+		Slider powerup = Engine.Find("PowerupTimeSlider").GetComponent<Slider>();
+		Run("wait 0.3");
+		Run("click PauseButton");
+		Assert.True(GamePauseManager._instance.isPaused);
+		Vector3 bullAt = bull.transform.position;
+		float swordY = sword.position.y;
+		float left = powerup.value;
+		Assert.True(swordY > 1f && left < 1f);
+		Run("wait 1");
+		Run("key UpArrow");
+		Run("swipe 540 900 560 1300");
+		Assert.Equal(bullAt, bull.transform.position);
+		Assert.Equal(swordY, sword.position.y);
+		Assert.Equal(left, powerup.value);
+		AssertTile(3, 3);
+
+		Run("click ResumeButton");
+		Run("wait 0.1");
+		Assert.False(GamePauseManager._instance.isPaused);
+		Assert.NotEqual(bullAt, bull.transform.position);
+		Assert.True(sword.position.y < swordY && powerup.value < left);
+		Run("key UpArrow");
+		AssertTile(4, 3);
+
+		Run("click PauseButton");
+		Run("click ReloadButton");
+		Assert.Equal("GameScene", Application.loadedLevelName);
+		Assert.NotSame(game, GameManager._instance);
+		Assert.True(Until(() => GameManager._instance.gameIsUpdating, 1f));
+		AssertTile(3, 3);
+		Assert.Equal(0, Registry.currentScore);
+		Assert.False(GamePauseManager._instance.isPaused);
+		Run("click PauseButton");
+		Run("click ExitButton");
+		Assert.Equal("FrontScene", Application.loadedLevelName);
+		Assert.NotNull(Engine.Find("PlayButton"));
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void TheCheatButtonTogglesCheatModeAndACheatingPlayerIsNotHurt()
+	{
+		GameManager game = Play(1);
+		Image button = Engine.Find("CheatButton").GetComponent<Image>();
+		Assert.Equal(Color.red, button.color);
+		Run("click CheatButton");
+		Assert.Equal(Color.green, button.color);
+		Assert.True(Registry.isCheatMode && game.playerController.isCheating);
+
+		Bull bull = NextBull();
+		IntoLane(bull, 0);
+		Assert.Equal(Mathf.RoundToInt(bull.transform.position.x) + 3, game.playerController.GetPlayerTile().colPos);
+		Assert.True(Until(() => bull.GetComponent<TileSlider>().myState == TileSlider.State.Resetting, 2.5f));
+		Assert.False(Engine.Find("Confetti").activeInHierarchy);
+		Assert.False(Engine.Find("StartPopup").activeInHierarchy);
+		Assert.Empty(Engine.Find("AltSFXSource").GetComponent<AudioSource>().played);
+		Tile tile = game.playerController.GetPlayerTile();
+		Run("key UpArrow");
+		Assert.Equal(tile.rowPos + 1, game.playerController.GetPlayerTile().rowPos);
+
+		Run("click CheatButton");
+		Assert.Equal(Color.red, button.color);
+		Assert.False(Registry.isCheatMode || game.playerController.isCheating);
+		Assert.Empty(World.Errors);
+	}
+
 	#endregion
 
 	#region Rules
@@ -351,6 +453,47 @@ public class GameplayTests
 		Assert.Equal(2, scores.comboCount);
 		Run("wait 0.5");
 		Assert.Equal(0, scores.comboCount);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void NoScoreIsAddedOnceTheRoundIsOver()
+	{
+		GameManager game = Play(1);
+		game.OnPickedUpRose();
+		Assert.Equal(10, Registry.currentScore);
+		game.AccelerateRoundTimer(44f);
+		Assert.True(Until(() => game.isGameOver, 1.5f));
+		game.OnPickedUpRose();
+		game.OnPickedUpBonusRose();
+		game.OnNearlyMissedBull();
+		game.OnBullDeath();
+		Assert.Equal(10, Registry.currentScore);
+		Assert.Equal(10, Nemesis.getPlayerScore(0));
+		Assert.Contains("P1Score: 10", Run("screen"));
+		Assert.Contains("NOPE CANT ADD SCORE KEK", World.Log);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void APauseHoldsABullMidSlideAndTheSlideEndsThatMuchLater()
+	{
+		Play(1);
+		Bull bull = NextBull();
+		TileSlider slider = bull.GetComponent<TileSlider>();
+		Vector3 start = bull.transform.position;
+		Assert.True(Until(() => slider.myState == TileSlider.State.Moving, 0.5f));
+		float moving = Time.time;
+		Run("wait 0.5");
+		Run("click PauseButton");
+		Vector3 held = bull.transform.position;
+		Run("wait 1");
+		Assert.Equal(held, bull.transform.position);
+		Run("click ResumeButton");
+		Assert.InRange(Vector3.Distance(held, bull.transform.position), 0.05f, 0.15f);
+		Assert.True(Until(() => slider.myState == TileSlider.State.Resetting, 2f));
+		Assert.InRange(Time.time - moving, 5f / 3f + 1f - 0.05f, 5f / 3f + 1f + 0.05f);
+		Assert.Equal(10f, Vector3.Distance(start, bull.transform.position), 0);
 		Assert.Empty(World.Errors);
 	}
 
