@@ -10,7 +10,7 @@ public class SFXManager : MonoBehaviour
 
   private List<AudioPlayer> players;
   private AudioSource source;
-  private float sfxMultiplier;
+  private float sfxMultiplier = 1f;
   private float bgmMultiplier;
   private AudioPlayer testSFX;
   private static SFXManager __instance;
@@ -37,8 +37,7 @@ public class SFXManager : MonoBehaviour
 
   public static void PlayOneShot(AudioClip clip, float volume = 1f)
   {
-    // sfxMultiplier is never assigned in this class, so it stays at the float default of 0 unless
-    // set elsewhere.
+    // sfxMultiplier starts at full volume (1).
     GetInstance().source.PlayOneShot(clip, volume * GetInstance().sfxMultiplier);
   }
 

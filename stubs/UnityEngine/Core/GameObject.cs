@@ -97,7 +97,7 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				if (req._type != null && !req._type.IsAbstract && IsNull(GetComponent(req._type)))
+				if (req._type != null && !req._type.IsAbstract && !req._type.IsAssignableFrom(componentType) && IsNull(GetComponent(req._type)))
 					AddComponent(req._type);
 			}
 			Component c = CreateComponent(componentType);
