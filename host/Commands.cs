@@ -59,12 +59,14 @@ public static class Commands
 				Engine.LoadScene(words[1]);
 				Step();
 			}
+			else if (name == "platform")
+				Platform(words);
 			else if (name == "state")
 				output.WriteLine(State());
 			else if (name == "screen")
 				PrintScreen();
 			else
-				output.WriteLine("commands: key NAME [NAME...], swipe X1 Y1 X2 Y2, click NAME, wait SECONDS, load NAME, state, screen, quit");
+				output.WriteLine("commands: key NAME [NAME...], swipe X1 Y1 X2 Y2, click NAME, wait SECONDS, load NAME, state, screen, platform [...], quit");
 		}
 		catch (Exception e)
 		{
@@ -165,6 +167,57 @@ public static class Commands
 		return game.playerController.GetComponent<TileObjectMover>();
 	}
 
+	// The platform's side of a match, through the platform client stand-in; bare
+	// "platform" prints the platform's state.
+	static void Platform(string[] words)
+	{
+		string what = words.Length > 1 ? words[1].ToLowerInvariant() : "";
+		string arg = words.Length > 2 ? words[2] : "";
+		if (what == "")
+		{
+			_output.WriteLine(PlatformState());
+			return;
+		}
+		if (what == "mode" && Array.IndexOf(Modes, arg.ToLowerInvariant()) >= 0)
+			Nemesis.SetGameMode((Nemesis.Data.NemesisGameMode)Array.IndexOf(Modes, arg.ToLowerInvariant()));
+		else if (what == "join" && words.Length == 4)
+			Nemesis.JoinGame(words[2], words[3]);
+		else if (what == "prepare" && words.Length == 3)
+			Nemesis.PrepareGame(int.Parse(arg, CultureInfo.InvariantCulture));
+		else if (what == "start")
+			Nemesis.StartGame();
+		else if (what == "opponent" && words.Length == 3)
+			Nemesis.SetOpponentScore(int.Parse(arg, CultureInfo.InvariantCulture));
+		else if (what == "message" && words.Length > 2)
+			Nemesis.DeliverMessage(string.Join(" ", words, 2, words.Length - 2));
+		else if (what == "info")
+			Nemesis.SetMultiplayerInfo(arg.ToLowerInvariant() != "off");
+		else if (what == "over")
+			Nemesis.GameOver();
+		else
+		{
+			_output.WriteLine("platform: mode single|multi|practice, join NICK1 NICK2, prepare SEED, start, opponent SCORE, message TEXT, info [on|off], over");
+			return;
+		}
+		// Two frames, so a scene that the platform's event loads has started.
+		Step();
+		Step();
+	}
+
+	// In the order of Nemesis.Data.NemesisGameMode.
+	private static readonly string[] Modes = { "single", "multi", "practice" };
+
+	// Mode, match clock, both players (nick, score, finished and outcome) and what the game sent.
+	public static string PlatformState()
+	{
+		NemesisPlayerData me = Nemesis.Data.getPlayersData(0);
+		NemesisPlayerData them = Nemesis.Data.getPlayersData(1);
+		string s = "platform " + Nemesis.Data.GameMode + (Nemesis.Data.GameIsRunning ? ", running, " + Nemesis.Data.RemainingTime + " s left" : ", not running");
+		s += " | " + me.nick + " " + me.score + (me.IsFinished ? ", finished, " + new string[] { "lost", "won", "draw" }[me.isWon] : "");
+		s += " | " + them.nick + " " + them.score + " | sent " + Nemesis.SentMessages.Count;
+		return Nemesis.SentMessages.Count == 0 ? s : s + ", last " + Nemesis.SentMessages[Nemesis.SentMessages.Count - 1];
+	}
+
 	// One line: scene, player tile (row,column), score, seconds left, the rose's and the sword's
 	// tiles, the charging bulls (world x,z and direction), dead/invulnerable, paused.
 	public static string State()
@@ -220,7 +273,8 @@ public static class Commands
 		return value.ToString("0.0", CultureInfo.InvariantCulture);
 	}
 
-	// The plain stand-in for looking at the screen: every active, visible Text, by object name.
+	// The plain stand-in for looking at the screen: every active, visible Text and Image sprite, by
+	// object name.
 	static void PrintScreen()
 	{
 		foreach (GameObject go in Engine.AllObjects)
@@ -228,6 +282,10 @@ public static class Commands
 			Text text = go.GetComponent<Text>();
 			if (text != null && text.enabled && go.activeInHierarchy && text.color.a > 0f)
 				_output.WriteLine(go.name + ": " + text.text);
+			// An image shows its sprite, e.g. the results' win, lose or draw image.
+			Image image = go.GetComponent<Image>();
+			if (image != null && image.sprite != null && image.enabled && go.activeInHierarchy)
+				_output.WriteLine(go.name + ": [" + image.sprite.name + "]");
 		}
 	}
 

@@ -39,12 +39,36 @@ public static class Scenes
 		manager.gameModeLabel = MakeText("gameModeLabel", manager.nemesisUI, "");
 	}
 
+	// Escape shows the pause popup, which holds the quit button; every button clicks through the
+	// SFXManager; the mute and unmute buttons swap with each other.
 	public static void BuildFrontScene()
 	{
 		GameObject canvas = Make("Canvas", null);
+		SFXManager sfx = Make("SFXManager", null).AddComponent<SFXManager>();
+		sfx.clips = new AudioClip[] { Clip("ButtonClick") };
+		FrontScene front = Make("FrontScene", null).AddComponent<FrontScene>();
+		front.pausePopup = Make("PausePopup", canvas);
+		MakeButton("QuitButton", front.pausePopup, front.QuitGame);
+		MakeButton("ClosePauseButton", front.pausePopup, front.pausePopup.AddComponent<Popup>().ClosePopup);
 		MakeButton("PlayButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "GameScene";
 		MakeButton("CostumesButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "CostumeScene";
 		MakeButton("AchievementsButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "AchievementScene";
+		MuteButton mute = MakeButton("MuteButton", canvas, null).gameObject.AddComponent<MuteButton>();
+		MuteButton unmute = MakeButton("UnmuteButton", canvas, null).gameObject.AddComponent<MuteButton>();
+		mute.isMuteButton = true;
+		mute.partnerButton = unmute.gameObject;
+		unmute.partnerButton = mute.gameObject;
+		Button open = MakeButton("NemesisButton", canvas, null);
+		open.onClick.AddListener(open.gameObject.AddComponent<NemesisOpen>().CheckForNet);
+		GameObject instructions = Make("InstructionsPopup", canvas);
+		Popup popup = instructions.AddComponent<Popup>();
+		instructions.AddComponent<InstructionsPopup>();
+		MakeButton("CloseInstructionsButton", instructions, popup.ClosePopup);
+		MakeButton("InstructionsButton", canvas, popup.OpenPopup);
+		foreach (Button button in canvas.GetComponentsInChildren<Button>())
+			button.gameObject.AddComponent<ButtonOnClickSFX>().clip = sfx.clips[0];
+		front.pausePopup.SetActive(false);
+		instructions.SetActive(false);
 	}
 
 	public static void BuildPostGameScene()
@@ -57,6 +81,9 @@ public static class Scenes
 		results.p1_score = MakeText("P1Score", results.multiplayerSet, "0").gameObject.AddComponent<ScoreLabel>();
 		results.p2_score = MakeText("P2Score", results.multiplayerSet, "0").gameObject.AddComponent<ScoreLabel>();
 		results.resultIndicator = Make("ResultIndicator", results.multiplayerSet).AddComponent<Image>();
+		results.youWin = new Sprite("YouWin");
+		results.youLose = new Sprite("YouLose");
+		results.youDraw = new Sprite("YouDraw");
 		results.singeplayerSet = Make("SingleplayerSet", canvas);
 		results.singlePlayer_Score = MakeText("SingleplayerScore", results.singeplayerSet, "0");
 		results.practiceSet = Make("PracticeSet", canvas);

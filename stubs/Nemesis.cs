@@ -136,8 +136,10 @@ public class Nemesis : MonoBehaviour
 		Raise(OnGameModeChanged);
 	}
 
+	// A joined match starts both players afresh.
 	public static void JoinGame(string nick1, string nick2)
 	{
+		Data._players = Data.NewPlayers();
 		Data._players[0].nick = nick1;
 		Data._players[1].nick = nick2;
 		Raise(OnGameJoined);
