@@ -486,13 +486,15 @@ public class GameplayTests
 		float moving = Time.time;
 		Run("wait 0.5");
 		Run("click PauseButton");
+		float paused = Time.time;
 		Vector3 held = bull.transform.position;
 		Run("wait 1");
 		Assert.Equal(held, bull.transform.position);
 		Run("click ResumeButton");
+		paused = Time.time - paused;
 		Assert.InRange(Vector3.Distance(held, bull.transform.position), 0.05f, 0.15f);
 		Assert.True(Until(() => slider.myState == TileSlider.State.Resetting, 2f));
-		Assert.InRange(Time.time - moving, 5f / 3f + 1f - 0.05f, 5f / 3f + 1f + 0.05f);
+		Assert.InRange(Time.time - moving, 5f / 3f + paused - 0.05f, 5f / 3f + paused + 0.05f);
 		Assert.Equal(10f, Vector3.Distance(start, bull.transform.position), 0);
 		Assert.Empty(World.Errors);
 	}
