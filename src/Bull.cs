@@ -89,6 +89,7 @@ public class Bull : MonoBehaviour
         // pooled bull adds another subscription.
         _tileSlider.onPlacedAtStartingPosition += OnPlacedAtStartingPosition;
         _tileSlider.onAlmostToDestination += OnBullReadyToFade;
+        _tileSlider.onReachedDestination += OnReachedOffScreen;
     }
 
     public void StopAnimating()
@@ -249,6 +250,7 @@ public class Bull : MonoBehaviour
     private void OnReachedOffScreen()
     {
         SetBullFrozen();
+        _gameManager.bullSpawner.OnBullOffScreen(this);
     }
 
     private void OnPlacedAtStartingPosition()

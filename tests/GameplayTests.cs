@@ -103,13 +103,18 @@ public class GameplayTests
 		Assert.True(model.color.a < 1f && Until(() => model.color.a == 0f, 0.3f), "faded out");
 		Assert.True(bull.gameObject.activeSelf);
 
-		// Made hard and sent out again, it shakes the camera while it charges.
+		// Made hard and sent out again, it shakes the camera until it leaves.
 		bull.InitializeVariables(BullType.HARD, bull.faceDirection, game);
 		game.bullSpawner.SkipBullIndexesBy(45);
 		Assert.Same(bull, NextBull());
 		Transform camera = Camera.main.transform;
 		Assert.True(Until(() => camera.position != new Vector3(0f, 10f, 4f), 0.5f));
 		Assert.Equal(6f * 2f * 0.8f, bull.slideSpeed, 3);
+		Assert.True(Until(() => slider.myState == TileSlider.State.Resetting, 2f));
+		Engine.Run(0.1f);
+		Vector3 still = camera.position;
+		Engine.Run(0.2f);
+		Assert.Equal(still, camera.position);
 		Assert.Empty(World.Errors);
 	}
 
