@@ -14,6 +14,7 @@ public static class Scenes
 		Engine.RegisterScene("GameScene", 2, BuildGameScene);
 		Engine.RegisterScene("PostGameScene", 3, BuildPostGameScene);
 		MenuScenes.Register();
+		CinematicScenes.Register();
 	}
 
 	// What the program does at its start: Boot, one frame, then FrontScene and one frame.
@@ -39,12 +40,36 @@ public static class Scenes
 		manager.gameModeLabel = MakeText("gameModeLabel", manager.nemesisUI, "");
 	}
 
+	// Escape shows the pause popup, which holds the quit button; every button clicks through the
+	// SFXManager; the mute and unmute buttons swap with each other.
 	public static void BuildFrontScene()
 	{
 		GameObject canvas = Make("Canvas", null);
+		SFXManager sfx = Make("SFXManager", null).AddComponent<SFXManager>();
+		sfx.clips = new AudioClip[] { Clip("ButtonClick") };
+		FrontScene front = Make("FrontScene", null).AddComponent<FrontScene>();
+		front.pausePopup = Make("PausePopup", canvas);
+		MakeButton("QuitButton", front.pausePopup, front.QuitGame);
+		MakeButton("ClosePauseButton", front.pausePopup, front.pausePopup.AddComponent<Popup>().ClosePopup);
 		MakeButton("PlayButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "GameScene";
 		MakeButton("CostumesButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "CostumeScene";
 		MakeButton("AchievementsButton", canvas, null).gameObject.AddComponent<LoadSceneButton>().toLoad = "AchievementScene";
+		MuteButton mute = MakeButton("MuteButton", canvas, null).gameObject.AddComponent<MuteButton>();
+		MuteButton unmute = MakeButton("UnmuteButton", canvas, null).gameObject.AddComponent<MuteButton>();
+		mute.isMuteButton = true;
+		mute.partnerButton = unmute.gameObject;
+		unmute.partnerButton = mute.gameObject;
+		Button open = MakeButton("NemesisButton", canvas, null);
+		open.onClick.AddListener(open.gameObject.AddComponent<NemesisOpen>().CheckForNet);
+		GameObject instructions = Make("InstructionsPopup", canvas);
+		Popup popup = instructions.AddComponent<Popup>();
+		instructions.AddComponent<InstructionsPopup>();
+		MakeButton("CloseInstructionsButton", instructions, popup.ClosePopup);
+		MakeButton("InstructionsButton", canvas, popup.OpenPopup);
+		foreach (Button button in canvas.GetComponentsInChildren<Button>())
+			button.gameObject.AddComponent<ButtonOnClickSFX>().clip = sfx.clips[0];
+		front.pausePopup.SetActive(false);
+		instructions.SetActive(false);
 	}
 
 	public static void BuildPostGameScene()
@@ -57,6 +82,9 @@ public static class Scenes
 		results.p1_score = MakeText("P1Score", results.multiplayerSet, "0").gameObject.AddComponent<ScoreLabel>();
 		results.p2_score = MakeText("P2Score", results.multiplayerSet, "0").gameObject.AddComponent<ScoreLabel>();
 		results.resultIndicator = Make("ResultIndicator", results.multiplayerSet).AddComponent<Image>();
+		results.youWin = new Sprite("YouWin");
+		results.youLose = new Sprite("YouLose");
+		results.youDraw = new Sprite("YouDraw");
 		results.singeplayerSet = Make("SingleplayerSet", canvas);
 		results.singlePlayer_Score = MakeText("SingleplayerScore", results.singeplayerSet, "0");
 		results.practiceSet = Make("PracticeSet", canvas);
@@ -64,7 +92,25 @@ public static class Scenes
 		results.multiplayerSet.SetActive(false);
 		results.singeplayerSet.SetActive(false);
 		results.practiceSet.SetActive(false);
-		MakeButton("RetryButton", canvas, results.RetryGame);
+		// The results' animators: the retry button pops in after a moment, sparkles play around it.
+		results.mainUIAnimator = canvas.AddComponent<SequentialAnimator>();
+		UIPopper retry = MakeButton("RetryButton", canvas, results.RetryGame).gameObject.AddComponent<UIPopper>();
+		retry.animateOnStart = false;
+		results.mainUIAnimator.entryAnimators = new List<UIAnimator> { retry };
+		results.mainUIAnimator.exitAnimators = new List<UIAnimator>();
+		results.sparkleParticleManager = Make("Sparkles", canvas).AddComponent<SparkleParticleManager>();
+		results.sparkleParticleManager.emissionDelay = 0.2f;
+		results.sparkleParticleManager.rangeFromCenter = 200f;
+		results.sparkleParticleManager.sparkleInstances = new Image[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject sparkle = Make("Sparkle" + i, results.sparkleParticleManager.gameObject);
+			results.sparkleParticleManager.sparkleInstances[i] = sparkle.AddComponent<Image>();
+			SparkleParticle fade = sparkle.AddComponent<SparkleParticle>();
+			fade.colorFadeTime = 0.6f;
+			fade.startColor = Color.white;
+			sparkle.SetActive(false);
+		}
 	}
 
 	#endregion
@@ -113,6 +159,19 @@ public static class Scenes
 		roseCount.roseHeads = new RoseFiller[roseCount.maxStages];
 		for (int i = 0; i < roseCount.roseHeads.Length; i++)
 			roseCount.roseHeads[i] = MakeRoseFiller("RoseHead" + i, meter);
+		roseCount.petalParticle = Make("Petals", meter).AddComponent<PetalParticleManager>();
+		roseCount.petalParticle.timeActive = 0.5f;
+		roseCount.petalParticle.forcePush = 300f;
+		roseCount.petalParticle.petals = new Rigidbody[5];
+		for (int i = 0; i < roseCount.petalParticle.petals.Length; i++)
+		{
+			GameObject petal = Make("Petal" + i, roseCount.petalParticle.gameObject);
+			petal.AddComponent<Image>();
+			Rigidbody body = petal.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			roseCount.petalParticle.petals[i] = body;
+			petal.SetActive(false);
+		}
 
 		RoseBitsManager roseBits = go.AddComponent<RoseBitsManager>();
 		roseBits.roseBits = new List<RoseBit>();
@@ -388,6 +447,12 @@ public static class Scenes
 		game.crackShaker.gameObject.SetActive(false);
 		game.fader = Make("Fader", canvas).AddComponent<Fader>();
 		game.fader.gameObject.SetActive(false);
+		game.activeBoostAnim = Make("BoostIcon", canvas).AddComponent<ActiveBoostAnimation>();
+		game.activeBoostAnim.gameObject.AddComponent<Image>();
+		game.activeBoostAnim.startingPos = game.activeBoostAnim.transform;
+		game.activeBoostAnim.endingPos = Make("BoostIconEnd", canvas, new Vector3(-400f, 800f, 0f)).transform;
+		game.activeBoostAnim.startScale = Vector3.one;
+		game.activeBoostAnim.endScale = Vector3.one * 0.5f;
 
 		GameObject popup = Make("StartPopup", canvas);
 		game.networkStartPopup = popup.AddComponent<NetworkStartPopup>();
