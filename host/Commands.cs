@@ -225,7 +225,7 @@ public static class Commands
 		StringBuilder s = new StringBuilder("scene " + Application.loadedLevelName);
 		GameManager game = GameManager._instance;
 		if (game == null || game.gameScene == null)
-			return s.ToString() + CinematicScenes.State();
+			return s.ToString() + CinematicScenes.State() + SampleScenes.State();
 		Player player = game.gameScene.player;
 		s.Append(" | player " + TileText(player.GetComponent<TileObject>().parentTile));
 		s.Append(" | score " + Registry.currentScore);

@@ -67,6 +67,29 @@ public static class SampleScenes
 		gui.startMultiplayerBtn.SetActive(false);
 	}
 
+	// For the host's state line: where the sample's player, opponent and camera are.
+	public static string State()
+	{
+		if (Object.FindObjectOfType<ExampleLevelGenerator>() == null)
+			return "";
+		string s = "";
+		string[] names = { "Player(Clone)", "Opponent(Clone)", "Main Camera" };
+		string[] labels = { "player", "opponent", "camera" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			GameObject go = Engine.Find(names[i]);
+			if (go != null)
+				s += " | " + labels[i] + " " + At(go.transform.position);
+		}
+		GameObject player = Engine.Find(names[0]);
+		return player == null ? s : s + " | velocity " + At(player.GetComponent<Rigidbody>().velocity);
+	}
+
+	static string At(Vector3 p)
+	{
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.0},{1:0.0},{2:0.0})", p.x, p.y, p.z);
+	}
+
 	// A level piece of the given height; the generator rests it on y = 0 or hangs it from y = 10.
 	static GameObject MakeElement(float height)
 	{
