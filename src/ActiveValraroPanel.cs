@@ -14,7 +14,7 @@ public class ActiveValraroPanel : MonoBehaviour
   public Button equipButton;
   public CharacterSelectionSpawner characterSelectionSpawner;
 
-  private ValraroCostume costume;
+  private ValraroCostume _costume;
 
   void Awake()
   {
@@ -24,7 +24,7 @@ public class ActiveValraroPanel : MonoBehaviour
 
   public void SetPanelAs(ValraroCostume costume)
   {
-    this.costume = costume;
+    _costume = costume;
     nameText.text = costume.name;
     descriptionText.text = costume.description;
     priceText.text = costume.price;
@@ -36,15 +36,15 @@ public class ActiveValraroPanel : MonoBehaviour
 
   public void BuyCostume()
   {
-    PlayerData.GetInstance().TryToBuyCostume(costume.id);
+    PlayerData.GetInstance().TryToBuyCostume(_costume.id);
     characterSelectionSpawner.UpdateAlphas();
-    SetPanelAs(costume);
+    SetPanelAs(_costume);
   }
 
   public void EquipCostume()
   {
-    PlayerData.GetInstance().TryToEquipCostume(costume.id);
+    PlayerData.GetInstance().TryToEquipCostume(_costume.id);
     characterSelectionSpawner.UpdateAlphas();
-    SetPanelAs(costume);
+    SetPanelAs(_costume);
   }
 }
