@@ -30,7 +30,7 @@ public static class Scenes
 	#region Boot, FrontScene, PostGameScene
 
 	// The platform client and NemesisGameManager; the client and the GUI sit under the manager's
-	// object, so they persist with it.
+	// object, so they persist with it. ForceFPS sets the frame rate.
 	public static void BuildBoot()
 	{
 		GameObject root = Make("NemesisGameManager", null);
@@ -38,6 +38,7 @@ public static class Scenes
 		Make("Nemesis", root).AddComponent<Nemesis>();
 		manager.nemesisUI = Make("NemesisGUI", root);
 		manager.gameModeLabel = MakeText("gameModeLabel", manager.nemesisUI, "");
+		Make("ForceFPS", null).AddComponent<ForceFPS>();
 	}
 
 	// Escape shows the pause popup, which holds the quit button; every button clicks through the
@@ -70,6 +71,79 @@ public static class Scenes
 			button.gameObject.AddComponent<ButtonOnClickSFX>().clip = sfx.clips[0];
 		front.pausePopup.SetActive(false);
 		instructions.SetActive(false);
+		BuildFrontDecorations(canvas);
+	}
+
+	// The menu's decorations, each animating by itself: the background tilts with the device, the
+	// title pops in with flames rising behind it, the bull snorts, a rose floats, a cloud drifts,
+	// the flag waves, a finger taps at the play button, the hint blinks, the loading icon spins,
+	// and the matador model stands where its spot on the canvas is on screen.
+	static void BuildFrontDecorations(GameObject canvas)
+	{
+		GameObject background = Make("Background", canvas);
+		background.AddComponent<Image>().sprite = new Sprite("FrontBackground");
+		GyroscopeRotation tilt = background.AddComponent<GyroscopeRotation>();
+		tilt.smoothnessFilter = 5f;
+		tilt.minRotTransform = Make("TiltLeft", canvas).transform;
+		tilt.minRotTransform.localEulerAngles = new Vector3(0f, 0f, -5f);
+		tilt.maxRotTranform = Make("TiltRight", canvas).transform;
+		tilt.maxRotTranform.localEulerAngles = new Vector3(0f, 0f, 5f);
+
+		GameObject title = Make("Title", canvas, new Vector3(0f, 600f, 0f));
+		title.AddComponent<Image>().sprite = new Sprite("Title");
+		LeanTweenScale pop = title.AddComponent<LeanTweenScale>();
+		pop.startScale = Vector3.zero;
+		pop.targetScale = Vector3.one;
+		pop.duration = 0.5f;
+		pop.ease = LeanTweenType.easeOutBack;
+		FlameUIAnimator flames = Make("TitleFlames", title).AddComponent<FlameUIAnimator>();
+		flames.flames = new Image[3];
+		for (int i = 0; i < flames.flames.Length; i++)
+			flames.flames[i] = Make("Flame" + i, flames.gameObject, new Vector3(i * 150f - 150f, 0f, 0f)).AddComponent<Image>();
+		flames.cycleDuration = 1.5f;
+		flames.maxYDelta = 80f;
+
+		GameObject bull = Make("FrontBull", canvas, new Vector3(-250f, 100f, 0f));
+		bull.AddComponent<Image>();
+		SpriteSwapperAnimation snort = bull.AddComponent<SpriteSwapperAnimation>();
+		snort.sprites = new Sprite[] { new Sprite("FrontBull0"), new Sprite("FrontBull1") };
+		snort.minSwapDuration = 0.3f;
+		snort.maxSwapDuration = 0.8f;
+		GameObject rose = Make("FloatingRose", canvas, new Vector3(300f, 300f, 0f));
+		rose.AddComponent<Image>().sprite = new Sprite("Rose");
+		ShakeAnimation bob = rose.AddComponent<ShakeAnimation>();
+		bob.shakeDistance = new Vector2(10f, 20f);
+		bob.timeMultipliers = new Vector2(1f, 2f);
+
+		LeanTweenMove drift = Make("Cloud", canvas, new Vector3(-400f, 850f, 0f)).AddComponent<LeanTweenMove>();
+		drift.isOffset = true;
+		drift.targetLocalPosition = new Vector3(800f, 0f, 0f);
+		drift.duration = 20f;
+		drift.loopTimes = -1;
+		drift.destroyOnComplete = false;
+		LeanTweenRotation wave = Make("Flag", title, new Vector3(300f, 100f, 0f)).AddComponent<LeanTweenRotation>();
+		wave.targetRotation = 10f;
+		wave.duration = 1f;
+		wave.loopTimes = -1;
+		wave.destroyOnComplete = false;
+		TweenMoveLooped tap = Make("HintFinger", canvas, new Vector3(200f, -350f, 0f)).AddComponent<TweenMoveLooped>();
+		tap.targetLocalPosition = new Vector3(160f, -310f, 0f);
+		tap.duration = 0.2f;
+		tap.sustainTime = 0.1f;
+		tap.waitTime = 1f;
+		tap.delay = 1f;
+		FadeInOutText blink = MakeText("TapToPlay", canvas, "TAP PLAY TO FIGHT!").gameObject.AddComponent<FadeInOutText>();
+		blink.minimumValue = 0.3f;
+		GameObject loading = Make("LoadingIcon", canvas, new Vector3(450f, -850f, 0f));
+		loading.AddComponent<Image>();
+		loading.AddComponent<loadingIconController>();
+
+		MatchWorldToUI matador = Make("FrontMatador", null, new Vector3(0f, -100f, 0f)).AddComponent<MatchWorldToUI>();
+		matador.gameObject.AddComponent<MeshRenderer>();
+		matador.uiCamera = Make("UICamera", null, new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
+		matador.uiCamera.orthographicSize = 960f;
+		matador.objectCamera = Make("ObjectCamera", null, new Vector3(0f, -100f, -10f)).AddComponent<Camera>();
+		matador.target = Make("MatadorSpot", canvas, new Vector3(0f, -200f, 0f));
 	}
 
 	public static void BuildPostGameScene()

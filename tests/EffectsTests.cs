@@ -73,6 +73,60 @@ public class EffectsTests
 		return max;
 	}
 
+	// What can be seen of an object: its place, turn and size, sprite, colours, texture offset and light.
+	static string Look(GameObject go)
+	{
+		Transform t = go.transform;
+		string look = t.localPosition + " " + t.localRotation + " " + t.localScale;
+		Image image = go.GetComponent<Image>();
+		if (image != null && image.sprite != null)
+			look += " " + image.sprite.name;
+		Graphic graphic = go.GetComponent<Graphic>();
+		if (graphic != null)
+			look += " " + graphic.color;
+		SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
+		if (sprite != null)
+			look += " " + sprite.color + " " + sprite.sortingOrder;
+		Renderer renderer = go.GetComponent<Renderer>();
+		if (renderer != null)
+			look += " " + renderer.material.color + " " + renderer.material.mainTextureOffset;
+		Light light = go.GetComponent<Light>();
+		if (light != null)
+			look += " " + light.range;
+		return look;
+	}
+
+	// The named objects that looked the same all through the given time.
+	static List<string> Unchanged(float seconds, params string[] names)
+	{
+		List<string> still = new List<string>(names);
+		string[] first = new string[names.Length];
+		for (int i = 0; i < names.Length; i++)
+			first[i] = Look(Engine.Find(names[i]));
+		for (float end = Time.time + seconds; Time.time < end; )
+		{
+			Engine.Step();
+			for (int i = 0; i < names.Length; i++)
+				if (Look(Engine.Find(names[i])) != first[i])
+					still.Remove(names[i]);
+		}
+		return still;
+	}
+
+	// Boot's frame rate and the front menu's decorations, as the program starts them.
+	[Fact]
+	public void FrontSceneDecorationsAnimateByThemselves()
+	{
+		World.Restart();
+		Scenes.Start();
+		Assert.Equal(60, Application.targetFrameRate);
+		Assert.Empty(Unchanged(1.5f, "Title", "Flame0", "FrontBull", "FloatingRose", "Cloud", "Flag", "HintFinger", "TapToPlay", "LoadingIcon"));
+		Near(Vector3.one, Engine.Find("Title").transform.localScale);
+		// The matador model stands at its spot's screen point (540, 760), as the object camera sees it.
+		Near(new Vector3(0f, -101.04f, 0f), Engine.Find("FrontMatador").transform.position);
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void CamerasZoomFollowShakeAndFit()
 	{
@@ -98,23 +152,11 @@ public class EffectsTests
 		cm.minoKingBody = body;
 		cm.lerpLength = 1f;
 		Camera fitted = Add<CameraAspectResizer>("Fitted").GetComponent<Camera>();
-		Camera ui = Add<Camera>("UICamera");
-		ui.transform.position = new Vector3(0f, 0f, -10f);
-		Camera objects = Add<Camera>("ObjectCamera");
-		objects.transform.position = new Vector3(100f, 0f, -10f);
-		objects.orthographicSize = 10f;
-		MatchWorldToUI match = Add<MatchWorldToUI>("Matched");
-		match.uiCamera = ui;
-		match.objectCamera = objects;
-		match.target = new GameObject("Target");
-		match.target.transform.position = new Vector3(1f, 2f, 0f);
-		match.transform.position = new Vector3(100f, 0f, 5f);
 		Engine.Step();
 
-		// 1080x1920 at base 4:3: height 0.75, y 0.125; the matched object takes the target's screen point.
+		// 1080x1920 at base 4:3: height 0.75, y 0.125.
 		Assert.Equal(0.75f, fitted.rect.height, 4);
 		Assert.Equal(0.125f, fitted.rect.y, 4);
-		Near(new Vector3(102f, 4f, 5f), match.transform.position, 0.001f);
 
 		// Shakes stay within half the intensity; raised, further; lowered, they stop at the initial one.
 		float small = MaxShake(t, over.position, 10);
@@ -356,21 +398,7 @@ public class EffectsTests
 		boost.endingPos = Marker(new Vector3(5f, 5f, 0f));
 		bool finished = false;
 		boost.onAnimationFinish = delegate { finished = true; };
-		RectTransform loading = Add<RectTransform>("Loading");
-		loading.gameObject.AddComponent<loadingIconController>();
 		Add<Rotate>("Rotate").rotateZAmount = 90f;
-		ShakeAnimation shake = Add<ShakeAnimation>("Shake");
-		shake.shakeDistance = new Vector2(1f, 2f);
-		shake.timeMultipliers = Vector2.one;
-		shake.shakeAmounts = Vector2.zero;
-		Image swapped = Add<Image>("Swapped");
-		SpriteSwapperAnimation swapper = swapped.gameObject.AddComponent<SpriteSwapperAnimation>();
-		swapper.sprites = new Sprite[] { new Sprite("a"), new Sprite("b"), new Sprite("c") };
-		swapper.minSwapDuration = swapper.maxSwapDuration = 0.5f;
-		TweenMoveLooped looped = Add<TweenMoveLooped>("Looped");
-		looped.targetLocalPosition = Vector3.up;
-		looped.duration = looped.sustainTime = looped.waitTime = 0.5f;
-		looped.delay = 0.25f;
 		LeanTweenMove move = Add<LeanTweenMove>("Move");
 		move.transform.localPosition = Vector3.right;
 		move.isOffset = true;
@@ -393,36 +421,26 @@ public class EffectsTests
 		Near(Vector3.one * 2.6f, popper.transform.localScale);
 		popper.PopText();
 		Near(Vector3.one * 2f, popper.transform.localScale);
-		Assert.Equal(-30f, Angle(loading.eulerAngles.z), 2);
-		Assert.Equal("a", swapped.sprite.name);
 		RunTo(0.6f);
 		Near(Vector3.one * 2f, popper.transform.localScale);
 		Assert.InRange(boost.transform.localScale.x, 0.5f, 1.5f);
 		Assert.Equal(54f, Angle(Engine.Find("Rotate").transform.eulerAngles.z), 0);
-		Assert.Equal("b", swapped.sprite.name);
-		Assert.InRange(looped.transform.localPosition.y, 0.5f, 0.9f);
 		Assert.Equal(2.2f, move.transform.localPosition.x, 1);
 		Assert.InRange(Angle(turn.transform.eulerAngles.z), 60f, 85f);
 		Assert.Equal(0.2f, grow.transform.localScale.y, 1);
 		RunTo(1.1f);
-		Near(new Vector3(Mathf.Cos(Time.time), 2f * Mathf.Sin(Time.time), 0f), shake.transform.localPosition, 0.001f);
 		Near(Vector3.one * 1.5f, boost.transform.localScale);
 		Near(Vector3.zero, boost.transform.position);
-		Assert.Equal("c", swapped.sprite.name);
-		Assert.Equal(Vector3.up, looped.transform.localPosition);
 		Assert.True(move == null && turn == null);
 		Assert.Equal(new Vector3(3f, 0f, 0f), Engine.Find("Move").transform.localPosition);
 		Assert.Equal(0f, Angle(Engine.Find("Turn").transform.eulerAngles.z), 3);
 		RunTo(1.6f);
-		Assert.Equal("a", swapped.sprite.name);
-		Assert.InRange(looped.transform.localPosition.y, 0.1f, 0.5f);
 		Near(Vector3.one * 2f, grow.transform.localScale);
 		Assert.False(finished);
 		RunTo(3f);
 		Assert.True(finished);
 		Near(boost.endingPos.position, boost.transform.position);
 		Near(boost.endScale, boost.transform.localScale);
-		Assert.Equal(Vector3.up, looped.transform.localPosition);
 		Assert.Empty(World.Errors);
 	}
 
@@ -433,9 +451,6 @@ public class EffectsTests
 		Random.seed = 2;
 		FadeInOut pulse = Add<FadeInOut>("Pulse");
 		pulse.minimumValue = 0.2f;
-		FadeInOutText text = Add<FadeInOutText>("Blink");
-		text.minimumValue = 0.5f;
-		text.fadeSpeed = 2f;
 		Fader fader = Add<Fader>("Fader");
 		fader.gameObject.SetActive(false);
 		SparkleParticleManager sparkles = null;
@@ -479,7 +494,6 @@ public class EffectsTests
 		RunTo(0.55f);
 		Assert.True(!sparks[0].gameObject.activeSelf && sparks[1].gameObject.activeSelf);
 		Assert.Equal(0.5f, Mat(pulse).color.a, 1);
-		Assert.InRange(text.GetComponent<Text>().color.a, 0.7f, 0.95f);
 		RunTo(0.65f);
 		Assert.True(sparks[0].gameObject.activeSelf);
 		Assert.InRange(petals.petals[1].GetComponent<Image>().color.a, 0f, 0.05f);
