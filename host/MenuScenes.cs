@@ -49,7 +49,14 @@ public static class MenuScenes
 		GameObject go = Scenes.Make("Costume", null);
 		SelectableValraro costume = go.AddComponent<SelectableValraro>();
 		costume.costumeModel = Scenes.Make("Model", go);
-		CostumeLoaderManager loaders = costume.costumeLoader = costume.costumeModel.AddComponent<CostumeLoaderManager>();
+		costume.costumeLoader = AddCostumeLoaders(costume.costumeModel);
+		return Scenes.Prefab(go);
+	}
+
+	// The part loaders on a model, the carousel's costumes' and the player's in the round.
+	public static CostumeLoaderManager AddCostumeLoaders(GameObject model)
+	{
+		CostumeLoaderManager loaders = model.AddComponent<CostumeLoaderManager>();
 
 		CostumeLoader_Body body = Part<CostumeLoader_Body>("Body", loaders);
 		body.bodyMesh = Mesh<MeshRenderer>("BodyMesh", body);
@@ -79,7 +86,7 @@ public static class MenuScenes
 		face.toParent = head.transform;
 		face.faceObject = Mesh<MeshRenderer>("DefaultFace", face).gameObject;
 		loaders.faceLoader = face;
-		return Scenes.Prefab(go);
+		return loaders;
 	}
 
 	static T Part<T>(string name, CostumeLoaderManager loaders) where T : CostumeLoader

@@ -460,6 +460,8 @@ public static class Scenes
 		playerModel.hopAnims = new string[] { "Hop1", "Hop2" };
 		playerModel.hopSwordAnims = new string[] { "SwordHop1", "SwordHop2" };
 		playerModel.animationBody = MakeAnimation(Make("Body", model), 0.2f, "Idle", "Hop1", "Hop2", "SwordHop1", "SwordHop2", "OnPickupSword", "lookAroundAndFall", "SquishDeath");
+		// The body wears the equipped costume.
+		MenuScenes.AddCostumeLoaders(playerModel.animationBody.gameObject);
 		playerModel.hands = Make("Hands", model);
 		playerModel.hands.SetActive(false);
 		playerModel.confettiPop = Make("Confetti", model).AddComponent<ParticleSystem>();

@@ -127,6 +127,25 @@ public class EffectsTests
 		Assert.Empty(World.Errors);
 	}
 
+	// A round as the program plays it after a costume was bought and equipped: the player wears it.
+	[Fact]
+	public void GameSceneWearsTheCostume()
+	{
+		World.Restart();
+		PlayerData.GetInstance().playerCoins = 1000;
+		PlayerData.GetInstance().TryToBuyCostume("01");
+		PlayerData.GetInstance().TryToEquipCostume("01");
+		World.Restart(true);
+		Scenes.Start();
+		Commands.Run("click PlayButton");
+		Engine.Step();
+		HashSet<string> worn = new HashSet<string>();
+		foreach (Renderer part in Engine.Find("PlayerModel").GetComponentsInChildren<Renderer>())
+			worn.Add(part.material.mainTexture == null ? "" : part.material.mainTexture.name);
+		Assert.Superset(new HashSet<string> { "01Body", "01Cape", "01Eyes", "01Head" }, worn);
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void CamerasZoomFollowShakeAndFit()
 	{
