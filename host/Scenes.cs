@@ -366,6 +366,9 @@ public static class Scenes
 		model.AddComponent<MeshRenderer>();
 		model.AddComponent<BullModel>();
 		model.AddComponent<BullAnimator>().animationComponent = MakeAnimation(model, 0.5f, "charge");
+		// The model rocks while the bull charges, the smoke trail (a child of the root) puffs behind it.
+		model.AddComponent<BullRocker>().rotationSpeed = 0.25f;
+		Make("SmokeTrail", go).AddComponent<BullSmokeTrail>();
 
 		GameObject nearMiss = Make("NearMissCollider", go);
 		BoxCollider zone = nearMiss.AddComponent<BoxCollider>();
