@@ -201,6 +201,7 @@ public static class Scenes
 		PlayerController player = BuildPlayer(playArea, powerups);
 		GameManager game = BuildGameManager(canvas, playArea, player, camera);
 		BuildGameButtons(canvas, game);
+		BuildArena(canvas, camera);
 	}
 
 	// Looks straight down on the board, so screen up is the board's UP (rows) and screen right its
@@ -216,6 +217,56 @@ public static class Scenes
 		go.AddComponent<CameraShaker>().shakeOnAwake = false;
 		go.AddComponent<CameraManager>();
 		return camera;
+	}
+
+	// The arena around the board: the main camera fits the screen's aspect; the crowd in the stands
+	// (fans wander, skulls shake, spin and laugh); braziers at the far corners with rising flames, a
+	// flickering fire and a glowing light.
+	static void BuildArena(GameObject canvas, Camera camera)
+	{
+		camera.gameObject.AddComponent<CameraAspectResizer>();
+		GameObject stands = Make("Stands", canvas, new Vector3(0f, 750f, 0f));
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject fan = Make("Fan" + i, stands, new Vector3(i * 300f - 450f, 0f, 0f));
+			fan.AddComponent<Image>();
+			AudienceAnimator crowd = fan.AddComponent<AudienceAnimator>();
+			crowd.minInterval = 1f;
+			crowd.maxInterval = 3f;
+
+			GameObject skull = Make("Skull" + i, stands, new Vector3(i * 300f - 300f, 50f, 0f));
+			skull.AddComponent<Image>();
+			SkullAnimator skullAnimator = skull.AddComponent<SkullAnimator>();
+			skullAnimator.loopAnimation = (SkullAnimator.SkullAnimation)(i + 1);
+			skullAnimator.jaw = Make("Jaw" + i, skull, new Vector3(0f, -30f, 0f));
+			skullAnimator.jaw.AddComponent<Image>();
+			skullAnimator.jawPt1 = Make("JawShut" + i, skull, new Vector3(0f, -30f, 0f)).transform;
+			skullAnimator.jawPt2 = Make("JawOpen" + i, skull, new Vector3(0f, -50f, 0f)).transform;
+		}
+
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject brazier = Make("Brazier" + i, null, new Vector3(i * 10f - 5f, 0f, 9f));
+			FlameAnimator flames = Make("Flames" + i, brazier).AddComponent<FlameAnimator>();
+			flames.flames = new SpriteRenderer[3];
+			for (int j = 0; j < flames.flames.Length; j++)
+				flames.flames[j] = Make("Flame" + i + j, flames.gameObject, new Vector3(j * 0.2f - 0.2f, 0f, 0f)).AddComponent<SpriteRenderer>();
+			flames.orderLayer = 10;
+			flames.cycleDuration = 1f;
+			flames.maxYDelta = 0.6f;
+			GameObject fire = Make("Fire" + i, brazier);
+			fire.AddComponent<MeshRenderer>();
+			FireShaderController fireShader = fire.AddComponent<FireShaderController>();
+			fireShader.multiplier = 0.5f;
+			fireShader.dimColor = new Color(0.6f, 0.2f, 0f);
+			fireShader.brightColor = new Color(1f, 0.8f, 0.3f);
+			GameObject glow = Make("Glow" + i, brazier, new Vector3(0f, 1f, 0f));
+			glow.AddComponent<Light>();
+			LightHaloManip halo = glow.AddComponent<LightHaloManip>();
+			halo.minSize = 2f;
+			halo.maxSize = 4f;
+			halo.timeToChange = 1f;
+		}
 	}
 
 	// The managers the scripts reach through _instance, with their UI.
@@ -316,6 +367,24 @@ public static class Scenes
 				tile.AddComponent<MeshRenderer>();
 				tile.AddComponent<Tile>();
 				tile.AddComponent<Walkable>();
+			}
+		}
+		// The border around the board, in the bulls' starting lanes: side tiles, and corner tiles at
+		// the corners.
+		GameObject border = Make("Border", go);
+		for (int row = -1; row <= 7; row++)
+		{
+			for (int column = -1; column <= 7; column++)
+			{
+				bool edgeRow = row == -1 || row == 7, edgeColumn = column == -1 || column == 7;
+				if (!edgeRow && !edgeColumn)
+					continue;
+				GameObject tile = Make(edgeRow && edgeColumn ? "CornerTile" : "SideTile", border, new Vector3(column - 3, 0f, row + 1));
+				tile.AddComponent<MeshRenderer>();
+				if (edgeRow && edgeColumn)
+					tile.AddComponent<CornerTile>();
+				else
+					tile.AddComponent<SideTile>();
 			}
 		}
 		GameObject pickups = Make("Pickups", null);

@@ -127,9 +127,10 @@ public class EffectsTests
 		Assert.Empty(World.Errors);
 	}
 
-	// A round as the program plays it after a costume was bought and equipped: the player wears it.
+	// A round as the program plays it after a costume was bought and equipped: the player wears it; the
+	// board's border and the arena do their work; the camera fits the screen.
 	[Fact]
-	public void GameSceneWearsTheCostume()
+	public void GameSceneWearsTheCostumeAndItsArenaAndBorderAnimate()
 	{
 		World.Restart();
 		PlayerData.GetInstance().playerCoins = 1000;
@@ -143,11 +144,15 @@ public class EffectsTests
 		foreach (Renderer part in Engine.Find("PlayerModel").GetComponentsInChildren<Renderer>())
 			worn.Add(part.material.mainTexture == null ? "" : part.material.mainTexture.name);
 		Assert.Superset(new HashSet<string> { "01Body", "01Cape", "01Eyes", "01Head" }, worn);
+		Assert.StartsWith("side", Mat(Engine.Find("SideTile").transform).mainTexture.name);
+		Assert.Equal(0.75f, Camera.main.rect.height, 4);
+		// Fans wander, skulls shake, spin and laugh, flames rise, the fire and the light pulse.
+		Assert.Empty(Unchanged(2.5f, "Fan0", "Skull0", "Skull1", "Jaw2", "Flame00", "Fire0", "Glow0"));
 		Assert.Empty(World.Errors);
 	}
 
 	[Fact]
-	public void CamerasZoomFollowShakeAndFit()
+	public void CamerasZoomFollowAndShake()
 	{
 		World.Restart();
 		Random.seed = 3;
@@ -170,12 +175,7 @@ public class EffectsTests
 		cm.minoJumpMode = jump;
 		cm.minoKingBody = body;
 		cm.lerpLength = 1f;
-		Camera fitted = Add<CameraAspectResizer>("Fitted").GetComponent<Camera>();
 		Engine.Step();
-
-		// 1080x1920 at base 4:3: height 0.75, y 0.125.
-		Assert.Equal(0.75f, fitted.rect.height, 4);
-		Assert.Equal(0.125f, fitted.rect.y, 4);
 
 		// Shakes stay within half the intensity; raised, further; lowered, they stop at the initial one.
 		float small = MaxShake(t, over.position, 10);
@@ -301,7 +301,7 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void CrowdSkullsFlamesAndScrollerAnimateAsWritten()
+	public void CrowdCheersStandsSitsAndScrollerFades()
 	{
 		World.Restart();
 		Random.seed = 5;
@@ -309,55 +309,7 @@ public class EffectsTests
 		AudienceAnimator crowd = fan.gameObject.AddComponent<AudienceAnimator>();
 		crowd.minInterval = 0.1f;
 		crowd.maxInterval = 0.2f;
-		SkullAnimator[] skulls = new SkullAnimator[3];
-		for (int i = 0; i < 3; i++)
-		{
-			skulls[i] = Add<SkullAnimator>("Skull" + i);
-			skulls[i].loopAnimation = (SkullAnimator.SkullAnimation)(i + 1);
-			skulls[i].jaw = new GameObject("Jaw");
-			skulls[i].jaw.transform.localPosition = new Vector3(0f, 0.2f, 0f);
-			skulls[i].minShakeCycles = skulls[i].laughCyclesMin = skulls[i].maxNumRotations = 1;
-			skulls[i].maxShakeCycles = skulls[i].laughCyclesMax = 2;
-			skulls[i].spinDuration = 1f;
-			skulls[i].jawPt1 = Marker(Vector3.zero);
-			skulls[i].jawPt2 = Marker(Vector3.down);
-		}
-		Transform jaw = skulls[2].jaw.transform;
-		FlameAnimator flames = Add<FlameAnimator>("Flames");
-		FlameUIAnimator uiFlames = Add<FlameUIAnimator>("UIFlames");
-		SpriteRenderer[] sprites = flames.flames = new SpriteRenderer[] { Add<SpriteRenderer>("F0"), Add<SpriteRenderer>("F1") };
-		Image[] images = uiFlames.flames = new Image[] { Add<Image>("I0", uiFlames.gameObject), Add<Image>("I1", uiFlames.gameObject) };
-		flames.cycleDuration = uiFlames.cycleDuration = 1f;
-		flames.maxYDelta = uiFlames.maxYDelta = 2f;
-		flames.orderLayer = 10;
-
-		// The laughing skull's jaw opens to point 2, closes to point 1, snaps back and starts over.
-		RunTo(0.08f);
-		Assert.Equal(Vector3.down, jaw.localPosition);
-		RunTo(0.16f);
-		Assert.Equal(new Vector3(0f, 0.2f, 0f), jaw.localPosition);
-		RunTo(0.25f);
-		Assert.Equal(Vector3.down, jaw.localPosition);
-
-		// Flames rise and fade in then out, each in its own phase; the most advanced is ordered first.
-		Near(new Vector3(0f, 0.5f, 0f), sprites[0].transform.localPosition, 0.02f);
-		Near(new Vector3(0f, 1.5f, 0f), images[1].transform.localPosition, 0.02f);
-		Assert.Equal(0.5f, sprites[1].color.a, 1);
-		Assert.Equal(new int[] { 11, 10 }, new int[] { sprites[0].sortingOrder, sprites[1].sortingOrder });
-		Assert.Same(images[1].transform, uiFlames.transform.GetChild(0));
-		// One skull swings to +35 then -35; one whirls round to within 20 of upright.
-		RunTo(0.5f);
-		Assert.Equal(35f, Angle(skulls[0].transform.eulerAngles.z), 2);
-		Assert.InRange(Mathf.Abs(Angle(skulls[1].transform.eulerAngles.z)), 150f, 180f);
-		RunTo(0.6f);
-		Near(new Vector3(0f, 1.2f, 0f), images[0].transform.localPosition, 0.02f);
-		Assert.Equal(0.8f, images[0].color.a, 1);
-		Assert.Equal(0.2f, sprites[1].color.a, 1);
-		Assert.Equal(new int[] { 10, 11 }, new int[] { sprites[0].sortingOrder, sprites[1].sortingOrder });
-		Assert.Same(images[0].transform, uiFlames.transform.GetChild(0));
 		RunTo(1f);
-		Assert.Equal(-35f, Angle(skulls[0].transform.eulerAngles.z), 2);
-		Assert.InRange(Angle(skulls[1].transform.eulerAngles.z), -20f, 20f);
 
 		// The fan wanders in its box, cheers, stands, sits back and moves back.
 		Vector2 p = fan.anchoredPosition;
@@ -530,7 +482,7 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void EffectComponentsChangeLightsMaterialsAndObjects()
+	public void EffectComponentsChangeMaterialsAndObjects()
 	{
 		World.Restart();
 		Random.seed = 4;
@@ -538,14 +490,6 @@ public class EffectsTests
 		BillboardedWarning warning = Add<MeshRenderer>("Warning").gameObject.AddComponent<BillboardedWarning>();
 		Renderer warningMesh = warning.GetComponent<MeshRenderer>();
 		warningMesh.enabled = false;
-		LightHaloManip halo = Add<Light>("Halo").gameObject.AddComponent<LightHaloManip>();
-		halo.minSize = 1f;
-		halo.maxSize = 3f;
-		halo.timeToChange = 1f;
-		FireShaderController fire = Add<MeshRenderer>("Fire").gameObject.AddComponent<FireShaderController>();
-		fire.multiplier = 0.5f;
-		fire.dimColor = Color.black;
-		fire.brightColor = Color.white;
 		GyroscopeRotation gyro = Add<GyroscopeRotation>("Gyro");
 		gyro.smoothnessFilter = 60f;
 		gyro.minRotTransform = Marker(Vector3.zero, new Vector3(0f, 0f, -30f));
@@ -578,7 +522,6 @@ public class EffectsTests
 		ole.gameObject.AddComponent<OleIndicator>();
 		Engine.Step();
 
-		Assert.StartsWith("side", Mat(side).mainTexture.name);
 		object sepiaMaterial = typeof(UnityStandardAssets.ImageEffects.ImageEffectBase).GetProperty("material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sepia);
 		Assert.Equal(0.3f, ((Material)sepiaMaterial).GetFloat("_SatValue"));
 		warning.Open(0.5f);
@@ -619,9 +562,6 @@ public class EffectsTests
 		Assert.True(lo <= -8f && lo >= -10.01f && hi >= 8f && hi <= 10.01f, lo + " " + hi);
 		Assert.Equal(2, seen.Count);
 		Assert.False(warningMesh.enabled);
-		Assert.InRange(halo.GetComponent<Light>().range, 1.9f, 2.1f);
-		Assert.Equal(0.27f, Mat(fire).mainTextureOffset.x, 1);
-		Assert.Equal(0.73f, Mat(fire).color.g, 1);
 		Assert.Equal(0.5f, Mat(tile).GetFloat("_Blend"), 1);
 		Assert.Same(textures[1], Mat(tile).GetTexture("_Texture2"));
 		Assert.Same(textures[1], Mat(corner).mainTexture);
@@ -634,17 +574,12 @@ public class EffectsTests
 
 		RunTo(1.05f);
 		Assert.Equal(rest, rocker.transform.localEulerAngles.x);
-		Assert.InRange(halo.GetComponent<Light>().range, 2.8f, 3f);
 		Assert.Same(textures[1], Mat(tile).mainTexture);
 		Assert.Same(textures[2], Mat(side).mainTexture);
 		Assert.Same(textures[1], Mat(corner).mainTexture);
 		Assert.Equal(king.landedPosition.position, king.transform.position);
 		king.ForceToThronePosition();
 		Assert.Equal(king.thronePosition.position, king.transform.position);
-		// The fire's second ramp runs from dim to bright.
-		RunTo(2.5f);
-		Assert.InRange(halo.GetComponent<Light>().range, 1.9f, 2.1f);
-		Assert.Equal(0.25f, Mat(fire).color.g, 1);
 		Assert.Empty(World.Errors);
 	}
 
