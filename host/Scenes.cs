@@ -150,6 +150,8 @@ public static class Scenes
 	{
 		GameObject canvas = Make("Canvas", null);
 		PostGameScene results = Make("PostGameScene", null).AddComponent<PostGameScene>();
+		// Boosts last one round, as their descriptions say: the results spend them.
+		results.gameObject.AddComponent<PowerupClearer>();
 		results.multiplayerSet = Make("MultiplayerSet", canvas);
 		results.p1_name = MakeText("P1Name", results.multiplayerSet, "");
 		results.p2_name = MakeText("P2Name", results.multiplayerSet, "");
@@ -166,11 +168,21 @@ public static class Scenes
 		results.multiplayerSet.SetActive(false);
 		results.singeplayerSet.SetActive(false);
 		results.practiceSet.SetActive(false);
-		// The results' animators: the retry button pops in after a moment, sparkles play around it.
+		// The results' animators, in turn after a moment: the results sign drops in tilted, the ribbon
+		// widens, the retry button pops in; sparkles play around it.
 		results.mainUIAnimator = canvas.AddComponent<SequentialAnimator>();
+		UIDropAndSwing sign = Make("ResultsSign", canvas, new Vector3(0f, 700f, 0f)).AddComponent<UIDropAndSwing>();
+		sign.gameObject.AddComponent<Image>().sprite = new Sprite("ResultsSign");
+		sign.startPosition = new Vector3(0f, 1300f, 0f);
+		sign.startAngle = 15f;
+		GameObject ribbon = Make("ResultsRibbon", canvas, new Vector3(0f, 500f, 0f));
+		ribbon.AddComponent<Image>().sprite = new Sprite("ResultsRibbon");
+		ribbon.AddComponent<LayoutElement>().minWidth = 800f;
+		UILayoutScaler widen = ribbon.AddComponent<UILayoutScaler>();
+		widen.animateOnStart = false;
 		UIPopper retry = MakeButton("RetryButton", canvas, results.RetryGame).gameObject.AddComponent<UIPopper>();
 		retry.animateOnStart = false;
-		results.mainUIAnimator.entryAnimators = new List<UIAnimator> { retry };
+		results.mainUIAnimator.entryAnimators = new List<UIAnimator> { sign, widen, retry };
 		results.mainUIAnimator.exitAnimators = new List<UIAnimator>();
 		results.sparkleParticleManager = Make("Sparkles", canvas).AddComponent<SparkleParticleManager>();
 		results.sparkleParticleManager.emissionDelay = 0.2f;

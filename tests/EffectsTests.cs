@@ -151,6 +151,35 @@ public class EffectsTests
 		Assert.Empty(World.Errors);
 	}
 
+	// The results as the program shows them after a boosted round: the sign drops, the ribbon widens and
+	// the retry button pops, in turn; the boost is spent.
+	[Fact]
+	public void PostGameSceneAnimatesInTurnAndSpendsTheBoost()
+	{
+		World.Restart();
+		PlayerData.GetInstance().isPowerupActive_Double = true;
+		PlayerData.GetInstance().SaveData();
+		Scenes.Start();
+		Commands.Run("load PostGameScene");
+		Transform sign = Engine.Find("ResultsSign").transform, retry = Engine.Find("RetryButton").transform;
+		LayoutElement ribbon = Engine.Find("ResultsRibbon").GetComponent<LayoutElement>();
+		Near(new Vector3(0f, 1300f, 0f), sign.localPosition);
+		Assert.Equal(15f, Angle(sign.eulerAngles.z), 3);
+		Commands.Run("wait 0.5");
+		Assert.InRange(sign.localPosition.y, 701f, 1299f);
+		Assert.Equal(0f, ribbon.minWidth);
+		Commands.Run("wait 0.5");
+		Near(new Vector3(0f, 700f, 0f), sign.localPosition);
+		Assert.InRange(ribbon.minWidth, 100f, 700f);
+		Assert.Equal(Vector3.zero, retry.localScale);
+		Commands.Run("wait 0.8");
+		Assert.Equal(800f, ribbon.minWidth);
+		Near(Vector3.one, retry.localScale);
+		Assert.Empty(World.Errors);
+		World.Restart(true);
+		Assert.False(PlayerData.GetInstance().isAnyPowerupAvailable());
+	}
+
 	[Fact]
 	public void CamerasZoomFollowAndShake()
 	{
@@ -242,17 +271,9 @@ public class EffectsTests
 		popper.animateOnStart = false;
 		popper.useEntranceVariables = false;
 		popper.exitAnimationDuration = 0.2f;
-		UIDropAndSwing drop = Add<UIDropAndSwing>("Drop", canvas);
-		drop.transform.localPosition = new Vector3(0f, 50f, 0f);
-		drop.startPosition = new Vector3(0f, 500f, 0f);
-		drop.startAngle = 20f;
-		LayoutElement layout = Add<LayoutElement>("Scaler", canvas);
-		layout.minWidth = 200f;
-		UILayoutScaler scaler = layout.gameObject.AddComponent<UILayoutScaler>();
-		scaler.animateOnStart = false;
 		AnimatedNumberDisplay number = Add<AnimatedNumberDisplay>("Number", canvas);
 		number.actualValue = 100;
-		seq.entryAnimators = new List<UIAnimator> { popper, drop, scaler, number };
+		seq.entryAnimators = new List<UIAnimator> { popper, number };
 		seq.exitAnimators = new List<UIAnimator> { popper };
 		// A popper that reports completion half way through its entrance, once only.
 		UIPopper early = Add<UIPopper>("Early", canvas);
@@ -264,28 +285,18 @@ public class EffectsTests
 		Engine.Run(0.25f);
 		Assert.Equal(0, earlyDone);
 		Assert.Equal(Vector3.zero, popper.transform.localScale);
-		Near(new Vector3(0f, 500f, 0f), drop.transform.localPosition);
-		Assert.Equal(20f, Angle(drop.transform.eulerAngles.z), 3);
-		Assert.Equal(0f, layout.minWidth);
-		// The sequence starts after its 0.25 s delay: the popper grows for 0.5 s.
+		// The sequence starts after its 0.25 s delay: the popper grows for 0.5 s, then the number counts.
 		Engine.Run(0.25f);
 		Assert.Equal(1, earlyDone);
 		Near(Vector3.one * 0.5f, popper.transform.localScale, 0.04f);
 		Engine.Run(0.5f);
 		Near(Vector3.one, popper.transform.localScale);
-		Assert.InRange(drop.transform.localPosition.y, 100f, 450f);
 		early.ExitAnimation();
 		Engine.Run(0.5f);
-		Near(new Vector3(0f, 50f, 0f), drop.transform.localPosition);
-		Assert.Equal(20f, Angle(drop.transform.eulerAngles.z), 3);
-		Near(Vector3.one * 0.5f, scaler.transform.localScale, 0.04f);
-		Assert.InRange(layout.minWidth, 90f, 110f);
 		Assert.Equal(Vector3.zero, early.transform.localScale);
-		Engine.Run(0.75f);
-		Assert.Equal(200f, layout.minWidth, 3);
-		Assert.InRange(int.Parse(number.GetComponent<Text>().text), 45, 55);
+		Assert.InRange(int.Parse(number.GetComponent<Text>().text), 70, 80);
 		Assert.Equal(0, done);
-		Engine.Run(0.55f);
+		Engine.Run(0.3f);
 		Assert.Equal("100", number.GetComponent<Text>().text);
 		Assert.Equal(1, done);
 		Assert.Equal(1, earlyDone);
