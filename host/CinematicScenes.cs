@@ -17,12 +17,19 @@ public static class CinematicScenes
 		return go.transform;
 	}
 
+	// The cutscene's camera looks as an old film: sepia-toned, with scratches that change.
 	static Camera MainCamera(Transform at)
 	{
 		GameObject go = Scenes.Make("Main Camera", null, at.position);
 		go.tag = "MainCamera";
 		go.transform.rotation = at.rotation;
-		return go.AddComponent<Camera>();
+		Camera camera = go.AddComponent<Camera>();
+		go.AddComponent<ValraroSepiaTone>().strength = 0.6f;
+		ScratchRandomizer scratches = go.AddComponent<ScratchRandomizer>();
+		scratches.randomTextures = new Texture[] { new Texture2D("Scratches0"), new Texture2D("Scratches1"), new Texture2D("Scratches2") };
+		scratches.minDurationChange = 0.1f;
+		scratches.maxDurationChange = 0.4f;
+		return camera;
 	}
 
 	// The hero jumps A to B to C while the camera follows him; he takes the sword into his hands,

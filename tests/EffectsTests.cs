@@ -506,11 +506,6 @@ public class EffectsTests
 		gyro.minRotTransform = Marker(Vector3.zero, new Vector3(0f, 0f, -30f));
 		gyro.maxRotTranform = Marker(Vector3.zero, new Vector3(0f, 0f, 30f));
 		Texture[] textures = { new Texture2D("t0"), new Texture2D("t1"), new Texture2D("t2") };
-		ScratchRandomizer scratches = Add<ScratchRandomizer>("Scratches");
-		scratches.randomTextures = new Texture[] { textures[0], textures[1] };
-		scratches.minDurationChange = scratches.maxDurationChange = 0.05f;
-		ValraroSepiaTone sepia = Add<Camera>("SepiaCamera").gameObject.AddComponent<ValraroSepiaTone>();
-		sepia.strength = 0.3f;
 		Colorizer colorizer = Add<MeshRenderer>("Colorizer").gameObject.AddComponent<Colorizer>();
 		colorizer.displayRGB = Add<Text>("RGB");
 		Tile tile = Add<Tile>("Tile");
@@ -533,8 +528,6 @@ public class EffectsTests
 		ole.gameObject.AddComponent<OleIndicator>();
 		Engine.Step();
 
-		object sepiaMaterial = typeof(UnityStandardAssets.ImageEffects.ImageEffectBase).GetProperty("material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(sepia);
-		Assert.Equal(0.3f, ((Material)sepiaMaterial).GetFloat("_SatValue"));
 		warning.Open(0.5f);
 		Assert.True(warningMesh.enabled);
 		colorizer.Set_R(0.5f);
@@ -562,16 +555,13 @@ public class EffectsTests
 
 		// The rocker swings between -10 and +10 in quarter seconds while its bull slides.
 		float lo = 0f, hi = 0f;
-		HashSet<Texture> seen = new HashSet<Texture>();
 		while (Time.time < 0.52f)
 		{
 			Engine.Step();
 			lo = Mathf.Min(lo, Angle(rocker.transform.localEulerAngles.x));
 			hi = Mathf.Max(hi, Angle(rocker.transform.localEulerAngles.x));
-			seen.Add(scratches.GetComponent<UnityStandardAssets.ImageEffects.NoiseAndScratches>().scratchTexture);
 		}
 		Assert.True(lo <= -8f && lo >= -10.01f && hi >= 8f && hi <= 10.01f, lo + " " + hi);
-		Assert.Equal(2, seen.Count);
 		Assert.False(warningMesh.enabled);
 		Assert.Equal(0.5f, Mat(tile).GetFloat("_Blend"), 1);
 		Assert.Same(textures[1], Mat(tile).GetTexture("_Texture2"));
@@ -591,6 +581,29 @@ public class EffectsTests
 		Assert.Equal(king.landedPosition.position, king.transform.position);
 		king.ForceToThronePosition();
 		Assert.Equal(king.thronePosition.position, king.transform.position);
+		Assert.Empty(World.Errors);
+	}
+
+	// Both cutscenes' cameras as the program loads them: sepia-toned, their scratches changing.
+	[Fact]
+	public void CutsceneCamerasLookAsAnOldFilm()
+	{
+		World.Restart();
+		Scenes.Register();
+		foreach (string cutscene in new[] { "BullsCinematic", "MinoCinematic" })
+		{
+			Commands.Run("load " + cutscene);
+			Camera camera = Camera.main;
+			HashSet<Texture> seen = new HashSet<Texture>();
+			for (int i = 0; i < 60; i++)
+			{
+				Engine.Step();
+				seen.Add(camera.GetComponent<UnityStandardAssets.ImageEffects.NoiseAndScratches>().scratchTexture);
+			}
+			Assert.True(seen.Count > 1);
+			object sepia = typeof(UnityStandardAssets.ImageEffects.ImageEffectBase).GetProperty("material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(camera.GetComponent<ValraroSepiaTone>());
+			Assert.Equal(0.6f, ((Material)sepia).GetFloat("_SatValue"));
+		}
 		Assert.Empty(World.Errors);
 	}
 
