@@ -193,6 +193,11 @@ public static class Scenes
 		kills.killDisplayHolder = Popper(Make("KillDisplayHolder", kills.killDisplayUIObject).AddComponent<Image>());
 		kills.killDisplay = Popper(MakeText("KillDisplay", kills.killDisplayUIObject, ""));
 
+		GameObject achievement = Make("AchievementPopup", canvas);
+		AchievementTrackerPopup popup = Popper(achievement.AddComponent<AchievementTrackerPopup>());
+		popup.titleText = MakeText("AchievementTitle", achievement, "");
+		popup.countText = MakeText("AchievementCount", achievement, "");
+
 		OleManager oles = go.AddComponent<OleManager>();
 		oles.offsetFromPlayer = new Vector3(0f, 1f, 0f);
 		oles.oleInstances = new List<OleIndicator>(new OleIndicator[3]);
@@ -250,6 +255,8 @@ public static class Scenes
 		bulls.bullPrefab = MakeBullPrefab();
 		bulls.bullsContainer = Make("Bulls", null).transform;
 		bulls.secondsUntilNextSpawn = 1f;
+		// A pool of 10, so bulls are reused within a round.
+		bulls.minimumSpawnAmount = 10;
 		bulls.minSpawnDelay = 1f;
 		bulls.maxSpawnDelay = 3f;
 
@@ -287,6 +294,7 @@ public static class Scenes
 		go.AddComponent<TileSlider>().myState = TileSlider.State.Resetting;
 		Bull bull = go.AddComponent<Bull>();
 		go.AddComponent<PauseComponent>();
+		go.AddComponent<BullAudioManager>().bullRoarSFX = Clip("BullRoar");
 
 		GameObject model = Make("BullModel", go);
 		model.AddComponent<MeshRenderer>();

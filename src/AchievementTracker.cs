@@ -36,11 +36,14 @@ public class AchievementTracker{
 		Achievement[] achievements = AchievementLoader.GetInstance().achievements;
 		for(int i = 0; i < achievements.Length; i++){
 			if(achievements[i].category.ToLower().Contains(category) && !achievements[i].isAchieved){
-				newAchievementFound = true;
 				// Capped at maxCount, so repeated calls never overshoot.
 				achievements[i].IncrementCount();
 				string title = achievements[i].title;
 				string count = achievements[i].currentCount + "/" + achievements[i].maxCount;
+				// The popup shows the first match, the nearest goal of its category.
+				if(!newAchievementFound)
+					AchievementTrackerPopup._instance.ShowPopup(title, count);
+				newAchievementFound = true;
 			}
 		}
 	}

@@ -6,6 +6,12 @@ public class AchievementTrackerPopup : MonoBehaviour {
 	public Text titleText;
 	public Text countText;
 
+	public static AchievementTrackerPopup _instance;
+
+	void Awake(){
+		_instance = this;
+	}
+
 	public void ShowPopup(string title, string count){
 		titleText.text = title;
 		countText.text = count;

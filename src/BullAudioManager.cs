@@ -33,5 +33,6 @@ public class BullAudioManager : MonoBehaviour
 
     private void SetupListeners()
     {
+        _tileSlider.onStartedMoving += PlayBullChargeSFX;
     }
 }

@@ -149,6 +149,7 @@ public class GameManager : MonoBehaviour {
 	{
 		if (isGameOver)
 			return;
+		PlayerData.GetInstance ().achievementTracker.CheckAchievementStatus ("rose");
 		IncreaseScore ();
 	}
 
@@ -156,6 +157,7 @@ public class GameManager : MonoBehaviour {
 	{
 		if (isGameOver)
 			return;
+		PlayerData.GetInstance ().achievementTracker.CheckAchievementStatus ("rose");
 		IncreaseScoreDouble ();
 	}
 
@@ -164,6 +166,7 @@ public class GameManager : MonoBehaviour {
 		Camera.main.GetComponent<ObjectShaker> ().Trigger (.5f);
 		KillChainManager._instance.AddToKillChainManager ();
 		IncreaseScore_Kill ();
+		PlayerData.GetInstance ().achievementTracker.CheckAchievementStatus ("kill");
 	}
 
 	public void OnHitByBull (Vector3 hitDirection, BullType bullType)
@@ -199,6 +202,7 @@ public class GameManager : MonoBehaviour {
 		// The near-miss score scales with active bulls: 3 bulls give 30 points.
 		_scoreManager.IncreaseScore (SCORE_INCREASE_NEAR_MISS * _bullSpawner.GetActiveBullCount (), ScoreType.NEAR_MISS);
 		_scoreManager.IncreaseCombo ();
+		PlayerData.GetInstance ().achievementTracker.CheckAchievementStatus ("dodge");
 		_audioManager.PlayOleSFX (_scoreManager.comboCount);
 		OleManager._instance.PlayNextAvailableOle ();
 	}

@@ -135,6 +135,7 @@ public class PlayerModel : MonoBehaviour
 
     public void TurnOnInvulnerability()
     {
+        _fadeInOut.StartFade();
     }
 
     public void StartVulnerabilityTransition()

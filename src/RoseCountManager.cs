@@ -46,6 +46,20 @@ public class RoseCountManager : MonoBehaviour
 	}
 
 	public void OnRoseFilled() {
+		mainPoppper.PopText();
+		petalParticle.PlayParticle(currentMilestoneColor);
+		audioManager.PlayOnRoseFillSFX();
+		currentStage++;
+		// After the last head the next milestone colour begins, each head keeping the finished
+		// colour behind.
+		if(currentStage >= maxStages) {
+			currentStage = 0;
+			milestoneColorIndex = (milestoneColorIndex + 1) % milestoneColors.Length;
+			currentMilestoneColor = milestoneColors[milestoneColorIndex];
+			for(int i = 0; i < roseHeads.Length; i++) {
+				roseHeads[i].MatchBGToFront();
+			}
+		}
 	}
 
 	public void OnPickupRose () {

@@ -191,7 +191,7 @@ public class AudioTests
 	}
 
 	[Fact]
-	public void BgmStepRoarAndButtonClickSounds()
+	public void BgmStepAndButtonClickSounds()
 	{
 		World.Restart();
 		GameObject bgmObject = new GameObject("BGM");
@@ -205,13 +205,6 @@ public class AudioTests
 		step.stepSFX2 = Clip("s2");
 		step.stepSFX3 = Clip("s3");
 
-		// The roar is played by the bull's animation, as an animation event calls a method by name.
-		GameObject bull = new GameObject("Bull");
-		bull.AddComponent<TileSlider>();
-		GameObject roarObject = new GameObject("Roar");
-		roarObject.transform.parent = bull.transform;
-		BullAudioManager roar = roarObject.AddComponent<BullAudioManager>();
-		roar.bullRoarSFX = Clip("roar");
 		Engine.Step();
 
 		Assert.Equal("Current BGM: song0", bgm.bgmTextDisplay.text);
@@ -225,10 +218,6 @@ public class AudioTests
 			step.PlayRandomClip();
 		Assert.Equal(new[] { "s1", "s2", "s3" }, step.GetComponent<AudioSource>().played.Select(s => s.clip.name).Distinct().OrderBy(n => n));
 
-		typeof(BullAudioManager).GetMethod("PlayBullChargeSFX", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(roar, null);
-		AudioSource.Sound roared = Last(roarObject.GetComponent<AudioSource>());
-		Assert.Equal("roar", roared.clip.name);
-		Assert.Equal(5f, roared.volume);
 		Assert.DoesNotContain(World.Log, l => l.StartsWith("ERROR"));
 	}
 }

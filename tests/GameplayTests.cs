@@ -35,7 +35,7 @@ public class GameplayTests
 		AssertTile(3, 3);
 		Assert.Equal(0, Registry.currentScore);
 		Assert.Equal(45f, game._clampedGameTime);
-		Assert.Equal(45, game.bullSpawner.bullList.Count);
+		Assert.Equal(10, game.bullSpawner.bullList.Count);
 		Assert.Equal(0, game.bullSpawner.GetActiveBullCount());
 		Assert.Empty(World.Errors);
 	}
@@ -163,7 +163,93 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void AHitPopsThePlayerThenThePopupPutsItBackInvulnerableOnTheCentre()
+	public void FromTheEleventhBullOnABullRoarsAndPlaysItsChargeClipAsItCharges()
+	{
+		GameManager game = Play(1);
+		BullSpawner spawner = game.bullSpawner;
+		string heard = "";
+		for (int i = 0; i < 400 && spawner._sequenceIndex < 11; i++)
+			heard += Run("wait 0.1");
+		// A bull's first charge comes before its Start, so the first one reused is the first heard.
+		string roar = heard.Substring(heard.IndexOf("sound BullRoar"));
+		Assert.StartsWith("sound BullRoar on BULL_EASY_10" + Environment.NewLine, roar);
+		Assert.Equal(5f, spawner.bullList[0].GetComponent<AudioSource>().played.Last().volume);
+		Assert.Equal("charge", spawner.bullList[0].gameObject.GetComponentInChildren<Animation>().playingClip);
+		Assert.Null(spawner.bullList[1].gameObject.GetComponentInChildren<Animation>().playingClip);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void AFullRoseHeadPopsTheMeterWithPetalsAndTheNextRoseFillsTheNextHead()
+	{
+		GameManager game = Play(2);
+		Run("click CheatButton");
+		RoseCountManager meter = RoseCountManager._instance;
+		Color red = meter.milestoneColors[0];
+		for (int i = 0; i < 5; i++)
+			PickUpTheRose();
+		Assert.True(Until(() => meter.currentStage == 1, 1f));
+		Engine.Run(0.05f);
+		Assert.True(meter.mainPoppper.transform.localScale.x > 1f);
+		Image petal = Engine.Find("Petal0").GetComponent<Image>();
+		Assert.True(petal.gameObject.activeInHierarchy);
+		Assert.Equal(red, new Color(petal.color.r, petal.color.g, petal.color.b, red.a));
+		Assert.Contains("RoseFill", Engine.Find("RoseFillSource").GetComponent<AudioSource>().played.Select(s => s.clip.name));
+
+		PickUpTheRose();
+		Assert.Contains("sound RoseFill on RoseHead1", Run("wait 1"));
+		Assert.Equal(6, AchievementLoader.GetInstance().achievements[3].currentCount);
+		Assert.Equal(red, Engine.Find("RoseHead1Petal0").GetComponent<Image>().color);
+		Assert.Equal(Color.grey, Engine.Find("RoseHead1Petal1").GetComponent<Image>().color);
+
+		// After the last head the next milestone colour begins on the first head again.
+		for (int i = 0; i < 9; i++)
+		{
+			meter.OnPickupRose();
+			Run("wait 1");
+		}
+		Assert.Equal(0, meter.currentStage);
+		Assert.Equal(meter.milestoneColors[1], meter.currentMilestoneColor);
+		PickUpTheRose();
+		Run("wait 1");
+		Assert.Equal(meter.milestoneColors[1], Engine.Find("RoseHead0Petal0").GetComponent<Image>().color);
+		Assert.Equal(meter.milestoneColors[1], game.playArea.GetComponent<RoseSpawner>().currentRose.roseGraphic.material.color);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void ANearMissShowsItsAchievementsProgressWhichTheListShowsAndAReachedCountPays()
+	{
+		GameManager game = Play(1);
+		NextBull();
+		IntoLane(NextBull(), 1);
+		Assert.True(Until(() => Registry.currentScore > 0, 2f));
+		string screen = Run("screen");
+		Assert.Contains("AchievementTitle: Nimble Feet", screen);
+		Assert.Contains("AchievementCount: 1/10", screen);
+
+		Run("click PauseButton");
+		Run("click ExitButton");
+		Run("click AchievementsButton");
+		Run("wait 1");
+		AchievementController plate = Engine.Find("AchievementList").GetComponent<AchievementList>().achievementControllers.First(p => p.titleText.text == "Nimble Feet");
+		Assert.Equal(0.1f, plate.progressSlider.fillAmount);
+		Assert.False(plate.unclaimedIcon.gameObject.activeSelf);
+
+		// Nine more reach its count, and its claim pays the coins.
+		for (int i = 0; i < 9; i++)
+			PlayerData.GetInstance().achievementTracker.CheckAchievementStatus("dodge");
+		int coins = PlayerData.GetInstance().playerCoins;
+		Run("click BackButton");
+		Run("click AchievementsButton");
+		Run("wait 1");
+		Run("click ClaimButton");
+		Assert.Equal(coins + AchievementController.COINS_REWARD, PlayerData.GetInstance().playerCoins);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
+	public void AHitPopsThePlayerThenThePopupPutsItBackBlinkingAndInvulnerableOnTheCentre()
 	{
 		GameManager game = Play(1);
 		Player player = game.gameScene.player;
@@ -186,10 +272,13 @@ public class GameplayTests
 		Assert.True(player.isInvulnerable);
 		Run("key UpArrow");
 		AssertTile(4, 3);
+		Material model = Engine.Find("PlayerModel").GetComponent<Renderer>().material;
+		Assert.InRange(model.color.a, 0f, 0.9f);
 		Run("wait 9.5");
 		Assert.True(player.isInvulnerable);
 		Run("wait 0.8");
 		Assert.False(player.isInvulnerable);
+		Assert.Equal(Color.white, model.color);
 		Assert.Empty(World.Errors);
 	}
 
@@ -229,6 +318,7 @@ public class GameplayTests
 			Assert.Equal("X" + kill, streak.text);
 		}
 		Assert.False(player.isDead);
+		Assert.Equal(2, AchievementLoader.GetInstance().achievements[2].currentCount);
 
 		// It drops again at 15 s; with the shield boost the first lasts 1.5 times 10 s.
 		Assert.True(Until(() => sword.gameObject.activeSelf, 15f));
@@ -402,12 +492,12 @@ public class GameplayTests
 		Assert.True(spawned >= 3);
 
 		// After the last pooled bull the first one charges again.
-		spawner.SkipBullIndexesBy(44 - spawner.spawnIndex);
-		Assert.Same(spawner.bullList[44], NextBull());
+		spawner.SkipBullIndexesBy(9 - spawner.spawnIndex);
+		Assert.Same(spawner.bullList[9], NextBull());
 		Bull first = spawner.bullList[0];
 		Assert.Same(first, NextBull());
 		Assert.NotEqual(TileSlider.State.Resetting, first.GetComponent<TileSlider>().myState);
-		Assert.Equal(45, Engine.AllObjects.Count(go => go.GetComponent<Bull>() != null));
+		Assert.Equal(10, Engine.AllObjects.Count(go => go.GetComponent<Bull>() != null));
 		Assert.Empty(World.Errors);
 	}
 
@@ -557,6 +647,15 @@ public class GameplayTests
 			else if (tile.colPos != column)
 				Run(tile.colPos < column ? "key RightArrow" : "key LeftArrow");
 		}
+	}
+
+	// Waits for the rose to land and walks onto it.
+	static void PickUpTheRose()
+	{
+		Rose rose = GameManager._instance.playArea.GetComponent<RoseSpawner>().currentRose;
+		Assert.True(Until(() => rose.transform.position.y == 0f, 2f));
+		Tile tile = rose.GetComponent<TileObject>().parentTile;
+		WalkTo(tile.rowPos, tile.colPos);
 	}
 
 	// Walks the player into the bull's lane (offset 0) or the lane next to it on the player's side.

@@ -162,9 +162,13 @@ public class PlayerDataTests
 		Assert.Equal(10, list.Length);
 		Assert.All(list, delegate(Achievement a) { Assert.Equal(0, a.currentCount); Assert.False(a.isClaimed); });
 
+		// Counted in a round, where its popup shows the nearest unreached goal.
+		Scenes.Start();
+		Commands.Run("click PlayButton");
 		AchievementTracker tracker = PlayerData.GetInstance().achievementTracker;
 		for (int i = 0; i < 12; i++)
 			tracker.CheckAchievementStatus("dodge");
+		Assert.Contains("AchievementTitle: Untouchable", Commands.Run("screen"));
 		Assert.Equal(10, list[0].currentCount);
 		Assert.True(list[0].isAchieved);
 		Assert.Equal(12, list[1].currentCount);
@@ -189,23 +193,6 @@ public class PlayerDataTests
 		foreach (Achievement a in list)
 			a.SetCurrentCount(a.maxCount);
 		Assert.Null(AchievementLoader.GetInstance().GetRandomIncompleteAchievement());
-		Assert.Empty(World.Errors);
-	}
-
-	[Fact]
-	public void TrackerPopupShowsTitleAndCount()
-	{
-		World.Restart();
-		GameObject go = new GameObject("popup");
-		go.AddComponent<TextPopper>();
-		AchievementTrackerPopup popup = go.AddComponent<AchievementTrackerPopup>();
-		popup.titleText = new GameObject("title").AddComponent<Text>();
-		popup.countText = new GameObject("count").AddComponent<Text>();
-		popup.ShowPopup("Nimble Feet", "3/10");
-		Engine.Run(0.05f);
-		Assert.Equal("Nimble Feet", popup.titleText.text);
-		Assert.Equal("3/10", popup.countText.text);
-		Assert.True(go.transform.localScale.x > 1f);
 		Assert.Empty(World.Errors);
 	}
 
