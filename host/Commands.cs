@@ -90,8 +90,8 @@ public static class Commands
 			Step();
 	}
 
-	// Presses and releases each key in turn (a press frame, then a release frame), then lets a
-	// player's step finish.
+	// Presses and releases each key in turn (a press frame, then a release frame), letting a
+	// player's step finish before the next key.
 	static void Key(string[] words)
 	{
 		for (int i = 1; i < words.Length; i++)
@@ -106,8 +106,8 @@ public static class Commands
 			Step();
 			Input.SetKey(key, false);
 			Step();
+			FinishMove();
 		}
-		FinishMove();
 	}
 
 	// One touch: Began at the first point, Moved over a few frames, Ended at the second point. The

@@ -58,6 +58,15 @@ public class GameplayTests
 	}
 
 	[Fact]
+	public void SeveralKeysInOneCommandEachMoveOneTile()
+	{
+		Play(1);
+		Run("key LeftArrow LeftArrow LeftArrow");
+		AssertTile(3, 0);
+		Assert.Empty(World.Errors);
+	}
+
+	[Fact]
 	public void ASwipeMovesInItsMainDirectionAndAStillTouchDoesNot()
 	{
 		Play(1);
@@ -351,7 +360,11 @@ public class GameplayTests
 	public void MovesPastTheEdgeAndKeysDuringAStepAreDropped()
 	{
 		Play(1);
-		Run("key DownArrow UpArrow");
+		// DownArrow's release starts a step in the frame UpArrow is pressed; UpArrow's release comes during it.
+		Input.SetKey(KeyCode.DownArrow, true);
+		Engine.Step();
+		Input.SetKey(KeyCode.DownArrow, false);
+		Run("key UpArrow");
 		AssertTile(2, 3);
 		Run("key DownArrow DownArrow");
 		Run("key DownArrow");
