@@ -11,7 +11,6 @@ public static class Commands
 {
 	private const int SwipeMoveFrames = 3;
 	private const int MaxMoveFrames = 60;
-	private static readonly Dictionary<AudioSource, int> _heard = new Dictionary<AudioSource, int>();
 	private static TextWriter _output = Console.Out;
 
 	// Runs one command and returns everything it printed, the game's log lines included.
@@ -289,27 +288,20 @@ public static class Commands
 		}
 	}
 
-	// The plain stand-in for hearing: each sound played since the last frame, by clip and source.
+	// The plain stand-in for hearing: each sound played since the last frame, by clip and source,
+	// marked when the listener's volume was 0.
 	static void PrintSounds()
 	{
-		foreach (GameObject go in Engine.AllObjects)
+		List<AudioSource.Sound> heard = AudioSource.TakeHeard();
+		// Repeats of one clip on one source print once, with their count.
+		for (int i = 0; i < heard.Count; )
 		{
-			AudioSource source = go.GetComponent<AudioSource>();
-			if (source == null)
-				continue;
-			int heard;
-			_heard.TryGetValue(source, out heard);
-			// Repeats of one clip in a frame print once, with their count.
-			for (int i = heard; i < source.played.Count; )
-			{
-				AudioClip clip = source.played[i].clip;
-				int repeats = 1;
-				while (i + repeats < source.played.Count && source.played[i + repeats].clip == clip)
-					repeats++;
-				_output.WriteLine("sound " + (clip == null ? "(none)" : clip.name) + " on " + go.name + (repeats > 1 ? " x" + repeats : ""));
-				i += repeats;
-			}
-			_heard[source] = source.played.Count;
+			AudioSource.Sound sound = heard[i];
+			int repeats = 1;
+			while (i + repeats < heard.Count && heard[i + repeats].clip == sound.clip && heard[i + repeats].source == sound.source && heard[i + repeats].muted == sound.muted)
+				repeats++;
+			_output.WriteLine("sound " + sound.clip.name + " on " + sound.source + (repeats > 1 ? " x" + repeats : "") + (sound.muted ? " (muted)" : ""));
+			i += repeats;
 		}
 	}
 

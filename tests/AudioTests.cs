@@ -120,6 +120,21 @@ public class AudioTests
 		}
 	}
 
+	// The host prints a sound played while muted marked, and the click of a button that loads a scene.
+	[Fact]
+	public void TheHostMarksMutedSoundsAndHearsTheClickThatLoadsAScene()
+	{
+		World.Restart();
+		Scenes.Start();
+		string click = "sound ButtonClick on SFXManager";
+		Assert.Contains(click + " (muted)", Commands.Run("click MuteButton"));
+		Assert.Contains(click + " (muted)", Commands.Run("click PlayButton"));
+		Assert.Equal("GameScene", Application.loadedLevelName);
+		Commands.Run("load FrontScene");
+		Assert.Contains(click + System.Environment.NewLine, Commands.Run("click UnmuteButton"));
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void SfxManagerPlaysOneShotsAndMakesPlayers()
 	{

@@ -1,5 +1,6 @@
 // Plain stand-in for UnityEngine.AudioClip, AudioSource and AudioListener (Unity engine stand-in): clips have a
-// name and length; a source records what it played and is "playing" for the clip's length. No sound is made.
+// name and length; a source records what it played, muted or not by the listener's volume at the time, and is
+// "playing" for the clip's length; every source's sounds also go to one list the host takes from. No sound is made.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,8 +25,12 @@ namespace UnityEngine
 			public AudioClip clip;
 			public float volume;
 			public bool oneShot;
+			// The listener's volume was 0; the name of the source's object.
+			public bool muted;
+			public string source;
 		}
 
+		internal static readonly List<Sound> _heard = new List<Sound>();
 		public readonly List<Sound> played = new List<Sound>();
 		private AudioClip _clip;
 		private bool _loop;
@@ -57,7 +62,7 @@ namespace UnityEngine
 				return;
 			_started = true;
 			_startTime = Time.time;
-			played.Add(MakeSound(_clip, _volume, false));
+			Record(_clip, _volume, false);
 		}
 
 		public void Pause()
@@ -90,16 +95,28 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip != null)
-				played.Add(MakeSound(clip, _volume * volumeScale, true));
+				Record(clip, _volume * volumeScale, true);
 		}
 
-		private static Sound MakeSound(AudioClip clip, float volume, bool oneShot)
+		// Host-facing: the sounds of every source since the last call, in order, also those of sources
+		// destroyed since (e.g. by a scene load in the frame they played).
+		public static List<Sound> TakeHeard()
+		{
+			List<Sound> heard = new List<Sound>(_heard);
+			_heard.Clear();
+			return heard;
+		}
+
+		private void Record(AudioClip clip, float volume, bool oneShot)
 		{
 			Sound s = new Sound();
 			s.clip = clip;
 			s.volume = volume;
 			s.oneShot = oneShot;
-			return s;
+			s.muted = AudioListener.volume <= 0f;
+			s.source = gameObject.name;
+			played.Add(s);
+			_heard.Add(s);
 		}
 	}
 

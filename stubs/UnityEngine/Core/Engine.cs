@@ -237,6 +237,7 @@ namespace UnityEngine
 			_coroutines.Clear();
 			_invokes.Clear();
 			_destroyQueue.Clear();
+			AudioSource._heard.Clear();
 			_scenes.Clear();
 			_pendingLoad = null;
 			_deferDepth = 0;
