@@ -1,5 +1,6 @@
 // The platform SDK sample's own build: 0 its boot with the platform client and ExampleGameController,
 // 1 exampleGameScene2 with the level generator, the camera and the GUI. Only what the Example* scripts use.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -67,7 +68,7 @@ public static class SampleScenes
 		gui.startMultiplayerBtn.SetActive(false);
 	}
 
-	// For the host's state line: where the sample's player, opponent and camera are.
+	// For the host's state line: where the sample's player, opponent and camera are; the player's velocity and health.
 	public static string State()
 	{
 		if (Object.FindObjectOfType<ExampleLevelGenerator>() == null)
@@ -82,7 +83,11 @@ public static class SampleScenes
 				s += " | " + labels[i] + " " + At(go.transform.position);
 		}
 		GameObject player = Engine.Find(names[0]);
-		return player == null ? s : s + " | velocity " + At(player.GetComponent<Rigidbody>().velocity);
+		if (player == null)
+			return s;
+		// The player's health, a private field of its controller.
+		object health = typeof(ExampleplayerController).GetField("health", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(player.GetComponent<ExampleplayerController>());
+		return s + " | velocity " + At(player.GetComponent<Rigidbody>().velocity) + " | health " + health;
 	}
 
 	static string At(Vector3 p)

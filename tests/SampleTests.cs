@@ -206,6 +206,26 @@ public class SampleTests
 		Assert.Equal(Vector3.zero, rb.velocity);
 	}
 
+	// Through the host: the player lands on its floor piece and stays; a jump to a piece as high costs one landing.
+	[Fact]
+	public void ThePlayerStaysOnTheFloorAndAJumpCostsOneLanding()
+	{
+		World.Restart();
+		Random.seed = 6;
+		SampleScenes.Start();
+		Commands.Run("platform mode single");
+		Commands.Run("wait 5");
+		string state = Commands.Run("state");
+		Assert.Contains("player (5.0,3.5,0.0)", state);
+		Assert.Contains("health 90", state);
+		Commands.Run("key Space");
+		Commands.Run("wait 1.3");
+		state = Commands.Run("state");
+		Assert.Contains("player (6.3,3.5,0.0)", state);
+		Assert.Contains("health 80", state);
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void GameOverShowsWonDrawOrLostByIsWon()
 	{

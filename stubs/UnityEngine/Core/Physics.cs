@@ -1,5 +1,7 @@
 // Plain stand-in for Unity physics (Unity engine stand-in): Rigidbody motion (gravity, forces, constraints) and
-// BoxCollider overlap, reported as trigger enter/exit and collision enter messages. No collision response.
+// BoxCollider overlap, reported as trigger enter/exit and collision enter messages. The one collision response: a
+// non-kinematic body whose own collider overlaps a solid one is pushed out along the shortest axis, its velocity
+// along that axis cleared (no friction, bounce or rotation).
 using System;
 using System.Collections.Generic;
 
@@ -205,6 +207,14 @@ namespace UnityEngine
 					exited.Add(pair.Value);
 			}
 			_contacts = now;
+			foreach (Contact c in now.Values)
+			{
+				if (!c._trigger)
+				{
+					PushOut(c._a, c._b);
+					PushOut(c._b, c._a);
+				}
+			}
 			foreach (Contact c in exited)
 			{
 				if (c._trigger)
@@ -231,6 +241,48 @@ namespace UnityEngine
 		static bool Overlap(Box a, Box b)
 		{
 			return a._min.x < b._max.x && a._max.x > b._min.x && a._min.y < b._max.y && a._max.y > b._min.y && a._min.z < b._max.z && a._max.z > b._min.z;
+		}
+
+		// Moves a non-kinematic body on the collider's object out of the other collider by the shortest way, if
+		// they still overlap, and clears its velocity along that axis.
+		static void PushOut(Collider self, Collider other)
+		{
+			Rigidbody body = self.GetComponent<Rigidbody>();
+			Vector3 aMin, aMax, bMin, bMax;
+			if (body == null || body.isKinematic || !self.GetBounds(out aMin, out aMax) || !other.GetBounds(out bMin, out bMax))
+				return;
+			float x = Depth(aMin.x, aMax.x, bMin.x, bMax.x);
+			float y = Depth(aMin.y, aMax.y, bMin.y, bMax.y);
+			float z = Depth(aMin.z, aMax.z, bMin.z, bMax.z);
+			if (x == 0f || y == 0f || z == 0f)
+				return;
+			Vector3 v = body.velocity;
+			if (Math.Abs(x) <= Math.Abs(y) && Math.Abs(x) <= Math.Abs(z))
+			{
+				body.position = body.position + new Vector3(x, 0f, 0f);
+				v.x = 0f;
+			}
+			else if (Math.Abs(y) <= Math.Abs(z))
+			{
+				body.position = body.position + new Vector3(0f, y, 0f);
+				v.y = 0f;
+			}
+			else
+			{
+				body.position = body.position + new Vector3(0f, 0f, z);
+				v.z = 0f;
+			}
+			body.velocity = v;
+		}
+
+		// Along one axis: the signed move that takes box a out of box b the shorter way, or 0 if they do not overlap.
+		static float Depth(float aMin, float aMax, float bMin, float bMax)
+		{
+			float up = bMax - aMin;
+			float down = aMax - bMin;
+			if (up <= 0f || down <= 0f)
+				return 0f;
+			return up < down ? up : -down;
 		}
 
 		static long Key(Collider a, Collider b)
