@@ -103,11 +103,14 @@ public static class MenuScenes
 		list.entranceScrollAnimation = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
 		list.coinsDisplay = Scenes.MakeText("Coins", canvas, PlayerData.GetInstance().playerCoins.ToString()).gameObject.AddComponent<AnimatedNumberDisplay>();
 		GameObject view = Scenes.Make("ScrollView", list.gameObject);
-		view.AddComponent<RectTransform>();
+		view.AddComponent<RectTransform>().sizeDelta = new Vector2(900f, 1200f);
 		list.scrollRect = view.AddComponent<ScrollRect>();
 		list.fadeScroller = view.AddComponent<FadeScroller>();
 		GameObject content = Scenes.Make("Content", view);
 		list.achievementControllerHolder = content.AddComponent<RectTransform>();
+		// As the scene's inspector joins them: the scroll moves the content, each change goes to the fades.
+		list.scrollRect.content = list.achievementControllerHolder;
+		list.scrollRect.onValueChanged.AddListener(list.fadeScroller.UpdateAlphas);
 		Scenes.Make("Header", content);
 		Scenes.Make("Footer", content);
 		list.achievementControllerPrefab = Scenes.Prefab(MakePlate("Achievement", null).gameObject);

@@ -75,6 +75,23 @@ public class MenuScreenTests
 		Assert.Equal("01", PlayerData.GetInstance().costumeTracker.equippedValraroCostume.id);
 	}
 
+	// The entrance scroll moves the list's content from its bottom to its top, and FadeScroller fades a plate
+	// by where that puts it: out of the view at the start, inside it at the end.
+	[Fact]
+	public void TheAchievementListsEntranceScrollMovesItsContentAndFadesThePlates()
+	{
+		World.Restart();
+		Open("AchievementsButton", 0);
+		AchievementList list = Engine.Find("AchievementList").GetComponent<AchievementList>();
+		CanvasGroup plate = list.achievementControllers[0].GetComponent<CanvasGroup>();
+		float start = list.achievementControllerHolder.localPosition.y;
+		Assert.True(plate.alpha < 1f);
+		Commands.Run("wait 2.5");
+		Assert.True(list.achievementControllerHolder.localPosition.y < start);
+		Assert.Equal(1f, plate.alpha);
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void AchievementListOrdersPlatesAndAClaimPaysAndIsSaved()
 	{

@@ -1,5 +1,6 @@
 // Plain stand-in for UnityEngine.UI's controls and layout (Unity UI stand-in): Selectable, Button (the host
-// clicks with onClick.Invoke()), Slider, ScrollRect and LayoutElement keep the values set on them.
+// clicks with onClick.Invoke()), Slider and LayoutElement keep the values set on them; ScrollRect moves its content
+// to its normalized position and raises onValueChanged late in a frame in which that changed. Nothing lays out.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -28,11 +29,49 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : UIBehaviour
 	{
+		public class ScrollRectEvent : UnityEvent<Vector2>
+		{
+		}
+
 		private float _horizontal;
 		private float _vertical;
+		private Vector2 _raised;
+		private RectTransform _content;
+		private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
 
-		public float horizontalNormalizedPosition { get { return _horizontal; } set { _horizontal = value; } }
-		public float verticalNormalizedPosition { get { return _vertical; } set { _vertical = value; } }
+		// The scrolled content: a child of this object, whose own RectTransform is the view.
+		public RectTransform content { get { return _content; } set { _content = value; } }
+		public ScrollRectEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
+		public float horizontalNormalizedPosition { get { return _horizontal; } set { _horizontal = value; MoveContent(); } }
+		public float verticalNormalizedPosition { get { return _vertical; } set { _vertical = value; MoveContent(); } }
+
+		// At 0 the content's left (bottom) edge lines up with the view's, at 1 its right (top) edge; content no
+		// larger than the view does not move along that axis.
+		private void MoveContent()
+		{
+			RectTransform view = GetComponent<RectTransform>();
+			if (_content == null || view == null)
+				return;
+			Rect v = view.rect;
+			Rect c = _content.rect;
+			Vector3 p = _content.localPosition;
+			if (c.width > v.width)
+				p.x = v.x - _horizontal * (c.width - v.width) - c.x;
+			if (c.height > v.height)
+				p.y = v.y - _vertical * (c.height - v.height) - c.y;
+			_content.localPosition = p;
+		}
+
+		// As in the engine, the change is raised late in the frame, after the scripts' Updates.
+		private void LateUpdate()
+		{
+			Vector2 position = new Vector2(_horizontal, _vertical);
+			if (position != _raised)
+			{
+				_raised = position;
+				_onValueChanged.Invoke(position);
+			}
+		}
 	}
 
 	public class LayoutElement : UIBehaviour

@@ -1,10 +1,12 @@
-// Plain stand-in for UnityEngine.Events.UnityEvent and UnityAction (Unity engine stand-in): a list of listeners
-// that Invoke calls in order.
+// Plain stand-in for UnityEngine.Events.UnityEvent, UnityEvent<T0>, UnityAction and UnityAction<T0> (Unity engine
+// stand-in): a list of listeners that Invoke calls in order.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+
+	public delegate void UnityAction<T0>(T0 arg0);
 
 	public class UnityEvent
 	{
@@ -38,6 +40,28 @@ namespace UnityEngine.Events
 			UnityAction[] calls = _listeners.ToArray();
 			for (int i = 0; i < calls.Length; i++)
 				calls[i]();
+		}
+	}
+
+	public abstract class UnityEvent<T0>
+	{
+		private List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call)
+		{
+			_listeners.Add(call);
+		}
+
+		public void RemoveListener(UnityAction<T0> call)
+		{
+			_listeners.Remove(call);
+		}
+
+		public void Invoke(T0 arg0)
+		{
+			UnityAction<T0>[] calls = _listeners.ToArray();
+			for (int i = 0; i < calls.Length; i++)
+				calls[i](arg0);
 		}
 	}
 }

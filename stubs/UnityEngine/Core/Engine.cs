@@ -194,6 +194,11 @@ namespace UnityEngine
 			{
 				Debug.LogError(e);
 			}
+			foreach (MonoBehaviour b in bs)
+			{
+				if (b._live && b._started && !b._destroyed)
+					Send(b, b.Msgs.LateUpdate, null);
+			}
 			Render();
 			PhysicsWorld.Step(Time.deltaTime);
 			ProcessDestroys();
@@ -518,6 +523,7 @@ namespace UnityEngine
 		internal readonly MethodInfo OnDisable;
 		internal readonly MethodInfo Start;
 		internal readonly MethodInfo Update;
+		internal readonly MethodInfo LateUpdate;
 		internal readonly MethodInfo OnDestroy;
 		internal readonly MethodInfo OnLevelWasLoaded;
 		internal readonly MethodInfo OnRenderImage;
@@ -530,6 +536,7 @@ namespace UnityEngine
 			OnDisable = Named("OnDisable");
 			Start = Named("Start");
 			Update = Named("Update");
+			LateUpdate = Named("LateUpdate");
 			OnDestroy = Named("OnDestroy");
 			OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", typeof(int));
 			OnRenderImage = Find(type, "OnRenderImage", typeof(RenderTexture), typeof(RenderTexture));
