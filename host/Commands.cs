@@ -58,6 +58,8 @@ public static class Commands
 				Engine.LoadScene(words[1]);
 				Step();
 			}
+			else if (name == "tilt" && words.Length == 4)
+				Tilt(Number(words[1]), Number(words[2]), Number(words[3]));
 			else if (name == "platform")
 				Platform(words);
 			else if (name == "state")
@@ -65,7 +67,7 @@ public static class Commands
 			else if (name == "screen")
 				PrintScreen();
 			else
-				output.WriteLine("commands: key NAME [NAME...], swipe X1 Y1 X2 Y2, click NAME, wait SECONDS, load NAME, state, screen, platform [...], quit");
+				output.WriteLine("commands: key NAME [NAME...], swipe X1 Y1 X2 Y2, click NAME, wait SECONDS, load NAME, tilt X Y Z, state, screen, platform [...], quit");
 		}
 		catch (Exception e)
 		{
@@ -130,6 +132,15 @@ public static class Commands
 		Input.SetTouches(new Touch(phase, position));
 		Input.SetMousePosition(new Vector3(position.x, position.y, 0f));
 		Input.SetMouseButton(0, true);
+		Step();
+	}
+
+	// The phone held tilted: the accelerometer reads (x, y, z), and from now on the phone reports a
+	// gyroscope, as a phone that has one does. One frame.
+	static void Tilt(float x, float y, float z)
+	{
+		Input.SetAcceleration(new Vector3(x, y, z));
+		SystemInfo.SetSupportsGyroscope(true);
 		Step();
 	}
 
