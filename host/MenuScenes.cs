@@ -103,16 +103,18 @@ public static class MenuScenes
 		list.entranceScrollAnimation = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
 		list.coinsDisplay = Scenes.MakeText("Coins", canvas, PlayerData.GetInstance().playerCoins.ToString()).gameObject.AddComponent<AnimatedNumberDisplay>();
 		GameObject view = Scenes.Make("ScrollView", list.gameObject);
-		view.AddComponent<RectTransform>().sizeDelta = new Vector2(900f, 1200f);
+		TopRect(view, 1200f);
 		list.scrollRect = view.AddComponent<ScrollRect>();
 		list.fadeScroller = view.AddComponent<FadeScroller>();
+		// The content stacks the header, the plates and the footer from its top down.
 		GameObject content = Scenes.Make("Content", view);
-		list.achievementControllerHolder = content.AddComponent<RectTransform>();
+		list.achievementControllerHolder = TopRect(content, 0f);
+		content.AddComponent<VerticalLayoutGroup>();
 		// As the scene's inspector joins them: the scroll moves the content, each change goes to the fades.
 		list.scrollRect.content = list.achievementControllerHolder;
 		list.scrollRect.onValueChanged.AddListener(list.fadeScroller.UpdateAlphas);
-		Scenes.Make("Header", content);
-		Scenes.Make("Footer", content);
+		TopRect(Scenes.Make("Header", content), 160f);
+		TopRect(Scenes.Make("Footer", content), 160f);
 		list.achievementControllerPrefab = Scenes.Prefab(MakePlate("Achievement", null).gameObject);
 		list.achievementControllers = new List<AchievementController>();
 
@@ -138,7 +140,7 @@ public static class MenuScenes
 	public static AchievementController MakePlate(string name, GameObject parent)
 	{
 		GameObject go = Scenes.Make(name, parent);
-		go.AddComponent<RectTransform>().sizeDelta = new Vector2(900f, 160f);
+		TopRect(go, 160f);
 		go.AddComponent<CanvasGroup>();
 		AchievementController plate = go.AddComponent<AchievementController>();
 		plate.titleText = Scenes.MakeText("Title", go, "");
@@ -149,6 +151,15 @@ public static class MenuScenes
 		Scenes.MakeText("State", plate.unclaimedIcon.gameObject, "claim " + AchievementController.COINS_REWARD + " coins");
 		plate.unlockedIcon = Icon("Unlocked", go, "claimed");
 		return plate;
+	}
+
+	// A rect 900 wide with its pivot at its top edge, as the list's view, content and plates have.
+	static RectTransform TopRect(GameObject go, float height)
+	{
+		RectTransform rect = go.AddComponent<RectTransform>();
+		rect.sizeDelta = new Vector2(900f, height);
+		rect.pivot = new Vector2(0.5f, 1f);
+		return rect;
 	}
 
 	static Image Icon(string name, GameObject parent, string label)

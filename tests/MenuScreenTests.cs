@@ -75,20 +75,25 @@ public class MenuScreenTests
 		Assert.Equal("01", PlayerData.GetInstance().costumeTracker.equippedValraroCostume.id);
 	}
 
-	// The entrance scroll moves the list's content from its bottom to its top, and FadeScroller fades a plate
-	// by where that puts it: out of the view at the start, inside it at the end.
+	// The entrance scroll moves the list's content from its bottom to its top, and FadeScroller fades each plate
+	// by where that puts it: out of the view, across one of its edges, or inside it.
 	[Fact]
-	public void TheAchievementListsEntranceScrollMovesItsContentAndFadesThePlates()
+	public void TheAchievementListsEntranceScrollFadesThePlatesAtTheViewsEdges()
 	{
 		World.Restart();
 		Open("AchievementsButton", 0);
 		AchievementList list = Engine.Find("AchievementList").GetComponent<AchievementList>();
-		CanvasGroup plate = list.achievementControllers[0].GetComponent<CanvasGroup>();
 		float start = list.achievementControllerHolder.localPosition.y;
-		Assert.True(plate.alpha < 1f);
-		Commands.Run("wait 2.5");
+		Commands.Run("wait 1.15");
+		float[] alphas = list.achievementControllers.Select(p => p.GetComponent<CanvasGroup>().alpha).ToArray();
 		Assert.True(list.achievementControllerHolder.localPosition.y < start);
-		Assert.Equal(1f, plate.alpha);
+		Assert.Equal(0f, alphas[0]);
+		Assert.InRange(alphas[1], 0.01f, 0.99f);
+		Assert.Equal(1f, alphas[5]);
+		Assert.InRange(alphas[9], 0.01f, 0.99f);
+		Commands.Run("wait 1.5");
+		Assert.Equal(1f, list.achievementControllers[0].GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(0f, list.achievementControllers[9].GetComponent<CanvasGroup>().alpha);
 		Assert.Empty(World.Errors);
 	}
 

@@ -1,6 +1,7 @@
 // Plain stand-in for UnityEngine.UI's controls and layout (Unity UI stand-in): Selectable, Button (the host
 // clicks with onClick.Invoke()), Slider and LayoutElement keep the values set on them; ScrollRect moves its content
-// to its normalized position and raises onValueChanged late in a frame in which that changed. Nothing lays out.
+// to its normalized position and raises onValueChanged late in a frame in which that changed; VerticalLayoutGroup
+// stacks its child rects.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -70,6 +71,26 @@ namespace UnityEngine.UI
 			{
 				_raised = position;
 				_onValueChanged.Invoke(position);
+			}
+		}
+	}
+
+	// Host-facing, as a scene holds it: each frame, stacks the child rects from the top of its own rect
+	// down, each as high as its size.
+	public class VerticalLayoutGroup : UIBehaviour
+	{
+		private void Update()
+		{
+			RectTransform own = GetComponent<RectTransform>();
+			float top = own.rect.y + own.rect.height;
+			foreach (Transform child in transform)
+			{
+				RectTransform item = child as RectTransform;
+				if (item == null)
+					continue;
+				float height = item.sizeDelta.y;
+				item.localPosition = new Vector3(item.localPosition.x, top - (1f - item.pivot.y) * height, item.localPosition.z);
+				top -= height;
 			}
 		}
 	}

@@ -176,6 +176,7 @@ namespace UnityEngine
 			{
 				dst.ReplaceTransform();
 				((RectTransform)dst.transform)._sizeDelta = srt._sizeDelta;
+				((RectTransform)dst.transform)._pivot = srt._pivot;
 			}
 			Transform dt = dst.transform;
 			map[st] = dt;

@@ -1,6 +1,6 @@
 // Plain stand-in for UnityEngine.Transform and RectTransform (Unity engine stand-in): the hierarchy with local
 // and world position, rotation (Unity's Euler convention) and scale. A RectTransform's anchors sit at the
-// parent's centre, so its anchored position is its local position.
+// parent's centre, so its anchored position is its local position; its rect lies about its pivot.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -174,6 +174,7 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		internal Vector2 _sizeDelta = new Vector2(100f, 100f);
+		internal Vector2 _pivot = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform()
 		{
@@ -193,9 +194,12 @@ namespace UnityEngine
 
 		public Vector2 sizeDelta { get { return _sizeDelta; } set { _sizeDelta = value; } }
 
+		// Host-facing: the point of the rect at its position, from (0, 0) its lower left to (1, 1) its upper right.
+		public Vector2 pivot { get { return _pivot; } set { _pivot = value; } }
+
 		public Rect rect
 		{
-			get { return new Rect(-_sizeDelta.x / 2f, -_sizeDelta.y / 2f, _sizeDelta.x, _sizeDelta.y); }
+			get { return new Rect(-_pivot.x * _sizeDelta.x, -_pivot.y * _sizeDelta.y, _sizeDelta.x, _sizeDelta.y); }
 		}
 	}
 }
