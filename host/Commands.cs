@@ -11,7 +11,6 @@ public static class Commands
 {
 	private const int SwipeMoveFrames = 3;
 	private const int MaxMoveFrames = 60;
-	private static readonly Dictionary<AudioSource, int> _heard = new Dictionary<AudioSource, int>();
 	private static TextWriter _output = Console.Out;
 
 	// Runs one command and returns everything it printed, the game's log lines included.
@@ -59,6 +58,8 @@ public static class Commands
 				Engine.LoadScene(words[1]);
 				Step();
 			}
+			else if (name == "tilt" && words.Length == 4)
+				Tilt(Number(words[1]), Number(words[2]), Number(words[3]));
 			else if (name == "platform")
 				Platform(words);
 			else if (name == "state")
@@ -66,7 +67,7 @@ public static class Commands
 			else if (name == "screen")
 				PrintScreen();
 			else
-				output.WriteLine("commands: key NAME [NAME...], swipe X1 Y1 X2 Y2, click NAME, wait SECONDS, load NAME, state, screen, platform [...], quit");
+				output.WriteLine("commands: key NAME [NAME...], swipe X1 Y1 X2 Y2, click NAME, wait SECONDS, load NAME, tilt X Y Z, state, screen, platform [...], quit");
 		}
 		catch (Exception e)
 		{
@@ -90,8 +91,8 @@ public static class Commands
 			Step();
 	}
 
-	// Presses and releases each key in turn (a press frame, then a release frame), then lets a
-	// player's step finish.
+	// Presses and releases each key in turn (a press frame, then a release frame), letting a
+	// player's step finish before the next key.
 	static void Key(string[] words)
 	{
 		for (int i = 1; i < words.Length; i++)
@@ -106,8 +107,8 @@ public static class Commands
 			Step();
 			Input.SetKey(key, false);
 			Step();
+			FinishMove();
 		}
-		FinishMove();
 	}
 
 	// One touch: Began at the first point, Moved over a few frames, Ended at the second point. The
@@ -131,6 +132,15 @@ public static class Commands
 		Input.SetTouches(new Touch(phase, position));
 		Input.SetMousePosition(new Vector3(position.x, position.y, 0f));
 		Input.SetMouseButton(0, true);
+		Step();
+	}
+
+	// The phone held tilted: the accelerometer reads (x, y, z), and from now on the phone reports a
+	// gyroscope, as a phone that has one does. One frame.
+	static void Tilt(float x, float y, float z)
+	{
+		Input.SetAcceleration(new Vector3(x, y, z));
+		SystemInfo.SetSupportsGyroscope(true);
 		Step();
 	}
 
@@ -289,27 +299,20 @@ public static class Commands
 		}
 	}
 
-	// The plain stand-in for hearing: each sound played since the last frame, by clip and source.
+	// The plain stand-in for hearing: each sound played since the last frame, by clip and source,
+	// marked when the listener's volume was 0.
 	static void PrintSounds()
 	{
-		foreach (GameObject go in Engine.AllObjects)
+		List<AudioSource.Sound> heard = AudioSource.TakeHeard();
+		// Repeats of one clip on one source print once, with their count.
+		for (int i = 0; i < heard.Count; )
 		{
-			AudioSource source = go.GetComponent<AudioSource>();
-			if (source == null)
-				continue;
-			int heard;
-			_heard.TryGetValue(source, out heard);
-			// Repeats of one clip in a frame print once, with their count.
-			for (int i = heard; i < source.played.Count; )
-			{
-				AudioClip clip = source.played[i].clip;
-				int repeats = 1;
-				while (i + repeats < source.played.Count && source.played[i + repeats].clip == clip)
-					repeats++;
-				_output.WriteLine("sound " + (clip == null ? "(none)" : clip.name) + " on " + go.name + (repeats > 1 ? " x" + repeats : ""));
-				i += repeats;
-			}
-			_heard[source] = source.played.Count;
+			AudioSource.Sound sound = heard[i];
+			int repeats = 1;
+			while (i + repeats < heard.Count && heard[i + repeats].clip == sound.clip && heard[i + repeats].source == sound.source && heard[i + repeats].muted == sound.muted)
+				repeats++;
+			_output.WriteLine("sound " + sound.clip.name + " on " + sound.source + (repeats > 1 ? " x" + repeats : "") + (sound.muted ? " (muted)" : ""));
+			i += repeats;
 		}
 	}
 

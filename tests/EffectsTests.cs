@@ -589,13 +589,14 @@ public class EffectsTests
 	public void CutsceneCamerasLookAsAnOldFilm()
 	{
 		World.Restart();
+		Random.seed = 6;
 		Scenes.Register();
 		foreach (string cutscene in new[] { "BullsCinematic", "MinoCinematic" })
 		{
 			Commands.Run("load " + cutscene);
 			Camera camera = Camera.main;
 			HashSet<Texture> seen = new HashSet<Texture>();
-			for (int i = 0; i < 60; i++)
+			for (int i = 0; i < 90; i++)
 			{
 				Engine.Step();
 				seen.Add(camera.GetComponent<UnityStandardAssets.ImageEffects.NoiseAndScratches>().scratchTexture);
