@@ -128,9 +128,9 @@ public class EffectsTests
 	}
 
 	// A round as the program plays it after a costume was bought and equipped: the player wears it; the
-	// board's border and the arena do their work; the camera fits the screen.
+	// board's border, the arena and the bulls' parts do their work; the camera fits the screen.
 	[Fact]
-	public void GameSceneWearsTheCostumeAndItsArenaAndBorderAnimate()
+	public void GameSceneWearsTheCostumeAndItsArenaBorderAndBullsAnimate()
 	{
 		World.Restart();
 		PlayerData.GetInstance().playerCoins = 1000;
@@ -148,6 +148,22 @@ public class EffectsTests
 		Assert.Equal(0.75f, Camera.main.rect.height, 4);
 		// Fans wander, skulls shake, spin and laugh, flames rise, the fire and the light pulse.
 		Assert.Empty(Unchanged(2.5f, "Fan0", "Skull0", "Skull1", "Jaw2", "Flame00", "Fire0", "Glow0"));
+
+		// The bulls' parts listen from their Start, after a new bull's first charge has begun; when the
+		// pool comes round the first bull charges again: its smoke trails, its model rocks.
+		GameObject bull = Object.FindObjectOfType<BullSpawner>().bullList[0].gameObject;
+		ParticleSystem smoke = bull.GetComponentInChildren<BullSmokeTrail>().GetComponent<ParticleSystem>();
+		Transform model = bull.GetComponentInChildren<BullRocker>().transform;
+		while (!smoke.isPlaying && Time.time < 40f)
+			Engine.Step();
+		float swing = 0f;
+		for (int i = 0; i < 30; i++)
+		{
+			Engine.Step();
+			swing = Mathf.Max(swing, Mathf.Abs(Angle(model.localEulerAngles.x)));
+		}
+		Assert.True(smoke.isPlaying);
+		Assert.InRange(swing, 8f, 10.01f);
 		Assert.Empty(World.Errors);
 	}
 
