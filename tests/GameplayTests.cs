@@ -310,7 +310,7 @@ public class GameplayTests
 		Assert.False(sword.gameObject.activeSelf);
 		Run("wait 0.2");
 		Assert.True(Engine.Find("PowerupFlame").activeInHierarchy);
-		Assert.True(Engine.Find("Hands").activeInHierarchy);
+		Assert.True(player.gameObject.GetComponentInChildren<PlayerModel>().hands.activeInHierarchy);
 		Slider slider = Engine.Find("PowerupTimeSlider").GetComponent<Slider>();
 		Assert.InRange(slider.value, 0.9f, 0.999f);
 
