@@ -127,6 +127,25 @@ public class EffectsTests
 		Assert.Empty(World.Errors);
 	}
 
+	// Tilting the phone turns the front menu's background toward one of its tilt markers, and back when level.
+	[Fact]
+	public void TiltingThePhoneTurnsTheFrontMenusBackground()
+	{
+		World.Restart();
+		Scenes.Start();
+		Transform background = Engine.Find("Background").transform;
+		Commands.Run("tilt 1 0 0");
+		Commands.Run("wait 1");
+		Assert.Equal(5f, Angle(background.eulerAngles.z), 1);
+		Commands.Run("tilt -0.5 0 0");
+		Commands.Run("wait 1");
+		Assert.Equal(-2.5f, Angle(background.eulerAngles.z), 1);
+		Commands.Run("tilt 0 0 0");
+		Commands.Run("wait 1");
+		Assert.Equal(0f, Angle(background.eulerAngles.z), 1);
+		Assert.Empty(World.Errors);
+	}
+
 	// A round as the program plays it after a costume was bought and equipped: the player wears it; the
 	// board's border, the arena and the bulls' parts do their work; the camera fits the screen.
 	[Fact]
@@ -513,14 +532,9 @@ public class EffectsTests
 	{
 		World.Restart();
 		Random.seed = 4;
-		SystemInfo.SetSupportsGyroscope(true);
 		BillboardedWarning warning = Add<MeshRenderer>("Warning").gameObject.AddComponent<BillboardedWarning>();
 		Renderer warningMesh = warning.GetComponent<MeshRenderer>();
 		warningMesh.enabled = false;
-		GyroscopeRotation gyro = Add<GyroscopeRotation>("Gyro");
-		gyro.smoothnessFilter = 60f;
-		gyro.minRotTransform = Marker(Vector3.zero, new Vector3(0f, 0f, -30f));
-		gyro.maxRotTranform = Marker(Vector3.zero, new Vector3(0f, 0f, 30f));
 		Texture[] textures = { new Texture2D("t0"), new Texture2D("t1"), new Texture2D("t2") };
 		Colorizer colorizer = Add<MeshRenderer>("Colorizer").gameObject.AddComponent<Colorizer>();
 		colorizer.displayRGB = Add<Text>("RGB");
@@ -560,14 +574,6 @@ public class EffectsTests
 		king.LerpToMidAirPosition(0.5f, delegate { landed = true; });
 		ole.GetComponent<OleIndicator>().PlayOle(new Vector3(1f, 2f, 3f));
 		Assert.True(ole.isPlaying && ole.transform.position == new Vector3(1f, 2f, 3f));
-		Input.SetAcceleration(Vector3.right);
-		Engine.Step();
-		Assert.True(Quaternion.Angle(gyro.maxRotTranform.rotation, gyro.transform.rotation) < 0.1f);
-		Input.SetAcceleration(new Vector3(-0.5f, 0f, 0f));
-		Engine.Step();
-		Assert.Equal(-15f, Angle(gyro.transform.eulerAngles.z), 0);
-		SystemInfo.SetSupportsGyroscope(false);
-		Input.SetAcceleration(Vector3.right);
 
 		// The rocker swings between -10 and +10 in quarter seconds while its bull slides.
 		float lo = 0f, hi = 0f;
@@ -583,7 +589,6 @@ public class EffectsTests
 		Assert.Same(textures[1], Mat(tile).GetTexture("_Texture2"));
 		Assert.Same(textures[1], Mat(corner).mainTexture);
 		Assert.True(landed && king.transform.position == king.midAirPosition.position);
-		Assert.Equal(-15f, Angle(gyro.transform.eulerAngles.z), 0);
 		slider.onPlacedAtStartingPosition();
 		float rest = rocker.transform.localEulerAngles.x;
 		Assert.False(smoke.isPlaying || bull.animationComponent.isPlaying);
