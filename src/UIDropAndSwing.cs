@@ -33,7 +33,7 @@ public class UIDropAndSwing : UIAnimator {
 	}
 
 	public override void EntranceAnimation(){
-		LeanTween.moveLocal(gameObject, targetPosition, dropDuration).setEase(LeanTweenType.easeInQuad).setOnComplete(OnCompleteAnimation);
+		LeanTween.moveLocal(gameObject, targetPosition, dropDuration).setEase(LeanTweenType.easeInQuad).setOnComplete(StartSwing);
 	}
 
 	void StartSwing(){

@@ -186,8 +186,8 @@ public class EffectsTests
 		Assert.Empty(World.Errors);
 	}
 
-	// The results as the program shows them after a boosted round: the sign drops, the ribbon widens and
-	// the retry button pops, in turn; the boost is spent.
+	// The results as the program shows them after a boosted round: the sign drops and swings, the ribbon
+	// widens once the swing is below half and the retry button pops, in turn; the boost is spent.
 	[Fact]
 	public void PostGameSceneAnimatesInTurnAndSpendsTheBoost()
 	{
@@ -205,9 +205,20 @@ public class EffectsTests
 		Assert.Equal(0f, ribbon.minWidth);
 		Commands.Run("wait 0.5");
 		Near(new Vector3(0f, 700f, 0f), sign.localPosition);
+		float least = 15f, end = Time.time + 0.5f;
+		while (Time.time < end)
+		{
+			Engine.Step();
+			least = Mathf.Min(least, Angle(sign.eulerAngles.z));
+		}
+		Assert.InRange(least, -13f, -9f);
+		Assert.InRange(Angle(sign.eulerAngles.z), 1f, 15f);
+		Assert.Equal(0f, ribbon.minWidth);
+		Commands.Run("wait 0.4");
 		Assert.InRange(ribbon.minWidth, 100f, 700f);
 		Assert.Equal(Vector3.zero, retry.localScale);
-		Commands.Run("wait 0.8");
+		Commands.Run("wait 5");
+		Assert.InRange(Angle(sign.eulerAngles.z), -1f, 1f);
 		Assert.Equal(800f, ribbon.minWidth);
 		Near(Vector3.one, retry.localScale);
 		Assert.Empty(World.Errors);
