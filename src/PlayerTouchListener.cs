@@ -121,10 +121,10 @@ public class PlayerTouchListener : MonoBehaviour
         {
             return;
         }
-        // A touch that moved less than the minimum on either axis returns here without any event,
-        // because no tap is raised.
+        // A touch that moved less than the minimum on either axis is a tap.
         if (HasDetectedTap(touch))
         {
+            onTap();
             return;
         }
         if (!_onTouchBegan)

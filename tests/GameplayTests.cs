@@ -67,7 +67,7 @@ public class GameplayTests
 	}
 
 	[Fact]
-	public void ASwipeMovesInItsMainDirectionAndAStillTouchDoesNot()
+	public void ASwipeMovesInItsMainDirectionAndAStillTouchRepeatsTheLastMove()
 	{
 		Play(1);
 		Run("swipe 540 900 560 1300");
@@ -75,7 +75,10 @@ public class GameplayTests
 		Run("swipe 700 1000 300 1040");
 		AssertTile(4, 2);
 		Run("swipe 540 900 540 900");
-		AssertTile(4, 2);
+		AssertTile(4, 1);
+		Run("key UpArrow");
+		Run("swipe 540 900 540 900");
+		AssertTile(6, 1);
 
 		// A TouchListener in the scene raises its swipe event for whoever subscribes.
 		TouchListener listener = new GameObject("SwipeListener").AddComponent<TouchListener>();
