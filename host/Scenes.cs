@@ -291,11 +291,14 @@ public static class Scenes
 		RoseCountManager roseCount = go.AddComponent<RoseCountManager>();
 		roseCount.milestoneColors = new Color[] { new Color(0.85f, 0.1f, 0.2f), new Color(1f, 0.8f, 0.1f), Color.white };
 		roseCount.maxStages = 3;
-		GameObject meter = Make("RoseMeter", canvas);
+		GameObject meter = Make("RoseMeter", canvas, new Vector3(-400f, 880f, 0f));
 		roseCount.mainPoppper = meter.AddComponent<TextPopper>();
 		roseCount.roseHeads = new RoseFiller[roseCount.maxStages];
 		for (int i = 0; i < roseCount.roseHeads.Length; i++)
+		{
 			roseCount.roseHeads[i] = MakeRoseFiller("RoseHead" + i, meter);
+			roseCount.roseHeads[i].transform.localPosition = new Vector3(i * 130f, 0f, 0f);
+		}
 		roseCount.petalParticle = Make("Petals", meter).AddComponent<PetalParticleManager>();
 		roseCount.petalParticle.timeActive = 0.5f;
 		roseCount.petalParticle.forcePush = 300f;

@@ -50,8 +50,8 @@ public class RoseCountManager : MonoBehaviour
 		petalParticle.PlayParticle(currentMilestoneColor);
 		audioManager.PlayOnRoseFillSFX();
 		currentStage++;
-		// After the last head the next milestone colour begins, each head keeping the finished
-		// colour behind.
+		// After the last head the next milestone colour begins, and each head's background takes
+		// the colour of the head's own Image.
 		if(currentStage >= maxStages) {
 			currentStage = 0;
 			milestoneColorIndex = (milestoneColorIndex + 1) % milestoneColors.Length;
@@ -60,6 +60,7 @@ public class RoseCountManager : MonoBehaviour
 				roseHeads[i].MatchBGToFront();
 			}
 		}
+		RoseBitsManager._instance.RepurposeActiveBitsToTarget(GetNextAvailableRoseFiller(), currentMilestoneColor);
 	}
 
 	public void OnPickupRose () {
