@@ -295,10 +295,7 @@ public static class Scenes
 		roseCount.mainPoppper = meter.AddComponent<TextPopper>();
 		roseCount.roseHeads = new RoseFiller[roseCount.maxStages];
 		for (int i = 0; i < roseCount.roseHeads.Length; i++)
-		{
-			roseCount.roseHeads[i] = MakeRoseFiller("RoseHead" + i, meter);
-			roseCount.roseHeads[i].transform.localPosition = new Vector3(i * 130f, 0f, 0f);
-		}
+			roseCount.roseHeads[i] = MakeRoseFiller("RoseHead" + i, meter, new Vector3(i * 130f, 0f, 0f));
 		roseCount.petalParticle = Make("Petals", meter).AddComponent<PetalParticleManager>();
 		roseCount.petalParticle.timeActive = 0.5f;
 		roseCount.petalParticle.forcePush = 300f;
@@ -355,9 +352,9 @@ public static class Scenes
 		return powerups;
 	}
 
-	static RoseFiller MakeRoseFiller(string name, GameObject parent)
+	static RoseFiller MakeRoseFiller(string name, GameObject parent, Vector3 localPosition)
 	{
-		GameObject go = Make(name, parent);
+		GameObject go = Make(name, parent, localPosition);
 		go.AddComponent<Image>();
 		go.AddComponent<AudioSource>().clip = Clip("RoseFill");
 		RoseFiller filler = go.AddComponent<RoseFiller>();
