@@ -59,7 +59,8 @@ public class AchievementController : MonoBehaviour {
 		PlayerData.GetInstance().playerCoins += COINS_REWARD;
 		PlayerData.GetInstance().SaveData();
 		unlockedIcon.gameObject.SetActive(true);
-		unclaimedIcon.gameObject.SetActive(false);
+		if(unclaimedIcon != null)
+			unclaimedIcon.gameObject.SetActive(false);
 	}
 
 }

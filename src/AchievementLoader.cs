@@ -61,12 +61,12 @@ public class AchievementLoader {
 		if(_achievements.Count < 0) return;
 
     	for (int i=0; i< _achievements.Count; i++){
-    		// Categories are tested in this order and the first match wins; the substring tests
-    		// run before the exact comparisons.
+    		// Categories are tested in this order and the first match wins; dodge and rose match as
+    		// substrings, the rest exactly.
     		if(_achievements[i].category.ToLower().Contains("dodge")){
 				_achievements[i].SetCurrentCount(savedNode["counts"]["bullsDodged"].AsInt);
 			}
-			else if(_achievements[i].category.ToLower().Contains("kill")){
+			else if(_achievements[i].category.ToLower() == "kill"){
 				_achievements[i].SetCurrentCount(savedNode["counts"]["bullsKilled"].AsInt);
 			}
 			else if(_achievements[i].category.ToLower().Contains("rose")){

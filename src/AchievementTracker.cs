@@ -28,14 +28,14 @@ public class AchievementTracker{
 	}
 	
 	/// <summary>
-	/// category is matched as a substring of the lower-cased categories, so pass it in lower case.
+	/// category is compared with the lower-cased categories, so pass it in lower case.
 	/// Every unachieved match gains one, in memory only.
 	/// </summary>
 	public void CheckAchievementStatus(string category){
 		bool newAchievementFound = false;
 		Achievement[] achievements = AchievementLoader.GetInstance().achievements;
 		for(int i = 0; i < achievements.Length; i++){
-			if(achievements[i].category.ToLower().Contains(category) && !achievements[i].isAchieved){
+			if(achievements[i].category.ToLower() == category && !achievements[i].isAchieved){
 				// Capped at maxCount, so repeated calls never overshoot.
 				achievements[i].IncrementCount();
 				string title = achievements[i].title;

@@ -105,6 +105,8 @@ public class MenuScreenTests
 		JSONNode saved = JSONNode.Parse(PlayerPrefs.GetString("achievements"));
 		saved["counts"]["rosesCollected"] = "15";
 		saved["counts"]["bullsKilled"] = "9";
+		foreach (string count in new[] { "killedByBrown", "killedByRed", "killedByYellow", "killedbyminoking", "killedminoking" })
+			saved["counts"][count] = "1";
 		saved["claimed"]["kill_5"].AsBool = true;
 		PlayerPrefs.SetString("achievements", saved.ToString());
 		World.Restart(true);

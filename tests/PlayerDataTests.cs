@@ -173,18 +173,22 @@ public class PlayerDataTests
 		Assert.True(list[0].isAchieved);
 		Assert.Equal(12, list[1].currentCount);
 		Assert.Equal(list[2], tracker.GetIncompleteAchievements()[1]);
+		tracker.CheckAchievementStatus("kill");
+		Assert.Equal(1, list[2].currentCount);
+		Assert.Equal(0, list[4].currentCount);
 
-		// Saved counts: "kill" is matched as a substring before the exact categories.
+		// Saved counts: each category reads its own count.
 		JSONNode saved = JSONNode.Parse(PlayerPrefs.GetString("achievements"));
 		saved["counts"]["bullsDodged"] = "7";
 		saved["counts"]["bullsKilled"] = "3";
 		saved["counts"]["rosesCollected"] = "25";
 		saved["counts"]["reachedminoking"] = "1";
+		saved["counts"]["killedByRed"] = "1";
 		saved["claimed"]["rose_20"].AsBool = true;
 		PlayerPrefs.SetString("achievements", saved.ToString());
 		World.Restart(true);
 		list = AchievementLoader.GetInstance().achievements;
-		Assert.Equal(new[] { 7, 7, 3, 20, 1, 1, 1, 1, 1, 1 }, System.Array.ConvertAll(list, delegate(Achievement a) { return a.currentCount; }));
+		Assert.Equal(new[] { 7, 7, 3, 20, 0, 1, 0, 1, 0, 0 }, System.Array.ConvertAll(list, delegate(Achievement a) { return a.currentCount; }));
 		Assert.True(list[3].isClaimed);
 
 		UnityEngine.Random.seed = 3;
