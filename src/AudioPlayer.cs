@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-[RequireComponent(typeof(AudioPlayer))]
+[RequireComponent(typeof(AudioSource))]
 public class AudioPlayer : MonoBehaviour
 {
   public const float FADE_UPDATE_INTERVAL = 0.1f;
@@ -312,7 +312,7 @@ public class AudioPlayer : MonoBehaviour
       yield return new WaitForSeconds(waitTime);
       duration -= waitTime;
       v += addInterval;
-      source.volume = v * volumeMultiplier;
+      SetVolume(v);
     }
     // Snaps to the exact target to clear float drift from the summed steps.
     actualVolume = target;

@@ -199,6 +199,11 @@ public class AudioTests
 		Assert.False(p.isPlaying);
 		p.Resume();
 		Assert.True(p.isPlaying);
+		p.FadeIn(1f, 1f);
+		Engine.Run(0.5f);
+		p.FadeOut(0.5f, false);
+		Engine.Run(0.1f);
+		Assert.InRange(p.source.volume, 0.15f, 0.25f);
 		p.FadeOut(0.2f);
 		Engine.Run(0.3f);
 		Assert.True(p == null);
