@@ -530,8 +530,8 @@ public static class Scenes
 		PlayerController controller = go.AddComponent<PlayerController>();
 		controller.centerTile = playArea.transform.GetChild(3).GetChild(3).GetComponent<Tile>();
 		PlayerTouchListener touch = go.AddComponent<PlayerTouchListener>();
-		touch.minSwipeDistX = 1f;
-		touch.minSwipeDistY = 1f;
+		touch.minSwipeDistX = 50f;
+		touch.minSwipeDistY = 50f;
 		go.AddComponent<PlayerAnimator>();
 		go.AddComponent<SnakeMovement>();
 		go.AddComponent<PauseComponent>();

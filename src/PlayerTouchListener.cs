@@ -121,7 +121,7 @@ public class PlayerTouchListener : MonoBehaviour
         {
             return;
         }
-        // A touch that moved less than the minimum on either axis is a tap.
+        // A touch that moved less than the minimum on both axes is a tap.
         if (HasDetectedTap(touch))
         {
             onTap();
@@ -136,11 +136,11 @@ public class PlayerTouchListener : MonoBehaviour
 
         float valueSwitch;
         Vector3 direction = _touchEnd - _touchStart;
-        // After normalizing, both components are at most 1, so these are compared against the
-        // scaled minimums rather than pixel distances.
+        // The pixel distances, not the normalized direction, are compared against the scaled
+        // minimums.
         direction.Normalize();
-        float verticalValue = Mathf.Abs(direction.y);
-        float horizontalValue = Mathf.Abs(direction.x);
+        float verticalValue = Mathf.Abs(_touchEnd.y - _touchStart.y);
+        float horizontalValue = Mathf.Abs(_touchEnd.x - _touchStart.x);
 
         float scaleDifference = GetScreenScaleDifference();
         //While touch ended
@@ -190,8 +190,7 @@ public class PlayerTouchListener : MonoBehaviour
         float distY = (new Vector3(0, touch.position.y, 0) - new Vector3(0, _startPos.y, 0)).magnitude;
         float distX = (new Vector3(touch.position.x, 0, 0) - new Vector3(_startPos.x, 0, 0)).magnitude;
 
-        // The OR means a short move on just one axis already counts as a tap.
-        if (distY < minSwipeDistY || distX < minSwipeDistX)
+        if (distY < minSwipeDistY && distX < minSwipeDistX)
         {
             return true;
         }

@@ -76,9 +76,11 @@ public class GameplayTests
 		AssertTile(4, 2);
 		Run("swipe 540 900 540 900");
 		AssertTile(4, 1);
-		Run("key UpArrow");
+		Run("swipe 540 900 540 1300");
+		AssertTile(5, 1);
+		Run("key DownArrow");
 		Run("swipe 540 900 540 900");
-		AssertTile(6, 1);
+		AssertTile(3, 1);
 
 		// A TouchListener in the scene raises its swipe event for whoever subscribes.
 		TouchListener listener = new GameObject("SwipeListener").AddComponent<TouchListener>();
