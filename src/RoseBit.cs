@@ -24,9 +24,7 @@ public class RoseBit : MonoBehaviour
     {
         rigidBody.velocity = Vector3.zero;
         rigidBody.angularVelocity = Vector3.zero;
-        // StopCoroutine with a new iterator instance does not stop the running one; a coroutine
-        // already in flight keeps going.
-        StopCoroutine(RoseBitCoroutine());
+        StopAllCoroutines();
         fillerTarget = fillTarget;
         image.color = color;
         startPosition = transform.position;
@@ -39,7 +37,7 @@ public class RoseBit : MonoBehaviour
 
     public void SpawnAndThrowBit(Vector3 startPosition, Vector3 endPosition, Color color, RoseFiller fillTarget)
     {
-        StopCoroutine(RoseBitCoroutine());
+        StopAllCoroutines();
         image = gameObject.GetComponent<Image>();
         image.color = color;
 

@@ -209,13 +209,11 @@ public class GameplayTests
 		Assert.True(petal.gameObject.activeInHierarchy);
 		Assert.Equal(red, new Color(petal.color.r, petal.color.g, petal.color.b, red.a));
 		Assert.Contains("RoseFill", Engine.Find("RoseFillSource").GetComponent<AudioSource>().played.Select(s => s.clip.name));
-		// The bits thrown with that rose fly on to the next head, but for any still on their way to the
-		// first.
+		// The bits thrown with that rose fly on to the next head, also those still on their way.
 		List<RoseBit> dummies = RoseBitsManager._instance.dummyBits;
 		Run("wait 1");
-		Vector3 first = meter.roseHeads[0].transform.position, next = meter.roseHeads[1].transform.position;
-		Assert.All(dummies, b => Assert.True(!b.gameObject.activeSelf && Mathf.Min(Vector3.Distance(b.transform.position, first), Vector3.Distance(b.transform.position, next)) < 1f));
-		Assert.Contains(dummies, b => Vector3.Distance(b.transform.position, next) < 1f);
+		Vector3 next = meter.roseHeads[1].transform.position;
+		Assert.All(dummies, b => Assert.True(!b.gameObject.activeSelf && Vector3.Distance(b.transform.position, next) < 1f));
 
 		PickUpTheRose();
 		Assert.Contains("sound RoseFill on RoseHead1", Run("wait 1"));
