@@ -85,8 +85,10 @@ public class Bull : MonoBehaviour
         NearMissCollider nearMissCollider = this.gameObject.GetComponentInChildren<NearMissCollider>();
         nearMissCollider.Initialize(_gameManager, this);
 
-        // Handlers are added on every call and never removed, so each re-initialisation of a
-        // pooled bull adds another subscription.
+        // Removed first, so a re-initialised pooled bull keeps one subscription each.
+        _tileSlider.onPlacedAtStartingPosition -= OnPlacedAtStartingPosition;
+        _tileSlider.onAlmostToDestination -= OnBullReadyToFade;
+        _tileSlider.onReachedDestination -= OnReachedOffScreen;
         _tileSlider.onPlacedAtStartingPosition += OnPlacedAtStartingPosition;
         _tileSlider.onAlmostToDestination += OnBullReadyToFade;
         _tileSlider.onReachedDestination += OnReachedOffScreen;

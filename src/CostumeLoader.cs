@@ -17,11 +17,11 @@ public class CostumeLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets every cached material's colour to white; it does not bring back the original colours or
-    /// material arrays.
+    /// Puts the cached material array back on the renderer and sets every colour to white.
     /// </summary>
     public void Restore()
     {
+      renderer.materials = materials;
       for (int i = 0; i < materials.Length; i++)
       {
         materials[i].color = Color.white;

@@ -26,10 +26,14 @@ public class PauseComponent : MonoBehaviour {
 		if (GetComponent<Animation> () != null) {
 			animation = GetComponent<Animation> ();
 		}
-		// Subscribes in Start, so GamePauseManager must have awakened first. There is no matching
-		// unsubscribe.
+		// Subscribes in Start, so GamePauseManager must have awakened first; OnDestroy unsubscribes.
 		GamePauseManager._instance.onPause += OnPause;
 		GamePauseManager._instance.onResume += OnResume;
+	}
+
+	void OnDestroy() {
+		GamePauseManager._instance.onPause -= OnPause;
+		GamePauseManager._instance.onResume -= OnResume;
 	}
 
 	void OnPause(){

@@ -189,9 +189,8 @@ public class PlayerController : MonoBehaviour
         throwForce += Vector3.forward * UnityEngine.Random.Range(-10, 10);
 
         Vector3 spinForce = Vector3.one * UnityEngine.Random.Range(-45, 45);
-        // The vector named throwForce goes to angular velocity and spinForce to linear velocity.
-        _playerModel.GetComponent<Rigidbody>().angularVelocity = throwForce;
-        _playerModel.GetComponent<Rigidbody>().velocity = spinForce;
+        _playerModel.GetComponent<Rigidbody>().angularVelocity = spinForce;
+        _playerModel.GetComponent<Rigidbody>().velocity = throwForce;
     }
     #endregion Valraro's Deathesss
 

@@ -29,11 +29,11 @@ public class PlayerModel : MonoBehaviour
 
     /// <summary>
     /// Cycles through the list in order rather than picking at random; animationIndex is shared
-    /// between both lists, so after a switch it may point past the shorter list's end.
+    /// between both lists, so it is wrapped to the length of the list it reads.
     /// </summary>
     private string GetRandomAnimation(string[] animList)
     {
-        string result = animList[animationIndex];
+        string result = animList[animationIndex % animList.Length];
 
         animationIndex++;
         if (animationIndex >= animList.Length)

@@ -31,6 +31,9 @@ public class PowerupManager : MonoBehaviour {
 			StopCoroutine(countdownRoutine);
 		}
 		countdownRoutine = StartCoroutine( CountdownPowerup() );
+		if (flashRoutine != null) {
+			StopCoroutine(flashRoutine);
+		}
 
 		powerupFlameRenderer.material.SetColor( "_TintColor" , startColor );
 

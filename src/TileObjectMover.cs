@@ -93,7 +93,7 @@ public class TileObjectMover : MonoBehaviour {
     public void StopMoving() {
         _isMoving   = false;
         LeanTween.cancel(gameObject);
-        StopCoroutine("OnReachedDestination");
+        StopAllCoroutines();
     }
 
 	// Use this for initialization
@@ -139,8 +139,8 @@ public class TileObjectMover : MonoBehaviour {
     private IEnumerator OnReachedDestination(float delay, Tile targetTile) {
         yield return new WaitForSeconds(delay);
         TileObject tileObject   = gameObject.GetComponent<TileObject>();
-        // StopMoving clears _isMoving, so a stopped move does not claim the target tile, but the
-        // listener below is still raised if the coroutine gets that far.
+        // StopMoving clears _isMoving and stops this coroutine, so a stopped move neither claims the
+        // target tile nor raises the listener below.
         if (_isMoving == true)
             _playArea.PlaceTileObjectAt(tileObject, targetTile);
         _isMoving   = false;

@@ -132,7 +132,7 @@ public class TileSlider : MonoBehaviour {
             }
             // Lerp is unclamped here, so the last frame can overshoot the target slightly before
             // the loop exits.
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
         OnReachedDestination();
     }
