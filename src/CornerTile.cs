@@ -70,8 +70,8 @@ public class CornerTile : MonoBehaviour {
         
         renderer.material.SetTexture("_MainTex", textureArray[index]);
 
-        // Frame 0 is shown at once; each following wait then sets the texture at the current index
-        // before advancing, so the same frame is set twice and the last entry is never shown.
+        // Frame 0 is shown at once; after each wait the index advances and that frame is shown, so
+        // every entry is shown once, ending on the last.
         while (index < textureArray.Length - 1) { // -1 to not include the last on the array. No changing is needed.
 
             while (timer <= frameChangeTime) {
@@ -81,8 +81,8 @@ public class CornerTile : MonoBehaviour {
                 yield return new WaitForSeconds(Time.deltaTime);
             }
 
-            renderer.material.SetTexture("_MainTex", textureArray[index]);
             index++;
+            renderer.material.SetTexture("_MainTex", textureArray[index]);
             timer   = 0f;
         }
     }

@@ -70,8 +70,8 @@ public class SideTile : MonoBehaviour {
         
         renderer.material.SetTexture("_MainTex", textureArray[index]);
 
-        // Frame 0 is set at once; each later step sets the frame at the current index before
-        // moving on.
+        // Frame 0 is set at once; each later step moves on, then sets the frame at the new
+        // index.
         while (index < textureArray.Length - 1) { // -1 to not include the last on the array. No changing is needed.
 
             while (timer <= frameChangeTime) {
@@ -81,8 +81,8 @@ public class SideTile : MonoBehaviour {
                 yield return new WaitForSeconds(Time.deltaTime);
             }
 
-            renderer.material.SetTexture("_MainTex", textureArray[index]);
             index++;
+            renderer.material.SetTexture("_MainTex", textureArray[index]);
             timer   = 0f;
         }
     }

@@ -104,8 +104,8 @@ public class Tile : MonoBehaviour {
         
         renderer.material.SetTexture("_MainTex", textureArray[index]);
 
-        // Frame 0 is shown at once; each step sets the frame at the current index before
-        // advancing.
+        // Frame 0 is shown at once; each step advances, then sets the frame at the new
+        // index.
         while (index < textureArray.Length - 1) { // -1 to not include the last on the array. No changing is needed.
 
             while (timer <= frameChangeTime) {
@@ -115,8 +115,8 @@ public class Tile : MonoBehaviour {
                 yield return new WaitForSeconds(Time.deltaTime);
             }
 
-            renderer.material.SetTexture("_MainTex", textureArray[index]);
             index++;
+            renderer.material.SetTexture("_MainTex", textureArray[index]);
             timer   = 0f;
         }
     }

@@ -598,7 +598,7 @@ public class EffectsTests
 		Assert.False(warningMesh.enabled);
 		Assert.Equal(0.5f, Mat(tile).GetFloat("_Blend"), 1);
 		Assert.Same(textures[1], Mat(tile).GetTexture("_Texture2"));
-		Assert.Same(textures[1], Mat(corner).mainTexture);
+		Assert.Same(textures[2], Mat(corner).mainTexture);
 		Assert.True(landed && king.transform.position == king.midAirPosition.position);
 		slider.onPlacedAtStartingPosition();
 		float rest = rocker.transform.localEulerAngles.x;
@@ -609,8 +609,14 @@ public class EffectsTests
 		Assert.Equal(rest, rocker.transform.localEulerAngles.x);
 		Assert.Same(textures[1], Mat(tile).mainTexture);
 		Assert.Same(textures[2], Mat(side).mainTexture);
-		Assert.Same(textures[1], Mat(corner).mainTexture);
+		Assert.Same(textures[2], Mat(corner).mainTexture);
 		Assert.Equal(king.landedPosition.position, king.transform.position);
+		// Each texture array ends on its last entry.
+		tile.AnimateTextureArray(textures);
+		side.AnimateTextureArray(new[] { textures[2], textures[0] });
+		RunTo(1.1f);
+		Assert.Same(textures[2], Mat(tile).mainTexture);
+		Assert.Same(textures[0], Mat(side).mainTexture);
 		king.ForceToThronePosition();
 		Assert.Equal(king.thronePosition.position, king.transform.position);
 		Assert.Empty(World.Errors);
