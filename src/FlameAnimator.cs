@@ -35,7 +35,7 @@ public class FlameAnimator : MonoBehaviour {
 			// Walks backwards from the front flame, so the front gets the highest order and older
 			// phases sit lower.
 			int index = (front + flameProgresses.Length - i) % flameProgresses.Length;
-			flames[index].sortingOrder = orderLayer + i;
+			flames[index].sortingOrder = orderLayer + flameProgresses.Length - 1 - i;
 		}
 	}
 

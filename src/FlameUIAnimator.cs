@@ -34,7 +34,7 @@ public class FlameUIAnimator : MonoBehaviour {
 		for(int i = 0; i < flameProgresses.Length; i ++){
 			// The flame written last gets the highest sibling index and draws on top, so the front
 			// flame lands last.
-			int index = (front + flameProgresses.Length - i) % flameProgresses.Length;
+			int index = (front + 1 + i) % flameProgresses.Length;
 			flames[index].rectTransform.SetSiblingIndex(i);
 		}
 	}

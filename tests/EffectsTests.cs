@@ -122,6 +122,10 @@ public class EffectsTests
 		Assert.Equal(60, Application.targetFrameRate);
 		Assert.Empty(Unchanged(1.5f, "Title", "Flame0", "FrontBull", "FloatingRose", "Cloud", "Flag", "HintFinger", "TapToPlay", "LoadingIcon"));
 		Near(Vector3.one, Engine.Find("Title").transform.localScale);
+		// The most risen title flame is drawn last, on top.
+		Transform flames = Engine.Find("TitleFlames").transform;
+		for (int i = 0; i < 2; i++)
+			Assert.True(flames.GetChild(i).localPosition.y < flames.GetChild(2).localPosition.y);
 		// The matador model stands at its spot's screen point (540, 760), as the object camera sees it.
 		Near(new Vector3(0f, -101.04f, 0f), Engine.Find("FrontMatador").transform.position);
 		Assert.Empty(World.Errors);
@@ -167,6 +171,10 @@ public class EffectsTests
 		Assert.Equal(0.75f, Camera.main.rect.height, 4);
 		// Fans wander, skulls shake, spin and laugh, flames rise, the fire and the light pulse.
 		Assert.Empty(Unchanged(2.5f, "Fan0", "Skull0", "Skull1", "Jaw2", "Flame00", "Fire0", "Glow0"));
+		// The most risen brazier flame has the highest sorting order.
+		SpriteRenderer[] flames = Engine.Find("Flames0").GetComponentsInChildren<SpriteRenderer>();
+		System.Array.Sort(flames, delegate(SpriteRenderer a, SpriteRenderer b) { return a.sortingOrder.CompareTo(b.sortingOrder); });
+		Assert.True(flames[0].transform.localPosition.y < flames[1].transform.localPosition.y && flames[1].transform.localPosition.y < flames[2].transform.localPosition.y);
 
 		// The bulls' parts listen from their Start, after a new bull's first charge has begun; when the
 		// pool comes round the first bull charges again: its smoke trails, its model rocks.
