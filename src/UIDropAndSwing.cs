@@ -71,7 +71,7 @@ public class UIDropAndSwing : UIAnimator {
 		// Later passes use sine, starting from upright instead of the full tilt.
 		if(swingAfterDrop){
 			firstAnimationDone = true;
-			LeanTween.delayedCall(gameObject, delayAfterSwing, OnCompleteAnimation);
+			LeanTween.delayedCall(gameObject, delayAfterSwing, StartSwing);
 		}
 	}
 }

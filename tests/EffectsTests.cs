@@ -362,6 +362,23 @@ public class EffectsTests
 		Engine.Run(0.15f);
 		Assert.Equal(Vector3.zero, popper.transform.localScale);
 		Assert.Equal(2, done);
+
+		// A sign set to idle swings again once its swing has died down and its pause passed; it reports
+		// done once.
+		UIDropAndSwing sign = Add<UIDropAndSwing>("Sign", canvas);
+		sign.startAngle = 10f;
+		sign.swingAfterDrop = true;
+		sign.delayAfterSwing = 0.5f;
+		int signDone = 0;
+		sign.EventOnCompleteAnimation += delegate { signDone++; };
+		Engine.Step();
+		sign.EntranceAnimation();
+		Engine.Run(7.5f);
+		float swing = 0f;
+		for (float end = Time.time + 1f; Time.time < end; Engine.Step())
+			swing = Mathf.Max(swing, Mathf.Abs(Angle(sign.transform.eulerAngles.z)));
+		Assert.InRange(swing, 5f, 10.01f);
+		Assert.Equal(1, signDone);
 		Assert.Empty(World.Errors);
 	}
 
