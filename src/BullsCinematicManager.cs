@@ -115,9 +115,9 @@ public class BullsCinematicManager : MonoBehaviour {
 			// afterwards in OnFinishSwordLerp.
 			toMove.localRotation = Quaternion.Lerp(a.localRotation, Quaternion.identity, lerpStep);
 
-			// Waiting one frame's delta is roughly one frame. The last step can push lerpStep past
-			// 1; Lerp clamps it, so the end pose is exact.
-			yield return new WaitForSeconds(Time.deltaTime);
+			// One step a frame. The last step can push lerpStep past 1; Lerp clamps it, so the end
+			// pose is exact.
+			yield return null;
 		}
 		if (onFinish!=null)onFinish();
 	}
@@ -140,7 +140,7 @@ public class BullsCinematicManager : MonoBehaviour {
 			if (lookAtBulls)
 			toMove.rotation = Quaternion.Lerp(a.rotation, b.rotation, lerpStep);
 
-			yield return new WaitForSeconds(Time.deltaTime);
+			yield return null;
 		}
 		if (onFinish!=null)onFinish();
 	}

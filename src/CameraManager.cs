@@ -119,7 +119,7 @@ public class CameraManager : MonoBehaviour
 				this.transform.rotation = Quaternion.Lerp(a.rotation,b.rotation,lerpStep);
 			}
 
-			yield return new WaitForSeconds(Time.deltaTime);
+			yield return null;
 		}
 		
 		// Rebases the shakers on the final position so later shakes centre on b.

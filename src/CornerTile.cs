@@ -53,7 +53,7 @@ public class CornerTile : MonoBehaviour {
                 fade = 1f;
             }
             renderer.material.SetFloat ("_Blend", fade);
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
 
         // Once the fade is done the target texture becomes the main one and the blend is reset, so
@@ -78,7 +78,7 @@ public class CornerTile : MonoBehaviour {
 
                 timer   += Time.deltaTime;
 
-                yield return new WaitForSeconds(Time.deltaTime);
+                yield return null;
             }
 
             index++;

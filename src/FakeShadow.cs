@@ -55,7 +55,7 @@ public class FakeShadow : MonoBehaviour
         // reaches full size on the first step.
         while (lerpStep < 1f)
         {
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
 
             if (!GamePauseManager._instance.isPaused)
             {

@@ -103,8 +103,8 @@ public class MinoCinematicManager : MonoBehaviour {
 			else
 				toMove.rotation = Quaternion.Lerp(a.rotation, b.rotation, lerpStep);
 
-			// About one frame per step; Lerp clamps the overshoot on the last step.
-			yield return new WaitForSeconds(Time.deltaTime);
+			// One frame per step; Lerp clamps the overshoot on the last step.
+			yield return null;
 		}
 		if (onFinish!=null)onFinish();
 	}

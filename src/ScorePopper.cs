@@ -40,7 +40,7 @@ public class ScorePopper : MonoBehaviour {
 			lerpTime += Time.deltaTime;
 			lerpStep = lerpTime / fadeTime;
 			scoreShow.color = Color.Lerp(startColor, endColor, lerpStep);
-			yield return new WaitForSeconds(Time.deltaTime);
+			yield return null;
 		}	
 
 		yield break;

@@ -54,7 +54,7 @@ public class SideTile : MonoBehaviour {
                 fade = 1f;
             }
             renderer.material.SetFloat ("_Blend", fade);
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
 
         // The target texture becomes the main one and the blend is reset, ready for the next fade.
@@ -78,7 +78,7 @@ public class SideTile : MonoBehaviour {
 
                 timer   += Time.deltaTime;
 
-                yield return new WaitForSeconds(Time.deltaTime);
+                yield return null;
             }
 
             index++;

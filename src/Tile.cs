@@ -89,7 +89,7 @@ public class Tile : MonoBehaviour {
                 fade = 1f;
             }
             renderer.material.SetFloat ("_Blend", fade);
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
 
         renderer.material.SetTexture("_MainTex", to);
@@ -112,7 +112,7 @@ public class Tile : MonoBehaviour {
 
                 timer   += Time.deltaTime;
 
-                yield return new WaitForSeconds(Time.deltaTime);
+                yield return null;
             }
 
             index++;

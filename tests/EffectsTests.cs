@@ -697,6 +697,14 @@ public class EffectsTests
 		bulls = Object.FindObjectOfType<BullsCinematicManager>();
 		Assert.False(bulls.bullInstances[0].activeSelf);
 		Near(bulls.valraroPosA.position, bulls.valraroObject.position, 0.1f);
+		// Frames of uneven length: the first move still takes its second, so the camera is at the sword.
+		for (int i = 0; Time.timeSinceLevelLoad < 1f; i++)
+		{
+			Engine.FrameTime = i % 2 == 0 ? 1f / 60f : 1f / 90f;
+			Engine.Step();
+		}
+		Engine.FrameTime = 1f / 60f;
+		Near(bulls.cameraPosSword.position, Camera.main.transform.position);
 
 		// The boss: camera to the throne; he stands, jumps watched by the camera, lands; impact, shake.
 		Commands.Run("load MinoCinematic");
