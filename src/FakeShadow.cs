@@ -23,7 +23,7 @@ public class FakeShadow : MonoBehaviour
     {
         if (this == null) { return; }
         this.gameObject.SetActive(true);
-        StartCoroutine(ScaleShadow());
+        StartCoroutine("ScaleShadow");
     }
 
     public void PositionShadow(Vector3 localWorldPos, float scaleTime)
@@ -42,8 +42,8 @@ public class FakeShadow : MonoBehaviour
     public void StartScalingShadow()
     {
         transform.localScale = Vector3.zero;
-        StopCoroutine(ScaleShadow());
-        StartCoroutine(ScaleShadow());
+        StopCoroutine("ScaleShadow");
+        StartCoroutine("ScaleShadow");
     }
 
     private System.Collections.IEnumerator ScaleShadow()

@@ -19,12 +19,12 @@ public class MinoKingFakeSmokeSpawner : MonoBehaviour {
 	public void StartRandomSpawning()
     {
         canSpawnSmoke = true;
-        StartCoroutine(RandomSpawnCoroutine());
+        StartCoroutine("RandomSpawnCoroutine");
     }
 
     public void StopSpawningSmoke() {
         canSpawnSmoke = false;
-        StopCoroutine(RandomSpawnCoroutine());
+        StopCoroutine("RandomSpawnCoroutine");
     }
     
     private IEnumerator RandomSpawnCoroutine() {
