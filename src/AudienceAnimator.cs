@@ -46,6 +46,8 @@ public class AudienceAnimator : MonoBehaviour {
 
 		if(startAnimation){
 			RandomizedMovement();
+		}else{
+			animationType = AudienceAnimationType.None;
 		}
 	}
 	

@@ -22,7 +22,7 @@ public class LeanTweenRotation : MonoBehaviour {
 		if(isOffset){
 			// Offset mode adds targetRotation around the forward axis; otherwise rotateZ aims for
 			// an absolute Z angle.
-			desc = LeanTween.rotateAroundLocal(gameObject, transform.forward, targetRotation, duration);
+			desc = LeanTween.rotateAroundLocal(gameObject, Vector3.forward, targetRotation, duration);
 		}else{
 			desc = LeanTween.rotateZ(gameObject, targetRotation, duration);
 		}

@@ -98,7 +98,7 @@ public class MinoCinematicManager : MonoBehaviour {
 			
 			toMove.position = Vector3.Lerp(a.position, b.position, lerpStep);
 
-			if (lookAtMinoKing)
+			if (lookAtMinoKing && toMove != minoKingObject)
 				toMove.LookAt(minoKingObject.position);
 			else
 				toMove.rotation = Quaternion.Lerp(a.rotation, b.rotation, lerpStep);

@@ -15,7 +15,7 @@ public class ScorePopper : MonoBehaviour {
 	public void ShowScoreBubble(int scoreValue) {
 		Vector3 playerPosition = GameManager._instance.playerController.GetScreenPosition();
 		scoreShow.GetComponent<RectTransform>().position = playerPosition;
-		scoreShow.GetComponent<Rigidbody>().position = scoreShow.GetComponent<RectTransform>().localPosition; 
+		scoreShow.GetComponent<Rigidbody>().position = scoreShow.GetComponent<RectTransform>().position; 
 		scoreShow.GetComponent<Rigidbody>().velocity = Vector3.up * 250;
 		scoreShow.gameObject.SetActive(true);
 		scoreShow.text = "+" + scoreValue.ToString();
