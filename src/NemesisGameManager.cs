@@ -20,13 +20,14 @@ public class NemesisGameManager : MonoBehaviour {
 	private int randomIndex;
 	
 	void Awake(){
-		// One instance persists across scenes; later copies destroy themselves. The subscriptions
-		// below still run for those copies.
+		// One instance persists across scenes; later copies destroy themselves and subscribe
+		// nothing.
 		if( instance == null ){
 			instance = this;
 			DontDestroyOnLoad( instance );
 		}else{
 			Destroy( gameObject );
+			return;
 		}
 
 		Nemesis.OnGameOver += OnGameOver;

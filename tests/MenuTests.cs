@@ -129,6 +129,18 @@ public class MenuTests
 		Assert.Empty(World.Errors);
 	}
 
+	// StartMatch loads Boot again: its second manager destroys itself and handles no event.
+	[Fact]
+	public void BackToBootAMatchStartsOnce()
+	{
+		World.Restart();
+		Scenes.Start();
+		StartMatch(5);
+		Run("wait 2");
+		Assert.Single(World.Log.FindAll(line => line == "Start Gameplay!"));
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void ResultSpriteIsWinLossOrDrawByTheScores()
 	{
