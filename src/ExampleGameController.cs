@@ -13,8 +13,8 @@ public class ExampleGameController : MonoBehaviour
 
     void Start()
     {
-        // The first instance survives scene loads; later copies destroy themselves but still
-        // subscribe their handlers below.
+        // The first instance survives scene loads; later copies destroy themselves and subscribe
+        // nothing.
         if (instance == null)
         {
             instance = this;
@@ -23,6 +23,7 @@ public class ExampleGameController : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
         Nemesis.OnGameModeChanged += OnGameModeChanged;
         Nemesis.OnGameJoined += OnGameJoined;

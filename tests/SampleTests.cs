@@ -133,6 +133,18 @@ public class SampleTests
 		Assert.Empty(World.Errors);
 	}
 
+	// Back to the boot: its second controller destroys itself and handles no event.
+	[Fact]
+	public void BackToTheBootAMatchSpawnsOnePlayer()
+	{
+		World.Restart();
+		SampleScenes.Start();
+		foreach (string line in new string[] { "load ExampleBoot", "platform mode multi", "platform join Ann Bob", "platform prepare 7", "platform start" })
+			Commands.Run(line);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Player"));
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void MultiplayerInfoShowsOrHidesTheStartButtonOutsideAMatch()
 	{
