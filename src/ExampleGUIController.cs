@@ -23,8 +23,8 @@ public class ExampleGUIController : MonoBehaviour {
 			myavatar.texture = Nemesis.Data.player1AvatarTexture;
 			opponentavatar.texture = Nemesis.Data.player2AvatarTexture;
 			startMultiplayerBtn.SetActive (false);
-			// Handlers are added here and never removed, so each reload of this scene adds another
-			// subscription.
+			// Handlers added here are removed in OnDestroy, so a reload of this scene subscribes
+			// only its own.
 			Nemesis.OnOpponentStateChanged+= OnOpponentStateChanged;
 			Nemesis.OnGameOver+= OnGameOver;
 			Nemesis.OnPlayerAvatarLoaded+= OnPlayerAvatarLoaded;
@@ -40,6 +40,15 @@ public class ExampleGUIController : MonoBehaviour {
 			myName.gameObject.SetActive (false);
 			Nemesis.OnMultiplayerInfoReceived += OnMultiplayerInfoReceived;
 		}
+	}
+	void OnDestroy()
+	{
+		Nemesis.OnOpponentStateChanged-= OnOpponentStateChanged;
+		Nemesis.OnGameOver-= OnGameOver;
+		Nemesis.OnPlayerAvatarLoaded-= OnPlayerAvatarLoaded;
+		Nemesis.OnOpponentAvatarLoaded-= OnOpponentAvatarLoaded;
+		Nemesis.OnTimeTick-= OnTimeTick;
+		Nemesis.OnMultiplayerInfoReceived -= OnMultiplayerInfoReceived;
 	}
 	public void OnMultiplayerInfoReceived()
 	{

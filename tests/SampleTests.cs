@@ -238,6 +238,19 @@ public class SampleTests
 		Assert.Empty(World.Errors);
 	}
 
+	// The next match loads the scene again: the last scene's GUI handles no event.
+	[Fact]
+	public void TheNextMatchsGameOverIsHandledOnce()
+	{
+		StartMatch();
+		Nemesis.PrepareGame(8);
+		Engine.Step();
+		Engine.Step();
+		Nemesis.GameOver();
+		Assert.Single(World.Log.FindAll(line => line == "event OnGameOver"));
+		Assert.Empty(World.Errors);
+	}
+
 	[Fact]
 	public void GameOverShowsWonDrawOrLostByIsWon()
 	{
