@@ -63,11 +63,11 @@ public class NetworkStartPopup : Popup
     }
 
     /// <summary>
-    /// The first NextIndex runs without waiting, so string 0 is replaced by string 1 almost
-    /// immediately.
+    /// Waits timeDelay before each NextIndex, so every string stays up for timeDelay seconds.
     /// </summary>
     IEnumerator playPopupCoroutine()
     {
+        yield return new WaitForSeconds(timeDelay);
         while (index < strings.Length)
         {
             NextIndex();

@@ -27,14 +27,14 @@ public class GameplayTests
 		}, 2f));
 
 		GameManager game = GameManager._instance;
-		Assert.Equal(new string[] { "2", "1", "OLE!" }, shown);
-		Assert.InRange(Time.timeSinceLevelLoad, 0.7f, 0.85f);
+		Assert.Equal(new string[] { "3", "2", "1", "OLE!" }, shown);
+		Assert.InRange(Time.timeSinceLevelLoad, 0.95f, 1.1f);
 		Assert.False(popup.gameObject.activeInHierarchy);
 		Assert.Equal(7, game.playArea.GetRowCount());
 		Assert.Equal(7, game.playArea.GetColCount());
 		AssertTile(3, 3);
 		Assert.Equal(0, Registry.currentScore);
-		Assert.Equal(45f, game._clampedGameTime);
+		Assert.Equal(44f, game._clampedGameTime);
 		Assert.Equal(10, game.bullSpawner.bullList.Count);
 		Assert.Equal(0, game.bullSpawner.GetActiveBullCount());
 		Assert.Empty(World.Errors);
@@ -414,7 +414,7 @@ public class GameplayTests
 		Run("click ReloadButton");
 		Assert.Equal("GameScene", Application.loadedLevelName);
 		Assert.NotSame(game, GameManager._instance);
-		Assert.True(Until(() => GameManager._instance.gameIsUpdating, 1f));
+		Assert.True(Until(() => GameManager._instance.gameIsUpdating, 1.25f));
 		AssertTile(3, 3);
 		Assert.Equal(0, Registry.currentScore);
 		Assert.False(GamePauseManager._instance.isPaused);

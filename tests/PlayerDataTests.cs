@@ -88,7 +88,7 @@ public class PlayerDataTests
 		PlayerData.GetInstance().isPowerupActive_Shield = shieldBoost;
 		Scenes.Start();
 		Commands.Run("click PlayButton");
-		Engine.Run(1.3f);
+		Engine.Run(2.3f);
 		Transform bull = GameObject.FindObjectOfType<Bull>().transform;
 		float x = bull.position.x;
 		Engine.Run(0.3f);
