@@ -63,7 +63,10 @@ using System.Collections.Generic;
 
         private void OnCollisionEnter(Collision col)
         {
-            // Any collision costs 10 health, so the tenth one ends the game for this player.
+            // Each collision costs 10 health, so the tenth one ends the game for this player; later
+            // ones change nothing.
+            if (health <= 0)
+                return;
             health -= 10;
             if (health <= 0)
             {
