@@ -163,7 +163,7 @@ public class AudioManager : MonoBehaviour
 				bgmAudioSource.volume = Mathf.Lerp(0.6f,0,lerpStep);
 			}
 			// Waits about one frame; the same loop could yield null.
-			yield return new WaitForSeconds(Time.deltaTime);
+			yield return null;
 		}
 		
 		// A pause here is not honoured; this wait runs in full even while paused.

@@ -162,7 +162,7 @@ public class Bull : MonoBehaviour
                 lerpStep = moveTime / moveDuration;
             }
 
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
 
         // Cleared only after the full duration, so near-miss checks during the throw still see the

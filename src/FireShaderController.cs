@@ -55,7 +55,7 @@ public class FireShaderController : MonoBehaviour
 
             renderer.material.color = colorUsed;
 
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
     }
 }

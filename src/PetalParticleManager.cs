@@ -34,7 +34,7 @@ public class PetalParticleManager : MonoBehaviour
             // Alpha falls linearly from the given colour to transparent over timeActive.
             SetPetalColors(Color.Lerp(startColor, fadeColor, timePassed / timeActive));
 
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
 
             timePassed += Time.deltaTime;
         }

@@ -131,7 +131,7 @@ public class PlayArea : MonoBehaviour {
                 if (tileObject != null)
                     tileObject.transform.position   = Vector3.Lerp(startPos, endPos, lerpStep);
             }
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
         // The callback runs even if the object was destroyed during the fall.
         CallOnLanding();

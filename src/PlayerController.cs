@@ -235,7 +235,7 @@ public class PlayerController : MonoBehaviour
 
             // The wait comes before the position is set, so each step is applied one frame after
             // its timer value is computed.
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
             _playerModel.GetComponent<Rigidbody>().position = Vector3.Lerp(startPosition, endPosition, lerpStep);
         }
 

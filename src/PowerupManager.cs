@@ -79,7 +79,7 @@ public class PowerupManager : MonoBehaviour {
 				powerupTimeRemaining.value = time / actualPowerupActiveTime;
 			}
 			
-			yield return new WaitForSeconds(Time.deltaTime);
+			yield return null;
 			if (powerupTimeRemaining.value > 0.25f) {
 				// The color lerp uses the base duration, not the shield-extended one, so extended
 				// runs start the ramp later.
@@ -118,7 +118,7 @@ public class PowerupManager : MonoBehaviour {
 		// Runs until DeactivatePowerup hides the flame; each phase lasts flashDuration, then
 		// reverses direction.
 		while (powerupFlame.activeSelf) {
-			yield return new WaitForSeconds( Time.deltaTime );
+			yield return null;
 			lerpTimer += Time.deltaTime;
 			lerpStep = lerpTimer / flashDuration;
 

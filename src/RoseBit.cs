@@ -84,7 +84,7 @@ public class RoseBit : MonoBehaviour
 
             rigidBody.position = Vector3.Lerp(startPosition, endPosition, lerpStep);
 
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
 
         // Dummied bits still play the sound and hide themselves, but they add nothing to the rose.

@@ -32,7 +32,7 @@ public class SparkleParticle : MonoBehaviour
 
         while (lerpStep < 1)
         {
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
 
             lerpTime += Time.deltaTime;
             lerpStep = lerpTime / colorFadeTime;

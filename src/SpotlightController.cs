@@ -71,12 +71,12 @@ public class SpotlightController : MonoBehaviour {
 			if(isShrinking) 
 			{
 				spotLight.spotAngle = Mathf.Lerp(spotLight.spotAngle, minRadius, lerpStep);
-				yield return new WaitForSeconds(Time.deltaTime);
+				yield return null;
 			}
 			else
 			{
 				spotLight.spotAngle = Mathf.Lerp(spotLight.spotAngle, maxRadius, lerpStep);
-				yield return new WaitForSeconds(Time.deltaTime);
+				yield return null;
 			}
 
 			if(timeIncrement >= timeDelay) {

@@ -151,7 +151,7 @@ public class TileSlider : MonoBehaviour {
 
                 lerpStep         = respawnTimer / _respawnDelay;
             }
-            yield return new WaitForSeconds(Time.deltaTime);
+            yield return null;
         }
         RandomizeStartingPos();
     }
