@@ -136,11 +136,9 @@ public class PlayerTouchListener : MonoBehaviour
 
         float valueSwitch;
         Vector3 direction = _touchEnd - _touchStart;
-        // The pixel distances, not the normalized direction, are compared against the scaled
-        // minimums.
-        direction.Normalize();
-        float verticalValue = Mathf.Abs(_touchEnd.y - _touchStart.y);
-        float horizontalValue = Mathf.Abs(_touchEnd.x - _touchStart.x);
+        // The pixel distances are compared against the scaled minimums.
+        float verticalValue = Mathf.Abs(direction.y);
+        float horizontalValue = Mathf.Abs(direction.x);
 
         float scaleDifference = GetScreenScaleDifference();
         //While touch ended
